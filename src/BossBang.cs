@@ -1,0 +1,49 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Animator))]
+[RequireComponent(typeof(SpriteRenderer))]
+public class BossBang : MonoBehaviour
+{
+
+    private Animator anm;
+    private SpriteRenderer sr;
+    private float beginTime;
+    private float timer;
+    private int state;
+
+    // Use this for initialization
+    private void Awake()
+    {
+        sr = GetComponent<SpriteRenderer>();
+        anm = GetComponent<Animator>();
+    }
+    void Start()
+    {
+        sr.enabled = false;
+        anm.StopPlayback();
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (state == 0)
+        {
+            float testTimer = Time.time - beginTime;
+            if (testTimer >= timer)
+            {
+                sr.enabled = true;
+				anm.enabled = false;
+				anm.enabled = true;
+                state = 1;
+            }
+        }
+    }
+
+    public void Setup(float sec)
+    {
+        beginTime = Time.time;
+        timer = sec;
+        state = 0;
+    }
+}

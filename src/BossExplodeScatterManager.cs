@@ -1,0 +1,202 @@
+using UnityEngine;
+
+public class BossExplodeScatterManager : MonoBehaviour {
+
+    [Header("Smoke")]
+    [SerializeField]
+    private RuntimeAnimatorController[] smokeAnimeController;
+    [SerializeField]
+    private float[] smokeStartTime;
+    [SerializeField]
+    private Vector3[] smokeTargetPos;
+    [SerializeField]
+    private BossExplodeScatterSmoke smokePrefab;
+    private BossExplodeScatterSmoke[] smoke;
+    private float smokeTimer;
+    private UnityEngine.Events.UnityAction smokeUpdateFunc;
+    
+
+    [Header("Ball")]
+    [SerializeField]
+    private RuntimeAnimatorController[] ballAnimeController;
+    [SerializeField]
+    private float[] ballStartTime;
+    [SerializeField]
+    private BossExplodeScatterBall ballPrefab;
+    private BossExplodeScatterBall[] ball;
+    private float ballTimer;
+    private UnityEngine.Events.UnityAction ballUpdateFunc;
+
+    private GameSystem.GameState oldGameSatate;
+    
+    // Use this for initialization
+    void Start ()
+    {
+        oldGameSatate = GameSystem.instance.GetGameStatus();
+
+        createSmoke();
+        smokeUpdateFunc = updateSmokeActiveOn;
+
+        createBall();
+        ballUpdateFunc = updateBallActiveOn;
+	}
+
+    private void createSmoke()
+    {
+        int length = smokeStartTime.Length;
+        smoke = new BossExplodeScatterSmoke[length];
+        for (int i = 0; i < length; i++)
+        {
+            BossExplodeScatterSmoke tmp = Instantiate(smokePrefab);
+            tmp.setup(smokeTargetPos[i%smokeTargetPos.Length], smokeAnimeController[i%smokeAnimeController.Length]);
+            tmp.transform.position = transform.position;
+            tmp.gameObject.SetActive(false);
+            smoke[i] = tmp;
+        }
+    }
+
+    private void createBall()
+    {
+        int length = ballStartTime.Length;
+        ball = new BossExplodeScatterBall[length];
+        
+        float fP1_Deg2Rad = Mathf.PI / 180.0f;
+        for (int i = 0; i < length; i++)
+        {
+            BossExplodeScatterBall tmp = Instantiate(ballPrefab);
+            
+            Vector3 pos = Vector3.zero;
+            float Rot = (float)(45 * (i % 8));
+            pos.x = 7.5f * Mathf.Cos(fP1_Deg2Rad * Rot);
+            pos.y = 7.5f * Mathf.Sin(fP1_Deg2Rad * Rot);
+            tmp.setup(pos, ballAnimeController[i%ballAnimeController.Length]);
+            tmp.transform.position = transform.position;
+            tmp.gameObject.SetActive(false);
+            ball[i] = tmp;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        //破棄
+        if(smoke != null)
+        {
+            for (int i = 0; i < smoke.Length; i++)
+            {
+                if (smoke[i] != null)
+                {
+                    Destroy(smoke[i].gameObject);
+                }
+            }
+            smoke = null;
+        }
+        //破棄
+        if (ball != null)
+        {
+            for (int i = 0; i < ball.Length; i++)
+            {
+                if (ball[i] != null)
+                {
+                    Destroy(ball[i].gameObject);
+                }
+            }
+            ball = null;
+        }
+    }
+
+    // Update is called once per frame
+    void Update() {
+        if(pasue())
+        {
+            return;
+        }
+
+        if (smokeUpdateFunc != null)
+        {
+            smokeUpdateFunc();
+        }
+        if(ballUpdateFunc != null)
+        {
+            ballUpdateFunc();
+        }
+	}
+
+    private void updateSmokeActiveOn()
+    {
+        //調整
+        smokeTimer += Time.deltaTime;
+
+        bool isEnd = true;
+        for (int i = 0; i < smoke.Length; i++)
+        {
+            if(!smoke[i].gameObject.activeSelf)
+            {
+                isEnd = false;
+                if (smokeTimer >=smokeStartTime[i])
+                {
+                    smoke[i].gameObject.SetActive(true);
+                }
+            }
+        }
+
+        if(isEnd)
+        {
+            smokeTimer = 0f;
+            smokeUpdateFunc = null;
+        }
+    }
+
+    private void updateBallActiveOn()
+    {
+        //調整
+        ballTimer += Time.deltaTime;
+
+        bool isEnd = true;
+        for (int i = 0; i < ball.Length; i++)
+        {
+            if (!ball[i].gameObject.activeSelf)
+            {
+                isEnd = false;
+                if (ballTimer >= ballStartTime[i])
+                {
+                    ball[i].gameObject.SetActive(true);
+                }
+            }
+        }
+
+        if (isEnd)
+        {
+            ballTimer = 0f;
+            ballUpdateFunc = null;
+        }
+    }
+
+    private bool pasue()
+    {
+        bool isEnd = false;
+        GameSystem.GameState state = GameSystem.instance.GetGameStatus();
+        if (oldGameSatate != state)
+        {
+            bool isPause = false;
+            if (oldGameSatate != GameSystem.GameState.PAUSE)
+            {
+                isPause = true;
+            }
+
+            for (int i = 0; i < smoke.Length; i++)
+            {
+                smoke[i].setPause(isPause);
+            }
+            for (int i = 0; i < ball.Length; i++)
+            {
+                ball[i].setPause(isPause);
+            }
+        }
+        if (state == GameSystem.GameState.PAUSE)
+        {
+            isEnd = true;
+        }
+        oldGameSatate = state;
+        return (isEnd);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PenetReleaseObj : MonoBehaviour {
+	
+	public bool GetRelease() {
+		return true;
+	}
+}
