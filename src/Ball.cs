@@ -71,6 +71,7 @@ public class Ball : BallBase
 
 	private Animator ball_Animator;
 	private BallPenetration ballPenetration;
+	public const int eFlgSuperMagic_Not = 0, eFlgSuperMagic_Air = 1, eFlgSuperMagic_Cookie = 2;
 	private int flgSuperMagic = 0;
 	public int FlgSuperMagic {
 		get { return flgSuperMagic; }

@@ -382,7 +382,7 @@ public class Block : MonoBehaviour
 
 		// 大きくするブロックがあるなら作る
 		if( brokenCreateId >= 0 ) {
-			BlockCreate.instance.CreateBlockFromBig(gameObject);
+			GameInit.instance.CreateBlockFromBig(gameObject);
 		}
 
 		bool flgGameClear = LastBlockEffect();

@@ -131,7 +131,7 @@ public class BossStageEnemyBase : MonoBehaviour {
 			}
 			this.time = time;
 		}
-        public AttackInfo(GameObject obj, Vector2[] distance, float[] angle, float velocity, bool isAim, bool isTarget, UnityAction[] setupAct, float time)
+        public AttackInfo(GameObject obj, Vector2[] distance, float[] angle, float velocity, bool isAim, bool isTarget, UnityAction[] setupAct, float time = 0f)
         {
             this.shotList = new List<ShotInfo>();
             for (int i = 0; i < angle.Length; i++)

@@ -73,7 +73,7 @@ public class Boss_01JointCtl : MonoBehaviour
             int worldNo = 0;
             int areaNo = 0;
 
-            CStageData.instance.CalcStageID2WorldArea(GameSystem.instance.GetStageId(), out worldNo, out areaNo);
+            CStageData.instance.CalcStageID2WorldArea(GameSystem.instance.GetStageId(), ref worldNo, ref areaNo);
             worldNo++;
             maxHp = BossTable.getHp(worldNo, 1);
         }

@@ -298,7 +298,7 @@ public class Boss_04 : BossStageEnemyBase {
 	} 
 	private void setPatternE() {
 		resetMoveSequence();
-		Vector3[] circlePath = getCircleMotion(new Vector3(0, 1.1f, 0), 1.35f, 14, 45f, 45f);
+		Vector3[] circlePath = getCircleMotion(new Vector3(0, 1.1f, 0), 1.35f, 14, 45f, 45f, false);
 		circlePath[circlePath.Length-1] = getCircleAnglePos (new Vector3(0, 1.1f, 0), 1.35f, 260f);
 		//
 		moveSequence.Append(getMoveXTweener(0f, 1f*actionRate, true));

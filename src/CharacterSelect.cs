@@ -176,7 +176,7 @@ public class CharacterSelect : MonoBehaviour
 	public void clickGameStart()
 	{
 		UserData.PlayCharaInfo = CharacterTable.getCharaInfoCharaId( selectCharaId );
-		ScreenManager.changeScene2( "Main", false );
+		ScreenManager.changeScene( "Main", false );
 	}
 
 }

@@ -432,7 +432,7 @@ public class EBullet : BallBase
 						{
 							flag2 = true;
 						}
-						GMMoveWall component2 = other.gameObject.GetComponent<GMMoveWall>();
+						MovingWall component2 = other.gameObject.GetComponent<MovingWall>();
 						if (component2 != null)
 						{
 							flag2 = true;

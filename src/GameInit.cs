@@ -22,12 +22,14 @@ public class GameInit : MonoBehaviour {
     EventSystem eventSystem = null;
     bool isAdvEnd;
 
+    public static GameInit instance = null;
     int gameInitCnt = 0;
     int stageId;
     int worldId;
     int areaId;
 
     void OnEnable () {
+        instance = this;
         StartCoroutine(StartInit());
     }
 

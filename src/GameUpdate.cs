@@ -107,15 +107,15 @@ public class GameUpdate : MonoBehaviour {
 	private void UpdateStageClear() {
 		bool isClear = false;
 
-		switch((StageClearType.Type)(GameSystem.instance.stageClearType))
+		switch((StageDataTable.ClearType)(GameSystem.instance.stageClearType))
 		{
 			// 全プロック破壊
-			case StageClearType.Type.BROKEN_ALL_BLOCKS:
+			case StageDataTable.ClearType.BrokenBlock:
 				isClear = UpdateStageClearBlock();
 				break;
 
 			// ボス破壊
-			case StageClearType.Type.DESTROY_BOSS:
+			case StageDataTable.ClearType.DestroyBoss:
 				isClear = UpdateStageClearBoss();
 				break;
 		}

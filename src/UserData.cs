@@ -49,4 +49,7 @@ public class UserData {
         get { return (_startupMode); }
         set { _startupMode = value; }
     }
+    public enum SM {
+        STAGE = 2,  // ステージ指定で開始
+    }
 }

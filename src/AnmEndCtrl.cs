@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AnmEndCtrl : MonoBehaviour {
+
+	public bool isEnd { get { return false; } } // TODO fill
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Boss_00 : BossStageEnemyBase
+{
+	// TODO fill
+
+	public void SetDebugDead()
+	{
+		setDead();
+		GameSystem.instance.SetGameStatus(GameSystem.GameState.STAGE_CLEAR);
+	}
+}

@@ -1,0 +1,6 @@
+public struct CMajoPer {
+	public int rangeType;
+	public int rangeMin;
+	public int rangeMax;
+	public int per;
+}

@@ -1,0 +1,3 @@
+public enum Debug_Type {
+	ROW0,
+}

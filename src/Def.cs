@@ -1,0 +1,5 @@
+public class Def {
+	public enum MODE {
+		INGAME_STAGE = (int)UserData.SM.STAGE,
+	}
+}

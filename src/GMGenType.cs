@@ -1,0 +1,4 @@
+public class GMGenType {
+	public enum Type {
+	}
+}

@@ -1,0 +1,6 @@
+// 物理レイヤー番号
+public enum LAYER_TAG {
+	PLAYER = 9,
+	BALL = 10,
+	PLAYERINSIDE = 18,
+}

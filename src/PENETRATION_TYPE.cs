@@ -1,0 +1,7 @@
+public class PENETRATION_TYPE {
+	public enum Type {
+		NONE,
+		NORMAL,
+		SUPER,
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Score : MonoBehaviour {
+
+	public void SetScore(int score) {} // TODO fill
+}

@@ -1,0 +1,4 @@
+public class StartType {
+	public enum Type {	// 0..3
+	}
+}

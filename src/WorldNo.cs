@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WorldNo : MonoBehaviour {
+
+	public void Set(int worldId, int areaId) {} // TODO fill
+}

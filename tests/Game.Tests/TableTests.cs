@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The shipped tables, read through the game's own loaders as the engine stand-in runs them.
+public class TableTests
+{
+    static void Load<T>() where T : MonoBehaviour
+    {
+        Engine.Reset();
+        new GameObject(typeof(T).Name).AddComponent<T>();
+        Engine.Step();
+    }
+
+    [Fact]
+    public void ConfigTable_gives_lives_stage_seconds_extends_and_item_rows()
+    {
+        Load<ConfigTable>();
+        Assert.True(ConfigTable.check());
+        Assert.Equal(3, ConfigTable.GetPlayerNum());
+        Assert.Equal(120, ConfigTable.GetStageSec());
+        var ext = ConfigTable.GetExtendListFromConfigData();
+        Assert.Equal(2, ext.Count);
+        Assert.Equal((int)ConfigTable.ExtType.STAGE_START, ext[0].type);
+        Assert.Equal((1, 2), (ext[0].val0, ext[0].val1));
+        Assert.Equal(10, ConfigTable.GetItemEfcSec(0));
+        Assert.Equal(18, ConfigTable.GetItemEfcSec(4));
+        Assert.Equal(1, ConfigTable.GetPenetNum(0));
+        Assert.Equal(5, ConfigTable.GetPenetNum(4));
+    }
+
+    [Fact]
+    public void StageDataTable_counts_worlds_and_areas_and_falls_back_to_row_0()
+    {
+        Load<StageDataTable>();
+        Assert.True(StageDataTable.check());
+        Assert.Equal(10, StageDataTable.GetNum());
+        Assert.Equal(7, StageDataTable.GetWorldNum());
+        Assert.Equal(3, StageDataTable.GetAreaNum(0));
+        Assert.Equal(2, StageDataTable.GetAreaNum(6));
+        Assert.Equal(3, StageDataTable.GetAreaMax());
+        var last = StageDataTable.Get(9);
+        Assert.Equal("Boss_07", last.bossName);
+        Assert.Equal(1, last.flgNextEnding);
+        Assert.Equal((int)StageDataTable.ClearType.DestroyBoss, last.clearType);
+        Assert.Equal("block_1_1.txt", StageDataTable.Get(99).blockFName);
+    }
+}
