@@ -1,4 +1,5 @@
 using UnityEngine;
+using GoogleMobileAds.Api;
 
 public class AdsManager : GlobalSingleton<AdsManager> {
 
@@ -13,10 +14,50 @@ public class AdsManager : GlobalSingleton<AdsManager> {
 
 	bool bOnAd;
 
-	public void ShowAdmobBanner() {} // TODO fill
-	public void HideAdmobBanner() {} // TODO fill
-	public bool ShowAdmobInterstitial() { return false; } // TODO fill
-	public string GetMiddleBannerID() { return string.Empty; } // TODO fill
+	BannerView bannerView;
+	InterstitialAd interstitial;
+
+	void Awake() {
+		RequestInterstitial();
+	}
+
+	// 下部バナー: 初回に読み込み(読み込むと表示される)
+	public void ShowAdmobBanner() {
+		if (bannerView == null) {
+			bannerView = new BannerView("BANNER_ID", AdSize.Banner, AdPosition.Bottom);
+			bannerView.LoadAd(new AdRequest.Builder().Build());
+		}
+		bannerView.Show();
+	}
+
+	public void HideAdmobBanner() {
+		if (bannerView != null) {
+			bannerView.Hide();
+		}
+	}
+
+	void RequestInterstitial() {
+		interstitial = new InterstitialAd("INTERSTITIAL_ID");
+		interstitial.OnAdClosed += (sender, e) => {
+			RequestInterstitial();
+			if (m_delCloseAd != null) {
+				m_delCloseAd();
+			}
+		};
+		interstitial.LoadAd(new AdRequest.Builder().Build());
+	}
+
+	// false: 表示できなかった
+	public bool ShowAdmobInterstitial() {
+		if (!interstitial.IsLoaded()) {
+			return false;
+		}
+		Debug.Log("[ads] interstitial");
+		interstitial.Show();
+		return true;
+	}
+
+	public string GetMiddleBannerID() { return "MIDDLE_BANNER_ID"; }
 
 	public void SetCBCloseAd(cbDelegate cb) {
 		m_delCloseAd = cb;

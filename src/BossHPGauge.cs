@@ -1,8 +1,13 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class BossHPGauge : MonoBehaviour {
 
-	public void showGauge() {} // TODO fill
-	public void hideGauge() {} // TODO fill
-	public void updateGauge(float rate) {} // TODO fill
+	[SerializeField] Image imgGauge = null;
+
+	public void showGauge() { gameObject.SetActive(true); }
+	public void hideGauge() { gameObject.SetActive(false); }
+
+	// rate = hp / hpMax
+	public void updateGauge(float rate) { imgGauge.fillAmount = rate; }
 }

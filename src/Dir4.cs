@@ -1,4 +1,5 @@
 public static class Dir4 {
 
-	public static float GetDegZ(Dir4Type.Type type) { return 0.0f; } // TODO fill
+	// N=0, E=-90, S=-180, W=-270 (右回り)
+	public static float GetDegZ(Dir4Type.Type type) { return (int)type * -90.0f; }
 }

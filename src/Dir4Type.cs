@@ -1,6 +1,9 @@
 public class Dir4Type {
 	public enum Type {
-		DIR_N = 0,	// 1..3: 他の3方向
-		NUM = 4,
+		DIR_N = 0,
+		DIR_E,
+		DIR_S,
+		DIR_W,
+		NUM,
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
 
 public class EnemyEffect : MonoBehaviour {
-	// TODO fill
 }

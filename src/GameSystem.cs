@@ -15,6 +15,8 @@ public class GameSystem : MonoBehaviour {
 
 	public static GameSystem instance = null;
 
+	const int PLAYER_MAX = 1;
+
 	public int stageClearType;
 	public bool flgNextEnding;
 	public float fadeOutBeginTime;
@@ -23,6 +25,16 @@ public class GameSystem : MonoBehaviour {
 	int stageId;
 	int worldId;
 	int areaId;
+
+	int[] score = new int[PLAYER_MAX];
+	int preScore;					// ステージ開始時のスコア
+	int[] playerNum = new int[PLAYER_MAX];	// 残機
+	int[] deadCount = new int[PLAYER_MAX];
+	ItemBar[] itemBar = new ItemBar[PLAYER_MAX];
+	PotBonus[] potBonus = { new PotBonus() };
+	CExtend[] extend = { new CExtend() };
+	Combo combo;
+	bool canPause;
 
 	void Awake() {
 		instance = this;
@@ -38,18 +50,28 @@ public class GameSystem : MonoBehaviour {
 	public void SetAreaId(int id) { areaId = id; }
 	public int GetAreaId() { return areaId; }
 
-	public void Init() {} // TODO fill
-	public void SetPlayer(GameObject playerObj) {} // TODO fill
-	public void SetItemBar(int playerId, GameObject itemBarObj) {} // TODO fill
-	public ItemBar GetItemBar(int playerId) { return null; } // TODO fill
-	public void SetPlayerNum(int playerId, int num) {} // TODO fill
-	public int GetPlayerNum(int playerId) { return 0; } // TODO fill
-	public PotBonus GetPotBonus(int playerId) { return null; } // TODO fill
-	public CExtend GetExtend(int playerId) { return null; } // TODO fill
-	public int GetScore(int playerId) { return 0; } // TODO fill
-	public void AddScore(int playerId, int score) {} // TODO fill
-	public void SetPreScore(int score) {} // TODO fill
-	public Combo GetCombo(int playerId) { return null; } // TODO fill
-	public void ResetPlayerDeadCount() {} // TODO fill
-	public void SetCanPause(bool flg) {} // TODO fill
+	// ラン開始時の初期化
+	public void Init() {
+		score = new int[PLAYER_MAX];
+		deadCount = new int[PLAYER_MAX];
+		preScore = 0;
+		canPause = false;
+		if( combo != null ) { combo.Init(); }
+	}
+
+	// コンボはプレイヤーオブジェクトの Combo
+	public void SetPlayer(GameObject playerObj) { combo = playerObj.GetComponent<Combo>(); }
+	public Combo GetCombo(int playerId) { return combo; }
+
+	public void SetItemBar(int playerId, GameObject itemBarObj) { itemBar[playerId] = itemBarObj.GetComponent<ItemBar>(); }
+	public ItemBar GetItemBar(int playerId) { return itemBar[playerId]; }
+	public void SetPlayerNum(int playerId, int num) { playerNum[playerId] = num; }
+	public int GetPlayerNum(int playerId) { return playerNum[playerId]; }
+	public PotBonus GetPotBonus(int playerId) { return potBonus[playerId]; }
+	public CExtend GetExtend(int playerId) { return extend[playerId]; }
+	public int GetScore(int playerId) { return score[playerId]; }
+	public void AddScore(int playerId, int add) { score[playerId] += add; }
+	public void SetPreScore(int score) { preScore = score; }
+	public void ResetPlayerDeadCount() { deadCount = new int[PLAYER_MAX]; }
+	public void SetCanPause(bool flg) { canPause = flg; }
 }

@@ -2,5 +2,9 @@ using UnityEngine;
 
 public class InputEx : MonoBehaviour {
 
-	public static float distance;	// TODO fill (横ドラッグ量)
+	public static float distance;	// 横ドラッグ量 (右が正, 0 = 中央)
+
+	void Update() {
+		distance = GameTouchPanel.getDistance().x;
+	}
 }

@@ -6,12 +6,18 @@ public class ItemMgr : MonoBehaviour {
 
 	public int blockItemPer;	// ブロックからアイテムが出る確率
 
+	[SerializeField] GameObject[] itemPrefabList = null;	// ItemType.Type 番 (0: NONE は空)
+
+	int useItemCount;
+
 	void Awake() {
 		instance = this;
 	}
 
-	public void ResetUseItemCount() {} // TODO fill
-	public void AddUseItemCount(int num) {} // TODO fill
-	public int CalcType() { return 0; } // TODO fill
-	public GameObject GetPrefab(int type) { return null; } // TODO fill
+	public void ResetUseItemCount() { useItemCount = 0; }
+	public void AddUseItemCount(int num) { useItemCount += num; }
+
+	// NONE 以外からランダム
+	public int CalcType() { return Random.Range((int)ItemType.Type.WIDE, itemPrefabList.Length); }
+	public GameObject GetPrefab(int type) { return itemPrefabList[type]; }
 }

@@ -1,7 +1,15 @@
 using UnityEngine;
+using UnityEngine.UI;
 
+// キャラアイコンと残機
 public class PlayerNum : MonoBehaviour {
 
-	public void SetPlayerID(int charaId) {} // TODO fill
-	public void SetPlayerNum(int num) {} // TODO fill
+	[SerializeField] Image imgChara = null;
+	[SerializeField] Text txtNum = null;
+
+	public void SetPlayerID(int charaId) {
+		imgChara.sprite = Resources.Load<Sprite>("Texture/PlayerNum/PlayerNum" + charaId.ToString("D02"));
+	}
+
+	public void SetPlayerNum(int num) { txtNum.text = num.ToString(); }
 }

@@ -1,6 +1,12 @@
 public class PotBonus {
 
-	public void Init() {} // TODO fill
-	public float GetBonus() { return 1.0f; } // TODO fill
-	public new int GetType() { return 0; } // TODO fill
+	int type;		// 0: ボーナスなし (GimmicMgr.GetPotBonusPrefab の番号)
+	float bonus = 1.0f;	// スコア倍率
+
+	public void Init() {
+		type = 0;
+		bonus = 1.0f;
+	}
+	public float GetBonus() { return bonus; }
+	public new int GetType() { return type; }
 }

@@ -2,5 +2,7 @@ using UnityEngine;
 
 public class PunipuniController : MonoBehaviour {
 
-	public static void setOffTouch(bool flg) {} // TODO fill
+	static bool flgOffTouch = false;	// フリッパーボタン押下中はタッチ移動を止める
+
+	public static void setOffTouch(bool flg) { flgOffTouch = flg; }
 }

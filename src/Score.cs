@@ -1,6 +1,9 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class Score : MonoBehaviour {
 
-	public void SetScore(int score) {} // TODO fill
+	[SerializeField] Text txtScore = null;
+
+	public void SetScore(int score) { txtScore.text = score.ToString(); }
 }

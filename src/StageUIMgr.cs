@@ -4,9 +4,11 @@ public class StageUIMgr : MonoBehaviour {
 
 	public static StageUIMgr instance = null;
 
+	[SerializeField] PlayerNum playerNum = null;
+
 	void Awake() {
 		instance = this;
 	}
 
-	public PlayerNum GetPLayerNum() { return null; } // TODO fill
+	public PlayerNum GetPLayerNum() { return playerNum; }
 }

@@ -1,7 +1,16 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class TimeUI : MonoBehaviour {
 
-	public void SetTimer(int sec) {} // TODO fill
-	public void StageUpdateDisable() {} // TODO fill
+	[SerializeField] Text txtTime = null;
+
+	bool flgStageUpdate;	// ステージ中の更新
+
+	public void SetTimer(int sec) {
+		txtTime.text = sec.ToString();
+		flgStageUpdate = true;
+	}
+
+	public void StageUpdateDisable() { flgStageUpdate = false; }
 }

@@ -1,6 +1,13 @@
 using UnityEngine;
 
+// UI キャンバスのルートに置く
 public class UICameraHub : MonoBehaviour {
 
-	public static Transform getUiParent() { return null; } // TODO fill
+	static UICameraHub instance = null;
+
+	void Awake() {
+		instance = this;
+	}
+
+	public static Transform getUiParent() { return instance.transform; }
 }

@@ -1,6 +1,10 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class WorldNo : MonoBehaviour {
 
-	public void Set(int worldId, int areaId) {} // TODO fill
+	[SerializeField] Text txtWorldNo = null;
+
+	// 1 始まり
+	public void Set(int worldId, int areaId) { txtWorldNo.text = worldId + "-" + areaId; }
 }

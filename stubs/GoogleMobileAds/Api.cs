@@ -1,4 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) Unity plugin, old event API: namespace GoogleMobileAds.Api.
+// No network and nothing paid for: an ad loads at once (a banner shows when loaded, as AdMob's do; a handler
+// added after the load still hears OnAdLoaded), Show/Hide set Visible, and an interstitial closes as soon as it shows.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -6,29 +8,62 @@ namespace GoogleMobileAds.Api
     public enum AdPosition
     {
         Top,
+        Bottom,
     }
 
     public class AdSize
     {
-        public static readonly AdSize MediumRectangle = new AdSize(); // TODO fill
+        public static readonly AdSize Banner = new AdSize();
+        public static readonly AdSize MediumRectangle = new AdSize();
     }
 
     public class AdRequest
     {
         public class Builder
         {
-            public AdRequest Build() { return null; } // TODO fill
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
     public class BannerView
     {
-        public event EventHandler<EventArgs> OnAdLoaded; // TODO fill
+        EventHandler<EventArgs> m_onAdLoaded;
+        bool m_loaded;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { } // TODO fill
-        public void LoadAd(AdRequest request) { } // TODO fill
-        public void Show() { } // TODO fill
-        public void Hide() { } // TODO fill
-        public void Destroy() { } // TODO fill
+        public event EventHandler<EventArgs> OnAdLoaded
+        {
+            add { m_onAdLoaded += value; if (m_loaded) value(this, EventArgs.Empty); }
+            remove { m_onAdLoaded -= value; }
+        }
+        public bool Visible { get; private set; }
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public void LoadAd(AdRequest request)
+        {
+            m_loaded = true;
+            Visible = true;
+            m_onAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+        public void Show() { Visible = true; }
+        public void Hide() { Visible = false; }
+        public void Destroy() { Visible = false; m_loaded = false; }
+    }
+
+    public class InterstitialAd
+    {
+        bool m_loaded;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+        public void LoadAd(AdRequest request) { m_loaded = true; }
+        public bool IsLoaded() { return m_loaded; }
+        public void Show()
+        {
+            if (!m_loaded) return;
+            m_loaded = false;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+        public void Destroy() { m_loaded = false; }
     }
 }

@@ -1,9 +1,45 @@
 // Stand-in for the Google Play Games plugin for Unity: GooglePlayGames.PlayGamesPlatform.
+// The local user signs in at once; reports are kept (read-only for tests) and succeed only while signed in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform
+    public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
-        public static void Activate() { } // TODO fill
-        public void SignOut() { } // TODO fill
+        readonly Dictionary<string, double> m_achievements = new Dictionary<string, double>();
+        readonly Dictionary<string, long> m_scores = new Dictionary<string, long>();
+
+        /// <summary>Achievement id -> progress reported.</summary>
+        public IReadOnlyDictionary<string, double> Achievements => m_achievements;
+        /// <summary>Leaderboard id -> best score reported.</summary>
+        public IReadOnlyDictionary<string, long> Scores => m_scores;
+
+        public static void Activate() { Social.Active = new PlayGamesPlatform(); }
+
+        public ILocalUser localUser => this;
+        public bool authenticated { get; private set; }
+        public string userName => authenticated ? "Player" : "";
+        public void Authenticate(Action<bool> callback)
+        {
+            authenticated = true;
+            callback?.Invoke(true);
+        }
+        public void SignOut() { authenticated = false; }
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            if (authenticated) m_achievements[achievementID] = progress;
+            callback?.Invoke(authenticated);
+        }
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            if (authenticated && (!m_scores.TryGetValue(board, out var best) || score > best)) m_scores[board] = score;
+            callback?.Invoke(authenticated);
+        }
+        public void ShowAchievementsUI() { Debug.Log("[gpgs] achievements UI"); }
+        public void ShowLeaderboardUI() { Debug.Log("[gpgs] leaderboard UI"); }
     }
 }

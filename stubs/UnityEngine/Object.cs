@@ -120,6 +120,7 @@ namespace UnityEngine
             c.m_gameObject = this;
             m_components.Add(c);
             c.m_isAsset = m_isAsset;
+            Serialization.InitDefaults(c);
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var need in new[] { rc.m_Type0, rc.m_Type1 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);

@@ -45,6 +45,21 @@ namespace UnityEngine
             return t.IsSerializable && !t.IsGenericType;
         }
 
+        /// <summary>As Unity's serializer gives a new component: null serialized strings, arrays, lists and
+        /// serializable classes become empty ones (references to Unity objects stay null).</summary>
+        internal static void InitDefaults(object target)
+        {
+            foreach (var f in Fields(target.GetType()))
+            {
+                if (f.GetValue(target) != null) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(target, Activator.CreateInstance(t));
+            }
+        }
+
         internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             foreach (var f in Fields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));

@@ -1,0 +1,140 @@
+// The start: does the Unity player's part. Registers the scenes and prefabs, loads Title, steps frames and turns
+// the commands (frames, click, key, drag, hit, trigger, state) into input and contacts; returns what the game logged.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class GameHost
+    {
+        static readonly StringBuilder s_out = new StringBuilder();
+        static bool s_hooked;
+
+        /// <summary>True when started with --debug: the development build's debug objects are in their scenes.</summary>
+        public static bool DebugBuild { get; private set; }
+
+        /// <summary>Starts the game afresh (as the player does) and loads Title; returns what the first frame logged.</summary>
+        public static string Start(bool debug = false)
+        {
+            if (!s_hooked) { Engine.Logged += l => s_out.AppendLine(l); s_hooked = true; }
+            DebugBuild = debug;
+            Engine.Reset();
+            Project.Register();
+            SceneManager.LoadScene("Title");
+            Engine.Step();
+            return Flush();
+        }
+
+        static string Flush() { var s = s_out.ToString(); s_out.Clear(); return s; }
+
+        /// <summary>Runs one command line and returns what the game logged plus what the command shows.</summary>
+        public static string Run(string line)
+        {
+            var a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0) return "";
+            string shown;
+            try { shown = Command(a[0], a.Skip(1).ToArray()); }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            { shown = "usage: frames N | click NAME | key KEY [N] | drag DX DY | hit A B | trigger A B | state | quit"; }
+            var log = Flush();
+            return shown == null ? log : log + shown + "\n";
+        }
+
+        static string Command(string cmd, string[] a)
+        {
+            switch (cmd)
+            {
+                case "frames":
+                    Engine.Frames(int.Parse(a[0]));
+                    return null;
+                case "click":
+                    var target = Find(a[0]);
+                    if (target != null && target.GetComponents<Component>().Any(c => c is IEventSystemHandler))
+                    {
+                        if (!EventSystem.Click(target, Screen(target))) return "no event system takes the click";
+                    }
+                    else if (GUI.Labels.Contains(a[0])) GUI.Click(a[0]);
+                    else return $"nothing to click: {a[0]}";
+                    Engine.Step();
+                    return $"clicked {a[0]}";
+                case "key":
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), a[0], true);
+                    Input.Hold(key);
+                    Engine.Frames(a.Length > 1 ? int.Parse(a[1]) : 1);
+                    Input.Release(key);
+                    Engine.Step();
+                    return null;
+                case "drag":
+                    return Drag(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture));
+                case "hit":
+                case "trigger":
+                    GameObject x = Find(a[0]), y = Find(a[1]);
+                    if (x == null || y == null) return $"not found: {(x == null ? a[0] : a[1])}";
+                    Vector2 n = (Vector2)(x.transform.position - y.transform.position);
+                    n = n.sqrMagnitude > 0 ? n.normalized : Vector2.up;
+                    var p = (Vector2)(x.transform.position + y.transform.position) * 0.5f;
+                    if (!Physics2D.Contact(x, y, p, n, cmd == "trigger")) return "no enabled collider on one side";
+                    Engine.Step();
+                    return $"{cmd} {a[0]} {a[1]}";
+                case "state":
+                    return State();
+                default:
+                    throw new FormatException();
+            }
+        }
+
+        /// <summary>The active object with that name ("Parent/Child" paths work too); "NAME#k" is the k-th of that name.</summary>
+        public static GameObject Find(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash < 0) return GameObject.Find(name);
+            var all = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name.Substring(0, hash)).ToArray();
+            int k = int.Parse(name.Substring(hash + 1));
+            return k < all.Length ? all[k] : null;
+        }
+
+        static Vector2 Screen(GameObject go)
+        {
+            var cam = Camera.main;
+            return cam != null && !(go.transform is RectTransform) ? (Vector2)cam.WorldToScreenPoint(go.transform.position)
+                : new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+        }
+
+        /// <summary>A drag on the touch panel by (dx, dy) screen pixels, spread over 10 frames.</summary>
+        static string Drag(float dx, float dy)
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<GameTouchPanel>();
+            if (panel == null) return "no touch panel";
+            var data = EventSystem.Press(panel.gameObject, new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 3f));
+            if (data == null) return "no event system takes the drag";
+            const int steps = 10;
+            for (int i = 0; i < steps; i++) { EventSystem.DragBy(data, new Vector2(dx, dy) / steps); Engine.Step(); }
+            EventSystem.Lift(data);
+            Engine.Step();
+            return $"dragged {dx} {dy}";
+        }
+
+        /// <summary>Scene, game state, stage, score, lives, time left, blocks left, boss HP.</summary>
+        public static string State()
+        {
+            var sb = new StringBuilder("scene " + string.Join("+", SceneManager.Loaded));
+            var gs = GameSystem.instance;
+            if (gs != null)
+            {
+                sb.Append($" | state {gs.GetGameStatus()} | stage {gs.GetWorldId() + 1}-{gs.GetAreaId() + 1}");
+                sb.Append($" | score {gs.GetScore(0)} | lives {gs.GetPlayerNum(0)}");
+                if (StageTimer.instance != null) sb.Append($" | time {StageTimer.instance.GetRemainTime():0.0}");
+                if (BlockList.instance != null) sb.Append($" | blocks {BlockList.instance.GetLiveBlokeNum()}");
+                var boss = GameEnemyMgr.Instance != null ? GameEnemyMgr.Instance.GetBoss() : null;
+                var bb = boss != null ? boss.GetComponent<BossStageEnemyBase>() : null;
+                if (bb != null) sb.Append($" | boss {bb.name} {bb.Hp:0.#}/{bb.HpMax:0.#}");
+            }
+            return sb.ToString();
+        }
+    }
+}

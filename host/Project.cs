@@ -1,0 +1,15 @@
+// What the Unity project gives the player besides scripts: layer names, the scenes in the build, the prefabs.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    static class Project
+    {
+        public static void Register()
+        {
+            SceneManager.Register("Title", TitleScene.Build);
+            SceneManager.Register("CharacterSelect", CharacterSelectScene.Build);
+        }
+    }
+}
