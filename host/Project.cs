@@ -8,8 +8,13 @@ namespace Host
     {
         public static void Register()
         {
+            Layers.Register();
             SceneManager.Register("Title", TitleScene.Build);
             SceneManager.Register("CharacterSelect", CharacterSelectScene.Build);
+            SceneManager.Register("Main", MainScene.Build);
+            SceneManager.Register("ADV", AdvScene.Build);
+            AdvScene.Register();
+            StagePrefabs.Register();
         }
     }
 }

@@ -8,6 +8,8 @@ public class SocialManager : GlobalSingleton<SocialManager> {
 	bool bAutoLogin;
 
 	#region Init
+	public override void Start() { Init(); }
+
 	public void Init() {
 		GooglePlayGames.PlayGamesPlatform.Activate ();
 	}
