@@ -1,0 +1,44 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// J6 (boot and stage build) and J28 (the story), from the menu as a new player would go.
+public class StageBootTests
+{
+    [Fact]
+    public void J6_main_boots_builds_stage_1_1_and_waits_for_the_player()
+    {
+        Play.ToStage(0);
+        Assert.Equal(0, GameSystem.instance.GetStageId());
+        Assert.Equal(7, BlockList.instance.GetLiveBlokeNum());
+        Assert.Equal(5, GameObject.FindGameObjectsWithTag("Gimmic").Length);
+        Assert.Equal("3", Play.Find<Text>("PlayerNumText").text);
+        Assert.Equal("1-1", Play.Find<Text>("WorldNoText").text);
+        Assert.Contains("[sound] BGM01 (loop)", Play.Log);
+        Assert.NotNull(GameEnemyMgr.Instance);
+        Play.Frames(60);
+        Assert.Equal(120f, StageTimer.instance.GetRemainTime());
+        Play.StartGame();
+        Play.Frames(60);
+        Assert.True(StageTimer.instance.GetRemainTime() < 120f);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void J28_story_before_1_1_shows_characters_talk_log_and_mirror_then_the_stage_goes_on()
+    {
+        Play.Start();
+        Play.Run("frames 10", "click Arcade", "frames 30", "click Start");
+        Play.Until(() => AdvManager.check(), what: "story loaded");
+        Play.Until(() => GameObject.Find("Chara0") != null, what: "character shown");
+        Play.Until(() => Play.Find<Text>("TalkMsg")?.text == "The magic mirror is calling me...", what: "first message");
+        Assert.NotNull(GameObject.Find("MirrorMain"));
+        Play.Run("key Mouse0", "frames 10");
+        Assert.Single(Object.FindObjectsOfType<AdvLogMessage>());
+        Play.SkipStory();
+        Play.Until(() => GameObject.Find("GameUpdate") != null, what: "stage after the story");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+}
