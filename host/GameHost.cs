@@ -40,7 +40,7 @@ namespace Host
             string shown;
             try { shown = Command(a[0], a.Skip(1).ToArray()); }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
-            { shown = "usage: frames N | click NAME | key KEY [N] | drag DX DY | hit A B | trigger A B | state | quit"; }
+            { shown = "usage: frames N | click NAME | hold NAME N | key KEY [N] | drag DX DY [N] | hit A B [stay|exit] | trigger A B [stay|exit] | state | quit"; }
             var log = Flush();
             return shown == null ? log : log + shown + "\n";
         }
@@ -53,6 +53,7 @@ namespace Host
                     Engine.Frames(int.Parse(a[0]));
                     return null;
                 case "click":
+                    a = new[] { string.Join(" ", a) };
                     var target = Find(a[0]);
                     if (target != null && target.GetComponents<Component>().Any(c => c is IEventSystemHandler))
                     {
@@ -69,18 +70,30 @@ namespace Host
                     Input.Release(key);
                     Engine.Step();
                     return null;
+                case "hold":
+                    var pressed = Find(a[0]);
+                    var held = pressed != null ? EventSystem.Press(pressed, Screen(pressed)) : null;
+                    if (held == null) return $"nothing to hold: {a[0]}";
+                    Engine.Frames(int.Parse(a[1]));
+                    EventSystem.Lift(held);
+                    Engine.Step();
+                    return $"held {a[0]}";
                 case "drag":
-                    return Drag(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture));
+                    return Drag(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), a.Length > 2 ? int.Parse(a[2]) : 10);
                 case "hit":
                 case "trigger":
                     GameObject x = Find(a[0]), y = Find(a[1]);
                     if (x == null || y == null) return $"not found: {(x == null ? a[0] : a[1])}";
-                    Vector2 n = (Vector2)(x.transform.position - y.transform.position);
-                    n = n.sqrMagnitude > 0 ? n.normalized : Vector2.up;
+                    Vector2 n = Normal(x, y);
                     var p = (Vector2)(x.transform.position + y.transform.position) * 0.5f;
-                    if (!Physics2D.Contact(x, y, p, n, cmd == "trigger")) return "no enabled collider on one side";
-                    Engine.Step();
-                    return $"{cmd} {a[0]} {a[1]}";
+                    var phase = a.Length > 2 ? (ContactPhase)Enum.Parse(typeof(ContactPhase), a[2], true) : ContactPhase.Enter;
+                    bool met = false;
+                    Engine.Step(() =>
+                    {
+                        if (cmd == "hit" && phase == ContactPhase.Enter) { Bounce(x, n); Bounce(y, -n); }
+                        met = Physics2D.Contact(x, y, p, n, cmd == "trigger", phase);
+                    });
+                    return met ? $"{cmd} {a[0]} {a[1]}" : "no enabled collider on one side";
                 case "state":
                     return State();
                 default:
@@ -98,6 +111,28 @@ namespace Host
             return k < all.Length ? all[k] : null;
         }
 
+        /// <summary>The contact normal seen from a: the face of b's box that a's centre lies beyond, else from b's centre to a's.</summary>
+        static Vector2 Normal(GameObject a, GameObject b)
+        {
+            var box = b.GetComponent<BoxCollider2D>();
+            var q = b.transform.rotation;
+            Vector2 d = Quaternion.Inverse(q) * (a.transform.position - b.transform.position);
+            if (box != null)
+            {
+                Vector2 e = Vector3.Scale(box.size, b.transform.lossyScale);
+                d = Mathf.Abs(d.x) * Mathf.Abs(e.y) > Mathf.Abs(d.y) * Mathf.Abs(e.x) ? new Vector2(d.x, 0) : new Vector2(0, d.y);
+            }
+            return d.sqrMagnitude > 0 ? ((Vector2)(q * d)).normalized : Vector2.up;
+        }
+
+        /// <summary>The solver's part of a contact: a body moving into the other leaves mirrored about the normal (bouncy, no friction).</summary>
+        static void Bounce(GameObject go, Vector2 n)
+        {
+            var rb = go.GetComponentInParent<Rigidbody2D>();
+            float into = rb != null && !rb.isKinematic ? Vector2.Dot(rb.velocity, n) : 0f;
+            if (into < 0) rb.velocity -= 2f * into * n;
+        }
+
         static Vector2 Screen(GameObject go)
         {
             var cam = Camera.main;
@@ -105,14 +140,13 @@ namespace Host
                 : new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
         }
 
-        /// <summary>A drag on the touch panel by (dx, dy) screen pixels, spread over 10 frames.</summary>
-        static string Drag(float dx, float dy)
+        /// <summary>A drag on the touch panel by (dx, dy) screen pixels, spread over steps frames (10 unless told).</summary>
+        static string Drag(float dx, float dy, int steps)
         {
             var panel = UnityEngine.Object.FindObjectOfType<GameTouchPanel>();
             if (panel == null) return "no touch panel";
             var data = EventSystem.Press(panel.gameObject, new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 3f));
             if (data == null) return "no event system takes the drag";
-            const int steps = 10;
             for (int i = 0; i < steps; i++) { EventSystem.DragBy(data, new Vector2(dx, dy) / steps); Engine.Step(); }
             EventSystem.Lift(data);
             Engine.Step();
@@ -134,6 +168,7 @@ namespace Host
                 var bb = boss != null ? boss.GetComponent<BossStageEnemyBase>() : null;
                 if (bb != null) sb.Append($" | boss {bb.name} {bb.Hp:0.#}/{bb.HpMax:0.#}");
             }
+            if (DebugBuild && UnityEngine.Object.FindObjectOfType<DebugScreen>() != null) foreach (var row in DebugScreen.rows.Where(r => r != "")) sb.Append("\n" + row);
             return sb.ToString();
         }
     }

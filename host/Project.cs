@@ -15,6 +15,8 @@ namespace Host
             SceneManager.Register("ADV", AdvScene.Build);
             AdvScene.Register();
             StagePrefabs.Register();
+            Bosses1.Register();
+            Bosses2.Register();
         }
     }
 }

@@ -25,6 +25,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         this.boss = boss;
         this.index = index;
+        colliedBallFunc = colliedBall;
 
         setFlashMaterial(UnityEngine.Object.Instantiate<UnityEngine.Material>(flashMaterial));
 

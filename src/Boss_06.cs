@@ -1613,7 +1613,7 @@ public class Boss_06 : BossStageEnemyBase {
 
     void setChildPatternN() {
         for (int i = 0; i < childList.Length; i++) {
-            childList[i].setPatternK();
+            childList[i].setPatternN();
         }
     }
 

@@ -57,16 +57,15 @@ public class ComboUI : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if( beginTime == 0.0f ) { return; }
-
 		if( pause() ) { return; }
+
+		elapsedTime += Time.deltaTime;
+		if( beginTime == 0.0f ) { return; }
 
 		float dif = elapsedTime - beginTime;
 		if( dif >= dispTimeSec ) {
 			HiddenUI();
 		}
-
-		elapsedTime += Time.deltaTime;
 	}
 
 	public void Set( int comboNum, int comboScore )

@@ -77,11 +77,14 @@ namespace Host
                 Gm(1, "Bumper", go =>
                 {
                     go.AddComponent<SpriteRenderer>(); go.AddComponent<Animator>(); go.AddComponent<CircleCollider2D>();
-                    return go.AddComponent<Bumper>().Set("anim", go).Set("popEffect", Hidden(New("PopEffect", go, typeof(SpriteRenderer))));
+                    var pop = Hidden(New("PopEffect", go, typeof(SpriteRenderer), typeof(Animator)));
+                    ClipKeys.Add(pop, ("", 0f, true), ("", 1f, false));
+                    return go.AddComponent<Bumper>().Set("anim", go).Set("popEffect", pop);
                 }),
                 Gm(2, "GMAccelPanel", go =>
                 {
                     go.AddComponent<SpriteRenderer>(); go.AddComponent<Animator>(); go.AddComponent<BoxCollider2D>().isTrigger = true;
+                    ClipKeys.Add(go, ("Start", 0f, true), ("End", 1f, false));
                     return go.AddComponent<GMAccelPanel>().Set("sprites", go).Set("boxCol", go).Set("anim", go);
                 }),
                 Gm(3, "StopWatch", go =>
@@ -123,23 +126,8 @@ namespace Host
         /// <summary>GameEnemyMgr.enemyPrefabList by Enemy.EnemyType: one prefab (the type comes from the master data).</summary>
         public static GameObject[] Enemies()
         {
-            var shot = Asset(() =>
-            {
-                var go = New("EBullet", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator), typeof(BallColCtrl), typeof(EBullet));
-                var burn = New("BurnCol", go, typeof(CircleCollider2D));
-                Layer(go, Layers.EBullet);
-                BallFields(go.GetComponent<EBullet>(), go, "eball").Set("burnCircleCol", burn).Set("EballImageAfter", Sprite("eball_after"));
-                return go;
-            });
-            var beam = Asset(() =>
-            {
-                var go = New("Beam", null);
-                var laser = New("Laser", go, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D));
-                laser.GetComponent<BoxCollider2D>().isTrigger = true;
-                Layer(go, Layers.LaserGun);
-                go.AddComponent<Beam>().Set("type", Beam.BeamType.Freez).Set("anim", new[] { laser });
-                return go;
-            });
+            var shot = EBullet();
+            var beam = BossCommon.Beam("Beam", Beam.BeamType.Freez);
             var enemy = Asset(() =>
             {
                 var go = New("Enemy", null, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(Enemy));
@@ -149,6 +137,17 @@ namespace Host
             });
             return Enumerable.Repeat(enemy, (int)Enemy.EnemyType.Count).ToArray();
         }
+
+        static GameObject s_ebullet;
+        /// <summary>The enemy (and boss) shot.</summary>
+        public static GameObject EBullet() => s_ebullet ??= Asset(() =>
+        {
+            var go = New("EBullet", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator), typeof(BallColCtrl), typeof(EBullet));
+            var burn = New("BurnCol", go, typeof(CircleCollider2D));
+            Layer(go, Layers.EBullet);
+            BallFields(go.GetComponent<EBullet>(), go, "eball").Set("burnCircleCol", burn).Set("EballImageAfter", Sprite("eball_after"));
+            return go;
+        });
 
         // The BallBase fields shared by the ball and the enemy shot; the afterimage is a prefab of its own.
         static T BallFields<T>(T b, GameObject go, string art) where T : BallBase

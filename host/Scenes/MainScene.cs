@@ -67,6 +67,7 @@ namespace Host
             var sysInit = Obj("GameSystemInit", (Transform)null, typeof(GameSystemInit));
             sysInit.GetComponent<GameSystemInit>().Set("gameInitObj", init).Set("itemBarObj", itemBar);
             Obj("Majo", (Transform)null, typeof(SpriteRenderer), typeof(Majo));
+            if (GameHost.DebugBuild) DebugObjects.Main(canvas, banner.gameObject, sys.GetComponent<GimmicMgr>());
         }
 
         static T Hud<T>(string name, GameObject canvas, string textField) where T : Component
@@ -106,6 +107,7 @@ namespace Host
         {
             var main = Ui("FlipperMain", canvas, typeof(FlipperMain));
             var go = Button("FlipperButton", main, () => { });
+            go.transform.localPosition = new Vector3(250f, 0f, 0f); // layout type A: right
             var fb = go.AddComponent<FlipperButton>();
             fb.Set("btFlipperImage", go).Set("onSprite", Sprite("flipper_bt_on")).Set("offSprite", Sprite("flipper_bt_off")).Set("button", go);
             main.GetComponent<FlipperMain>().buttonMain = go;

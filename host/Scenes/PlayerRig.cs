@@ -15,7 +15,7 @@ namespace Host
             cam.GetComponent<Camera>().orthographicSize = 5f;
 
             var landing = Obj("BallLanding", cam, typeof(BallLanding));
-            landing.transform.localPosition = new Vector3(0, 0, 10);
+            landing.transform.localPosition = new Vector3(0, -3.4f, 10);
             landing.GetComponent<BallLanding>().Set("spriteRendere", Obj("LandingImage", landing, typeof(SpriteRenderer)));
 
             var player = Obj("Player", cam, typeof(BoxCollider2D), typeof(GamePlayer), typeof(Combo));
@@ -48,6 +48,12 @@ namespace Host
             Wall("WallUp", 0, 4.58f, 6.6f, 0.2f, Layers.Wall);
             Wall("BottomKill", 0, -4.58f, 6.6f, 0.2f, Layers.Wall, typeof(BoxCollider2D), typeof(BottomKill));
             Wall("BGWall", 0, -5.2f, 8f, 0.2f, 0, typeof(BoxCollider2D), typeof(BGWall));
+            Wall("LandingLine", 0, -3.4f, 6.6f, 0.02f, Layers.BallLanding);    // the landing marker's ray stops here
+            GameObject.Find("LandingLine").GetComponent<BoxCollider2D>().isTrigger = true;
+            var mw = Obj("MovingWall", (Transform)null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(MovingWall)).GetComponent<MovingWall>();
+            mw.gameObject.layer = Layers.Wall;
+            (mw.startPos, mw.endPos, mw.wallSize) = (new Vector3(-2f, 3.6f, 0), new Vector3(2f, 3.6f, 0), new Vector2(0.64f, 0.16f));
+            (mw.gamestart_time, mw.start_end_time, mw.moveend_time, mw.end_start_time, mw.movestart_time) = (60, 120, 60, 120, 60); // frames
 
             var bgParent = Obj("BGParent", (Transform)null);
             Obj("StageBG", bgParent, typeof(SpriteRenderer));

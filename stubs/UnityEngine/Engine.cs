@@ -153,13 +153,15 @@ namespace UnityEngine
         // ---------------- the frame ----------------
         public static void Frames(int n) { for (int i = 0; i < n; i++) Step(); }
 
-        public static void Step()
+        /// <summary>One frame; contacts (the host's, or a test's) are reported after the physics step, as in Unity.</summary>
+        public static void Step(Action contacts = null)
         {
             SceneManagement.SceneManager.ProcessLoads();
             Time.BeginFrame();
             RunStarts();
             SendAll("FixedUpdate");
             foreach (var rb in Components<Rigidbody2D>()) rb.Simulate(Time.fixedDeltaTime);
+            contacts?.Invoke();
             SendAll("Update");
             RunStarts();
             RunCoroutines();

@@ -92,8 +92,30 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers = true;
-        /// <summary>Nothing is found: there is no physics scene.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -5) => default;
+        /// <summary>The nearest enabled collider (its bounds box) in layerMask that the ray enters within distance.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -5)
+        {
+            Vector3 o = origin, d = direction.normalized;
+            var best = default(RaycastHit2D);
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled || (layerMask & 1 << c.gameObject.layer) == 0 || c.isTrigger && !queriesHitTriggers) continue;
+                Bounds b = c.bounds;
+                float tin = 0f, tout = distance;
+                Vector2 n = -(Vector2)d;
+                for (int i = 0; i < 2 && tin <= tout; i++)
+                {
+                    if (Mathf.Abs(d[i]) < 1e-6f) { if (o[i] < b.min[i] || o[i] > b.max[i]) tin = float.MaxValue; continue; }
+                    float t1 = (b.min[i] - o[i]) / d[i], t2 = (b.max[i] - o[i]) / d[i];
+                    if (t1 > t2) (t1, t2) = (t2, t1);
+                    if (t1 > tin) { tin = t1; n = i == 0 ? new Vector2(-Mathf.Sign(d.x), 0) : new Vector2(0, -Mathf.Sign(d.y)); }
+                    tout = Mathf.Min(tout, t2);
+                }
+                if (tin > tout || best.collider != null && tin >= best.distance) continue;
+                best = new RaycastHit2D { collider = c, point = origin + (Vector2)d * tin, normal = n, distance = tin, fraction = tin / distance };
+            }
+            return best;
+        }
         public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 
         /// <summary>

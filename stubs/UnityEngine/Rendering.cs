@@ -173,6 +173,7 @@ namespace UnityEngine
         internal void SetLive(bool live)
         {
             if (live && !m_live) m_time = 0;
+            else if (!live && m_live) m_state = "";    // keepAnimatorStateOnDisable is false: back to the default state
             m_live = live;
         }
         internal void Advance(float dt) { if (m_enabled && m_live) m_time += dt * speed; }

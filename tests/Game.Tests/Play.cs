@@ -52,9 +52,9 @@ static class Play
 
     /// <summary>Jumps to a stage as the debug stage select does (UserData.StageId, start mode STAGE, scene Main),
     /// plays through its story and waits until the player can start the game.</summary>
-    public static void ToStage(int stageId, int charaId = 0)
+    public static void ToStage(int stageId, int charaId = 0, bool debug = false)
     {
-        Start();
+        Start(debug);
         UserData.PlayCharaInfo = Chara(charaId);
         UserData.StageId = stageId;
         UserData.StartupMode = (int)Def.MODE.INGAME_STAGE;

@@ -1,0 +1,53 @@
+// The development build's debug objects (host --debug). Title: the story launcher (AdvDebug) and the sound test
+// with a debug screen. Main: the stage select (grid, keys Z X C V B), the FPS count, the debug flags, Operation's panel.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    static class DebugObjects
+    {
+        public static void Title()
+        {
+            Obj("AdvDebug", (Transform)null, typeof(AdvDebug));
+            var test = Obj("DbgSoundTest", (Transform)null, typeof(DebugScreen), typeof(DbgSoundTest));
+            test.GetComponent<DbgSoundTest>().prefab = Engine.BuildAsset(() => Obj("SoundTestObj", (Transform)null, typeof(SpriteRenderer)));
+        }
+
+        public static void Main(GameObject canvas, GameObject banner, GimmicMgr gimmicks)
+        {
+            Obj("DebugInfo", (Transform)null, typeof(DebugInfo), typeof(FPSCount));
+            var select = Obj("DbgStageSelect", (Transform)null, typeof(DbgStageSelect)).GetComponent<DbgStageSelect>();
+            select.bossBurnObj = BossCommon.Burning;
+            select.dispWorldIdObj = banner;
+            select.Set("switchPrefab", gimmicks.GetPrefab(4))
+                .Set("potBonusPrefab", Engine.BuildAsset(() => Obj("PotBonus", (Transform)null, typeof(SpriteRenderer), typeof(Animator))));
+
+            var op = Ui("Operation", canvas).AddComponent<Operation>();
+            GameObject Label(string name, GameObject parent)
+            {
+                var go = Ui(name, parent);
+                Ui("text", go, typeof(Text));
+                return go;
+            }
+            op.onoff = true;
+            op.operation = Label("OperationPanel", op.gameObject);
+            op.speedtype = Label("SpeedType", op.operation);
+            op.arrowtype = Label("ArrowType", op.operation);
+            Ui("SpeedAdd", op.speedtype, typeof(Image), typeof(PressTrigger)).GetComponent<PressTrigger>().Set(op.ButtonSpeedAddSet, op.ButtonSpeedAddOff);
+            Ui("SpeedSub", op.speedtype, typeof(Image), typeof(PressTrigger)).GetComponent<PressTrigger>().Set(op.ButtonSpeedSubSet, op.ButtonSpeedSubOff);
+        }
+    }
+
+    /// <summary>Unity's EventTrigger as the speed buttons use it: pointer down and pointer up call the scene's listeners.</summary>
+    class PressTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public UnityEvent down = new UnityEvent(), up = new UnityEvent();
+        public void Set(UnityAction onDown, UnityAction onUp) { down.AddListener(onDown); up.AddListener(onUp); }
+        public void OnPointerDown(PointerEventData e) => down.Invoke();
+        public void OnPointerUp(PointerEventData e) => up.Invoke();
+    }
+}
