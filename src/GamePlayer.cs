@@ -53,13 +53,6 @@ public class GamePlayer : MonoBehaviour {
 		}
 	}
 
-	// フリッパーボタンの押下 (UIイベントで FlipperButton.flipperButtonDown と一緒に呼ぶ)
-	public void flipperButtonDown() {
-		if (isPlay()) {
-			pushFlipper();
-		}
-	}
-
 	void pushFlipper() {
 		flipper.openFlipper();
 		if (!isGameStart) {

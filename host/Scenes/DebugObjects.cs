@@ -1,8 +1,6 @@
 // The development build's debug objects (host --debug). Title: the story launcher (AdvDebug) and the sound test
 // with a debug screen. Main: the stage select (grid, keys Z X C V B), the FPS count, the debug flags, Operation's panel.
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -40,14 +38,5 @@ namespace Host
             Ui("SpeedAdd", op.speedtype, typeof(Image), typeof(PressTrigger)).GetComponent<PressTrigger>().Set(op.ButtonSpeedAddSet, op.ButtonSpeedAddOff);
             Ui("SpeedSub", op.speedtype, typeof(Image), typeof(PressTrigger)).GetComponent<PressTrigger>().Set(op.ButtonSpeedSubSet, op.ButtonSpeedSubOff);
         }
-    }
-
-    /// <summary>Unity's EventTrigger as the speed buttons use it: pointer down and pointer up call the scene's listeners.</summary>
-    class PressTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
-    {
-        public UnityEvent down = new UnityEvent(), up = new UnityEvent();
-        public void Set(UnityAction onDown, UnityAction onUp) { down.AddListener(onDown); up.AddListener(onUp); }
-        public void OnPointerDown(PointerEventData e) => down.Invoke();
-        public void OnPointerUp(PointerEventData e) => up.Invoke();
     }
 }

@@ -106,9 +106,10 @@ namespace Host
         static FlipperButton FlipperButtonUi(GameObject canvas)
         {
             var main = Ui("FlipperMain", canvas, typeof(FlipperMain));
-            var go = Button("FlipperButton", main, () => { });
+            var go = Ui("FlipperButton", main, typeof(Image), typeof(Button), typeof(PressTrigger));
             go.transform.localPosition = new Vector3(250f, 0f, 0f); // layout type A: right
             var fb = go.AddComponent<FlipperButton>();
+            go.GetComponent<PressTrigger>().Set(fb.flipperButtonDown, fb.flipperButtonUp);
             fb.Set("btFlipperImage", go).Set("onSprite", Sprite("flipper_bt_on")).Set("offSprite", Sprite("flipper_bt_off")).Set("button", go);
             main.GetComponent<FlipperMain>().buttonMain = go;
             return fb;
