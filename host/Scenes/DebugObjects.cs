@@ -8,14 +8,14 @@ namespace Host
 {
     static class DebugObjects
     {
-        public static void Title()
+        public static void InTitle()
         {
             Obj("AdvDebug", (Transform)null, typeof(AdvDebug));
             var test = Obj("DbgSoundTest", (Transform)null, typeof(DebugScreen), typeof(DbgSoundTest));
             test.GetComponent<DbgSoundTest>().prefab = Engine.BuildAsset(() => Obj("SoundTestObj", (Transform)null, typeof(SpriteRenderer)));
         }
 
-        public static void Main(GameObject canvas, GameObject banner, GimmicMgr gimmicks)
+        public static void InMain(GameObject canvas, GameObject banner, GimmicMgr gimmicks)
         {
             Obj("DebugInfo", (Transform)null, typeof(DebugInfo), typeof(FPSCount));
             var select = Obj("DbgStageSelect", (Transform)null, typeof(DbgStageSelect)).GetComponent<DbgStageSelect>();

@@ -67,7 +67,7 @@ namespace Host
             var sysInit = Obj("GameSystemInit", (Transform)null, typeof(GameSystemInit));
             sysInit.GetComponent<GameSystemInit>().Set("gameInitObj", init).Set("itemBarObj", itemBar);
             Obj("Majo", (Transform)null, typeof(SpriteRenderer), typeof(Majo));
-            if (GameHost.DebugBuild) DebugObjects.Main(canvas, banner.gameObject, sys.GetComponent<GimmicMgr>());
+            if (GameHost.DebugBuild) DebugObjects.InMain(canvas, banner.gameObject, sys.GetComponent<GimmicMgr>());
         }
 
         static T Hud<T>(string name, GameObject canvas, string textField) where T : Component

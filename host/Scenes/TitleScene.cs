@@ -32,7 +32,7 @@ namespace Host
             Button("Achievement", main, menu.OnClickAchievement);
             Obj("MenuManager", (Transform)null, typeof(MenuManager)).GetComponent<MenuManager>()
                 .Set("menuMainObj", main).Set("menuMainHeaderObj", header).Set("menuMainFooterObj", footer);
-            if (GameHost.DebugBuild) DebugObjects.Title();
+            if (GameHost.DebugBuild) DebugObjects.InTitle();
         }
     }
 }
