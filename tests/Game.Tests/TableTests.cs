@@ -46,4 +46,18 @@ public class TableTests
         Assert.Equal((int)StageDataTable.ClearType.DestroyBoss, last.clearType);
         Assert.Equal("block_1_1.txt", StageDataTable.Get(99).blockFName);
     }
+
+    [Fact]
+    public void BlockInfoTable_gives_one_row_per_block_kind_and_row_0_out_of_range()
+    {
+        Load<BlockInfoTable>();
+        Assert.Equal(4, BlockInfoTable.GetNum());
+        Assert.Equal((int)BlockEnum.HPType.ETERNAL, BlockInfoTable.Get(1).hpType);
+        Assert.False(BlockInfoTable.Get(1).flgStageClear);
+        Assert.Equal(2, BlockInfoTable.Get(2).hp);
+        Assert.Equal((int)BlockEnum.BlockType.BIG, BlockInfoTable.Get(3).type);
+        Assert.Equal(0, BlockInfoTable.Get(3).brokenCreateId);
+        Assert.Equal(-1, BlockInfoTable.Get(0).brokenCreateId);
+        Assert.Equal(BlockInfoTable.Get(0).type, BlockInfoTable.Get(99).type);
+    }
 }
