@@ -3,7 +3,7 @@ using UnityEngine;
 // 有効になると Animator の既定ステートを再生し、終わると isEnd
 public class AnmEndCtrl : MonoBehaviour {
 
-	Animator anim;
+	protected Animator anim;
 
 	void Awake() {
 		anim = GetComponent<Animator>();
