@@ -1,5 +1,5 @@
 // The start: does the Unity player's part. Registers the scenes and prefabs, loads Title, steps frames and turns
-// the commands (frames, click, key, drag, hit, trigger, state) into input and contacts; returns what the game logged.
+// the commands (frames, click, key, drag, hit, trigger, state, show) into input and contacts; returns what the game logged.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -7,6 +7,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -40,7 +41,7 @@ namespace Host
             string shown;
             try { shown = Command(a[0], a.Skip(1).ToArray()); }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
-            { shown = "usage: frames N | click NAME | hold NAME N | key KEY [N] | drag DX DY [N] | hit A B [stay|exit] | trigger A B [stay|exit] | state | quit"; }
+            { shown = "usage: frames N | click NAME | hold NAME N | key KEY [N] | drag DX DY [N] [NAME] | hit A B [stay|exit] | trigger A B [stay|exit] | state | show NAME | quit"; }
             var log = Flush();
             return shown == null ? log : log + shown + "\n";
         }
@@ -79,7 +80,8 @@ namespace Host
                     Engine.Step();
                     return $"held {a[0]}";
                 case "drag":
-                    return Drag(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), a.Length > 2 ? int.Parse(a[2]) : 10);
+                    return Drag(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), a.Length > 2 ? int.Parse(a[2]) : 10,
+                        a.Length > 3 ? string.Join(" ", a.Skip(3)) : null);
                 case "hit":
                 case "trigger":
                     GameObject x = Find(a[0]), y = Find(a[1]);
@@ -96,6 +98,9 @@ namespace Host
                     return met ? $"{cmd} {a[0]} {a[1]}" : "no enabled collider on one side";
                 case "state":
                     return State();
+                case "show":
+                    var drawn = Find(string.Join(" ", a));
+                    return drawn != null ? Show(drawn.transform) : $"not found: {string.Join(" ", a)}";
                 default:
                     throw new FormatException();
             }
@@ -133,19 +138,22 @@ namespace Host
             if (into < 0) rb.velocity -= 2f * into * n;
         }
 
+        /// <summary>Where the object is on the screen: a world object through the main camera, a UI object from the
+        /// screen's centre (the canvas's origin), one unit a pixel.</summary>
         static Vector2 Screen(GameObject go)
         {
             var cam = Camera.main;
             return cam != null && !(go.transform is RectTransform) ? (Vector2)cam.WorldToScreenPoint(go.transform.position)
-                : new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+                : new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f) + (Vector2)go.transform.position;
         }
 
-        /// <summary>A drag on the touch panel by (dx, dy) screen pixels, spread over steps frames (10 unless told).</summary>
-        static string Drag(float dx, float dy, int steps)
+        /// <summary>A drag by (dx, dy) screen pixels, spread over steps frames (10 unless told): on the touch panel, or
+        /// from the centre of the named UI object.</summary>
+        static string Drag(float dx, float dy, int steps, string name)
         {
-            var panel = UnityEngine.Object.FindObjectOfType<GameTouchPanel>();
-            if (panel == null) return "no touch panel";
-            var data = EventSystem.Press(panel.gameObject, new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 3f));
+            var target = name != null ? Find(name) : UnityEngine.Object.FindObjectOfType<GameTouchPanel>()?.gameObject;
+            if (target == null) return name != null ? $"not found: {name}" : "no touch panel";
+            var data = EventSystem.Press(target, name != null ? Screen(target) : new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 3f));
             if (data == null) return "no event system takes the drag";
             for (int i = 0; i < steps; i++) { EventSystem.DragBy(data, new Vector2(dx, dy) / steps); Engine.Step(); }
             EventSystem.Lift(data);
@@ -169,6 +177,29 @@ namespace Host
                 if (bb != null) sb.Append($" | boss {bb.name} {bb.Hp:0.#}/{bb.HpMax:0.#}");
             }
             if (DebugBuild && UnityEngine.Object.FindObjectOfType<DebugScreen>() != null) foreach (var row in DebugScreen.rows.Where(r => r != "")) sb.Append("\n" + row);
+            return sb.ToString();
+        }
+
+        /// <summary>What a screen would draw of the object: it and each object under it, one line each, with its path and
+        /// its Text's text, sprite, Image fill, Slider value and Animator state; an object that is off shows as inactive.</summary>
+        static string Show(Transform t)
+        {
+            var sb = new StringBuilder();
+            for (var p = t; p != null; p = p.parent) sb.Insert(0, p == t ? p.name : p.name + "/");
+            var go = t.gameObject;
+            if (!go.activeSelf) return sb.Append(" | inactive").ToString();
+            var text = go.GetComponent<Text>();
+            if (text != null) sb.Append(" | text " + text.text.Replace("\n", " "));
+            var sr = go.GetComponent<SpriteRenderer>();
+            var image = go.GetComponent<Image>();
+            var sprite = sr != null ? sr.sprite : image?.sprite;
+            if (sprite != null) sb.Append(" | sprite " + sprite.name);
+            if (image != null && image.type == Image.Type.Filled) sb.Append($" | fill {image.fillAmount:0.###}");
+            var slider = go.GetComponent<Slider>();
+            if (slider != null) sb.Append($" | value {slider.value:0.###}");
+            var anim = go.GetComponent<Animator>();
+            if (anim != null && anim.CurrentState != "") sb.Append(" | anim " + anim.CurrentState);
+            foreach (Transform child in t) sb.Append("\n" + Show(child));
             return sb.ToString();
         }
     }

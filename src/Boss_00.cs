@@ -5,7 +5,7 @@ public class Boss_00 : BossStageEnemyBase
 {
 	private const int MAIN = 0;
 	// 子の行動時間(Boss_00Child の各パターンの最長)
-	private const float POP_TIME = 1.75f;
+	private const float POP_TIME = 2f;
 	private const float PATTERN_B_TIME = 33f;
 	private const float PATTERN_C_TIME = 48.35f;
 	// パターン終了時の子の配置入れ替え(Boss_00Child.moveEnd)

@@ -10,6 +10,10 @@ public class DebugScreen : MonoBehaviour {
 		rows[row] = text;
 	}
 
+	void OnDestroy() {
+		rows.Clear();
+	}
+
 	void OnGUI() {
 		for( int i = 0; i < rows.Count; ++i ) {
 			GUI.Label(new Rect(10, 10 + i * 20, Screen.width, 20), rows[i]);

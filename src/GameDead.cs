@@ -37,6 +37,8 @@ public class GameDead : MonoBehaviour {
 			continueEffect.EndEffect();
 			if (flgContinue) {
 				GameSystem.instance.SetPlayerNum(0, ConfigTable.GetPlayerNum());
+			} else {
+				GlobalSingleton<AdsManager>.Instance.HideAdmobBanner();
 			}
 		}
 		Debug.Log("[dead] " + (flgContinue ? "restart, lives " + GameSystem.instance.GetPlayerNum(0) : "to title"));

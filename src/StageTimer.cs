@@ -92,6 +92,7 @@ public class StageTimer : MonoBehaviour {
 		state 		= STATE.STAY;
 		stageTime 	= stageSec;
 		timer 		= 0.0f;
+		addcount	= 0;
 
 		if(isResetElapsedTime == true) {
 			elapsedTime	= 0.0f;

@@ -33,15 +33,15 @@ namespace Host
         static Material Flash => s_flash ??= Engine.BuildAsset(() => new Material((Shader)null) { name = "BossFlash" });
 
         static GameObject s_hit;
-        /// <summary>The ball-hit effect (states hit_0..hit_9 on its Animator).</summary>
-        static GameObject Hit => s_hit ??= Asset(() => Obj("BossHit", (Transform)null, typeof(SpriteRenderer), typeof(Animator)));
+        /// <summary>The ball-hit effect (states hit_0..hit_9 on its Animator), a pooled one-shot that switches itself off.</summary>
+        static GameObject Hit => s_hit ??= Asset(() => Obj("BossHit", (Transform)null, typeof(SpriteRenderer), typeof(Animator), typeof(BossBurnAnm)));
 
         static GameObject s_gauge;
         /// <summary>The HP gauge put under the UI root (BossHPGauge: fillAmount of its Image).</summary>
         public static BossHPGauge Gauge => (s_gauge ??= Asset(() =>
         {
             var g = Ui("BossHPGauge", null, typeof(BossHPGauge));
-            g.GetComponent<BossHPGauge>().Set("imgGauge", Ui("Gauge", g, typeof(Image)));
+            g.GetComponent<BossHPGauge>().Set("imgGauge", Ui("Gauge", g, typeof(Image)).GetComponent<Image>().Set("type", Image.Type.Filled));
             return g;
         })).GetComponent<BossHPGauge>();
 

@@ -1,5 +1,6 @@
 // The development build's debug objects (host --debug). Title: the story launcher (AdvDebug) and the sound test
-// with a debug screen. Main: the stage select (grid, keys Z X C V B), the FPS count, the debug flags, Operation's panel.
+// with a debug screen. Main: the stage select (grid, keys Z X C V B), the FPS count on a debug screen, the debug flags,
+// Operation's panel.
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Build;
@@ -17,7 +18,7 @@ namespace Host
 
         public static void InMain(GameObject canvas, GameObject banner, GimmicMgr gimmicks)
         {
-            Obj("DebugInfo", (Transform)null, typeof(DebugInfo), typeof(FPSCount));
+            Obj("DebugInfo", (Transform)null, typeof(DebugInfo), typeof(FPSCount), typeof(DebugScreen));
             var select = Obj("DbgStageSelect", (Transform)null, typeof(DbgStageSelect)).GetComponent<DbgStageSelect>();
             select.bossBurnObj = BossCommon.Burning;
             select.dispWorldIdObj = banner;

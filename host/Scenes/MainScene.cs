@@ -17,7 +17,7 @@ namespace Host
             Obj("Tables", (Transform)null, typeof(GMActTable), typeof(StageObjectLayoutTable), typeof(GimmicDataTable),
                 typeof(MajoDataTable), typeof(BossTable), typeof(EnemyDataTable));
             var sys = Obj("GameSystem", (Transform)null, typeof(GameSystem), typeof(StartFallList), typeof(GimmicMgr),
-                typeof(ItemMgr), typeof(MajoMgr), typeof(PCBulletAndBallMgr), typeof(InputEx), typeof(DebugScreen));
+                typeof(ItemMgr), typeof(MajoMgr), typeof(PCBulletAndBallMgr), typeof(InputEx));
             sys.GetComponent<GimmicMgr>().Set("prefabList", StagePrefabs.Gimmicks());
             sys.GetComponent<ItemMgr>().Set("itemPrefabList", StagePrefabs.Items());
             Obj("EventSystem", (Transform)null, typeof(EventSystem));
@@ -31,6 +31,7 @@ namespace Host
             var lives = Hud<PlayerNum>("PlayerNum", canvas, "txtNum").Set("imgChara", Ui("Chara", canvas, typeof(Image)));
             canvas.AddComponent<StageUIMgr>().Set("playerNum", lives);
             var banner = Hud<GameStartDispStageID>("StageID", canvas, "txtStage");
+            banner.gameObject.SetActive(false);
             var result = Hud<StageResultManager>("Result", canvas, "txtTime").Set("txtPlayerNum", Ui("ResultLives", canvas, typeof(Text)));
             result.gameObject.SetActive(false);
             var itemBar = ItemBarUi(canvas);
@@ -83,7 +84,7 @@ namespace Host
             var bar = Ui("ItemBar", canvas, typeof(Image), typeof(ItemBar));
             var icons = new Image[9];
             for (int i = 0; i < icons.Length; i++) icons[i] = Ui("Icon" + i, bar, typeof(Image)).GetComponent<Image>();
-            bar.GetComponent<ItemBar>().Set("imgMeter", Ui("Meter", bar, typeof(Image))).Set("imgItemBar", bar).Set("imgIcon", icons);
+            bar.GetComponent<ItemBar>().Set("imgMeter", Ui("Meter", bar, typeof(Image)).GetComponent<Image>().Set("type", Image.Type.Filled)).Set("imgItemBar", bar).Set("imgIcon", icons);
             return bar;
         }
 

@@ -1,7 +1,9 @@
 // Stand-in for the Google Mobile Ads (AdMob) Unity plugin, old event API: namespace GoogleMobileAds.Api.
 // No network and nothing paid for: an ad loads at once (a banner shows when loaded, as AdMob's do; a handler
 // added after the load still hears OnAdLoaded), Show/Hide set Visible, and an interstitial closes as soon as it shows.
+// A banner reports each change of its visibility, and its destruction, as the device would show it ("[ads] banner ID shown").
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -28,16 +30,21 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         EventHandler<EventArgs> m_onAdLoaded;
-        bool m_loaded;
+        readonly string m_adUnitId;
+        bool m_loaded, m_visible;
 
         public event EventHandler<EventArgs> OnAdLoaded
         {
             add { m_onAdLoaded += value; if (m_loaded) value(this, EventArgs.Empty); }
             remove { m_onAdLoaded -= value; }
         }
-        public bool Visible { get; private set; }
+        public bool Visible
+        {
+            get => m_visible;
+            private set { if (value != m_visible) Debug.Log($"[ads] banner {m_adUnitId} {(value ? "shown" : "hidden")}"); m_visible = value; }
+        }
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { m_adUnitId = adUnitId; }
         public void LoadAd(AdRequest request)
         {
             m_loaded = true;
@@ -46,7 +53,11 @@ namespace GoogleMobileAds.Api
         }
         public void Show() { Visible = true; }
         public void Hide() { Visible = false; }
-        public void Destroy() { Visible = false; m_loaded = false; }
+        public void Destroy()
+        {
+            m_visible = m_loaded = false;
+            Debug.Log($"[ads] banner {m_adUnitId} destroyed");
+        }
     }
 
     public class InterstitialAd

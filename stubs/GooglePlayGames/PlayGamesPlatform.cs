@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plugin for Unity: GooglePlayGames.PlayGamesPlatform.
 // The local user signs in at once; reports are kept (read-only for tests) and succeed only while signed in.
+// Each report is printed with its outcome ("[gpgs] score 1080 LEADERBOARD_ID", "[gpgs] score refused: signed out").
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,13 +33,16 @@ namespace GooglePlayGames
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             if (authenticated) m_achievements[achievementID] = progress;
+            Report("achievement", achievementID + " " + progress);
             callback?.Invoke(authenticated);
         }
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             if (authenticated && (!m_scores.TryGetValue(board, out var best) || score > best)) m_scores[board] = score;
+            Report("score", score + " " + board);
             callback?.Invoke(authenticated);
         }
+        void Report(string what, string report) => Debug.Log($"[gpgs] {what} " + (authenticated ? report : "refused: signed out"));
         public void ShowAchievementsUI() { Debug.Log("[gpgs] achievements UI"); }
         public void ShowLeaderboardUI() { Debug.Log("[gpgs] leaderboard UI"); }
     }

@@ -188,7 +188,9 @@ namespace UnityEngine.UI
         bool IsActive() => isActiveAndEnabled;
     }
 
-    public class Slider : Selectable
+    /// <summary>A press sets the value from the pointer's place along the slider's width, a drag moves it
+    /// (the canvas's origin is the screen's centre, one unit a pixel, as the host places UI pointers).</summary>
+    public class Slider : Selectable, IPointerDownHandler, IDragHandler
     {
         [Serializable] public class SliderEvent : Events.UnityEvent<float> { }
         public float minValue = 0f, maxValue = 1f;
@@ -206,6 +208,14 @@ namespace UnityEngine.UI
                 m_value = v;
                 onValueChanged.Invoke(v);
             }
+        }
+        public void OnPointerDown(PointerEventData eventData) => Move(eventData);
+        public void OnDrag(PointerEventData eventData) => Move(eventData);
+        void Move(PointerEventData eventData)
+        {
+            if (!IsInteractable()) return;
+            var r = ((RectTransform)transform).rect;
+            value = Mathf.Lerp(minValue, maxValue, (eventData.position.x - Screen.width / 2f - transform.position.x - r.x) / r.width);
         }
     }
 

@@ -88,6 +88,8 @@ public class Bosses1Tests
         HitUntil(boss, () => boss.Hp <= 4.5f, "30% HP");
         Assert.Equal("Fast", State());
         Assert.Equal(boss.Hp / 15f, Gauge.fillAmount, 3);
+        Play.Frames(60);
+        Assert.DoesNotContain(All<Transform>(), t => t.name == "BossHit(Clone)");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -99,6 +101,7 @@ public class Bosses1Tests
         Play.Until(() => All<Boss_00Child>().Count(h => h.GetComponent<Collider2D>().enabled) == 4, 300, "heads out");
         var boss = Play.Find<Boss_00>("Boss_00(Clone)");
         var head = All<Boss_00Child>()[0];
+        Play.Until(() => head.transform.Find("Body").GetComponent<Animator>().CurrentState == "Pop", 180, "the head's Pop");
         HitUntil(head, () => head.Hp <= 0f, "head dead");
         Assert.Equal(15f, boss.Hp);
         Assert.Contains("[sound] Effect112", Play.Log);

@@ -91,13 +91,15 @@ public class DebugToolTests
     {
         SetSpeed(100);
         Play.ToStage(0, debug: true);
-        var speed = Play.Find<Text>("Canvas/Operation/OperationPanel/SpeedType/text");
-        Assert.StartsWith("スピード\n10.0\n", speed.text);
+        const string speed = "SpeedType/text | text スピード ";
+        Assert.Contains(speed + "10.0 ", Play.Run("show Operation"));
         Play.Run("hold SpeedAdd 1");
-        Assert.StartsWith("スピード\n10.1\n", speed.text);
+        Assert.Contains(speed + "10.1 ", Play.Run("show Operation"));
         Play.Run("hold SpeedSub 1");
-        Assert.StartsWith("スピード\n10.0\n", speed.text);
-        Assert.Contains("\nFPS:60.0", Play.Run("state"));
+        Assert.Contains(speed + "10.0 ", Play.Run("show Operation"));
+        var state = Play.Run("state");
+        Assert.Contains("\nFPS:60.0", state);
+        Assert.DoesNotContain("Sound Test", state);
     }
 
     [Fact]

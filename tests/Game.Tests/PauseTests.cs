@@ -70,22 +70,20 @@ public class PauseTests
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
-    static BannerView Bottom() => GlobalSingleton<AdsManager>.Instance.Get<BannerView>("bannerView");
+    /// <summary>The banner's last line in the output: shown, hidden or destroyed.</summary>
+    public static string Banner(string log, string id) => log.Split('\n').Last(l => l.StartsWith($"[ads] banner {id} ")).Substring(14 + id.Length);
     static BannerView Middle() => Play.Find<MiddleBanner>("Canvas").Get<BannerView>("MiddleBannerView");
 
     [Fact]
     public void J33_the_bottom_banner_shows_in_play_and_the_pause_menu_swaps_it_for_the_middle_banner_and_back()
     {
         Play.ToStage(0);
-        Assert.True(Bottom().Visible);
-        Assert.False(Middle().Visible);
+        Assert.Equal(("shown", "hidden"), (Banner(Play.Log, "BANNER_ID"), Banner(Play.Log, "MIDDLE_BANNER_ID")));
         Play.StartGame();
         Play.Run("click PauseButton");
-        Assert.False(Bottom().Visible);
-        Assert.True(Middle().Visible);
+        Assert.Equal(("hidden", "shown"), (Banner(Play.Log, "BANNER_ID"), Banner(Play.Log, "MIDDLE_BANNER_ID")));
         Play.Run("click Continue", "frames 180");
-        Assert.True(Bottom().Visible);
-        Assert.False(Middle().Visible);
+        Assert.Equal(("shown", "hidden"), (Banner(Play.Log, "BANNER_ID"), Banner(Play.Log, "MIDDLE_BANNER_ID")));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -122,9 +120,12 @@ public class PauseTests
         Playing();
         Play.Run("click PauseButton", "click OptionOpen");
         Play.Find<Slider>("BgmVolume").value = 0.25f;
-        Play.Find<Slider>("SeVolume").value = 0.5f;
+        Play.Run("drag -100 0 10 SeVolume");
         Assert.Equal(0.25f, AudioManager.getBgmVolume());
-        Assert.Equal(0.5f, AudioManager.getSeVolume());
+        Assert.Equal(0f, AudioManager.getSeVolume());
+        Play.Run("click OptionClose", "click Continue", "frames 180");
+        Assert.DoesNotContain("[sound]", Play.Run("hit Ball Block0"));
+        Play.Run("click PauseButton", "click OptionOpen");
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.loop && s.volume == 0.25f);
         var button = GameObject.Find("FlipperMain").transform.Find("FlipperButton");
         float x = button.localPosition.x;

@@ -196,6 +196,12 @@ public class PlayTests
         Assert.Equal(GameSystem.GameState.DEAD, GameSystem.instance.GetGameStatus());
         Assert.NotNull(GameObject.Find("GameDead"));
         Play.Until(() => Play.Log.Contains("[dead] restart, lives 2"), what: "a life used");
+        Play.Until(() => UnityEngine.SceneManagement.SceneManager.Loaded.Contains("ADV"), what: "the stage's story again");
+        Play.SkipStory();
+        Play.Until(() => GameObject.Find("GameUpdate") != null, what: "stage restarted");
+        Play.StartGame();
+        Play.Frames(61);
+        Assert.Equal("119", Shown("TimeText").text);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

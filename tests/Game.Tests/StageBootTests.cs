@@ -18,6 +18,8 @@ public class StageBootTests
         Assert.Equal("1-1", Play.Find<Text>("WorldNoText").text);
         Assert.Contains("[sound] BGM01 (loop)", Play.Log);
         Assert.NotNull(GameEnemyMgr.Instance);
+        Assert.Contains("Canvas/StageID | inactive", Play.Run("show Canvas"));
+        Assert.Null(Object.FindObjectOfType<DebugScreen>());
         Play.Frames(60);
         Assert.Equal(120f, StageTimer.instance.GetRemainTime());
         Play.StartGame();

@@ -71,6 +71,7 @@ public class StageEndTests
         ResultShown();
         Play.Run("key Mouse0");
         Play.Until(() => Play.Find<Text>("TalkMsg")?.text == "The witch is gone. The world is free again!", what: "ending story");
+        Assert.True(GameObject.Find("Chara1").transform.localPosition.z < GameObject.Find("Chara0").transform.localPosition.z);
         Play.SkipStory();
         Play.Until(() => SceneManager.Loaded.SequenceEqual(new[] { "Title" }), what: "Title");
         Assert.DoesNotContain("[ads] interstitial", Play.Log);
@@ -163,6 +164,7 @@ public class StageEndTests
         Play.Run("frames 15", "click No", "frames 10");
         Play.Until(() => SceneManager.Loaded.SequenceEqual(new[] { "Title" }), what: "Title");
         Assert.Contains("[dead] to title", Play.Log);
+        Assert.Equal("hidden", PauseTests.Banner(Play.Log, "BANNER_ID"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
