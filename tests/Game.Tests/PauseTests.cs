@@ -71,7 +71,11 @@ public class PauseTests
     }
 
     /// <summary>The banner's last line in the output: shown, hidden or destroyed.</summary>
-    public static string Banner(string log, string id) => log.Split('\n').Last(l => l.StartsWith($"[ads] banner {id} ")).Substring(14 + id.Length);
+    public static string Banner(string log, string id)
+    {
+        var line = $"[ads] banner {id} ";
+        return log.Split('\n').Last(l => l.StartsWith(line)).Substring(line.Length);
+    }
     static BannerView Middle() => Play.Find<MiddleBanner>("Canvas").Get<BannerView>("MiddleBannerView");
 
     [Fact]
