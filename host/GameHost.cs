@@ -66,16 +66,18 @@ namespace Host
                     return $"clicked {a[0]}";
                 case "key":
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), a[0], true);
+                    int keyFrames = a.Length > 1 ? int.Parse(a[1]) : 1;
                     Input.Hold(key);
-                    Engine.Frames(a.Length > 1 ? int.Parse(a[1]) : 1);
+                    Engine.Frames(keyFrames);
                     Input.Release(key);
                     Engine.Step();
                     return null;
                 case "hold":
                     var pressed = Find(a[0]);
+                    int holdFrames = int.Parse(a[1]);
                     var held = pressed != null ? EventSystem.Press(pressed, Screen(pressed)) : null;
                     if (held == null) return $"nothing to hold: {a[0]}";
-                    Engine.Frames(int.Parse(a[1]));
+                    Engine.Frames(holdFrames);
                     EventSystem.Lift(held);
                     Engine.Step();
                     return $"held {a[0]}";

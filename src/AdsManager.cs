@@ -39,6 +39,7 @@ public class AdsManager : GlobalSingleton<AdsManager> {
 	void RequestInterstitial() {
 		interstitial = new InterstitialAd("INTERSTITIAL_ID");
 		interstitial.OnAdClosed += (sender, e) => {
+			interstitial.Destroy();
 			RequestInterstitial();
 			if (m_delCloseAd != null) {
 				m_delCloseAd();

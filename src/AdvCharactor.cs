@@ -73,12 +73,14 @@ public class AdvCharactor : MonoBehaviour
 		body.sprite		= this.charaInfo.bodySprite[0];
 		if( this.charaInfo.eyeSprites.Length >= 1 ) {
 			eye.sprite		= this.charaInfo.eyeSprites[0];
+			eye.gameObject.SetActive( true );
 		}
 		else {
 			eye.gameObject.SetActive( false );
 		}
 		if( this.charaInfo.mouthSprites.Length >= 1 ) {
 			mouth.sprite	= this.charaInfo.mouthSprites[0];
+			mouth.gameObject.SetActive( true );
 		}
 		else {
 			mouth.gameObject.SetActive( false );
@@ -210,6 +212,8 @@ public class AdvCharactor : MonoBehaviour
 				gameObject.SetActive( false );
 			}
 			else {
+				eye.gameObject.SetActive( charaInfo.eyeSprites.Length >= 1 );
+				mouth.gameObject.SetActive( charaInfo.mouthSprites.Length >= 1 );
 				setEyeAnimation( true );
 			}
 
@@ -413,7 +417,7 @@ public class AdvCharactor : MonoBehaviour
 
 	private void getMouthPattern( out int []patten, float talkTime )
 	{
-		patten	= new int[Mathf.FloorToInt( talkTime / mouthAnimFrameTime )];
+		patten	= new int[Mathf.Max( 1, Mathf.FloorToInt( talkTime / mouthAnimFrameTime ) )];
 		patten[0]	= 1;
 
 		for( int i=1; i<patten.Length-1; ++i ) {

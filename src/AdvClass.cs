@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AdvClass
 {
@@ -304,7 +305,7 @@ public class AdvClass
 	public static float convTextToFloat( string str )
 	{
 		float	retVal	= 0.0f;
-		bool	result	= float.TryParse( str, out retVal );
+		bool	result	= float.TryParse( str, NumberStyles.Float, CultureInfo.InvariantCulture, out retVal );
 		if( !result ) {
 			retVal	= 0.0f;
 		}

@@ -15,11 +15,11 @@ public class AdvDebug : MonoBehaviour
 		isAdvPlay	= true;
 
 		// 画面管理待ち
-		if( !ScreenManager.check() ) {
+		while( !ScreenManager.check() ) {
 			yield return 0;
 		}
 		// 音管理待ち
-		if( !AudioManager.check() ) {
+		while( !AudioManager.check() ) {
 			yield return 0;
 		}
 

@@ -72,8 +72,8 @@ public class AdvLoad : MonoBehaviour
 			loadingText = textFile.text;
 
 			//メモリ開放
-			textFile = null;
 			Resources.UnloadAsset(textFile);
+			textFile = null;
 		}
 
 		//テキストパース＆リストに展開
@@ -101,8 +101,8 @@ public class AdvLoad : MonoBehaviour
 			loadingText = textFile.text;
 
 			//メモリ開放
-			textFile = null;
 			Resources.UnloadAsset(textFile);
+			textFile = null;
 		}
 
 		//テキストパース＆リストに展開
@@ -156,8 +156,8 @@ public class AdvLoad : MonoBehaviour
 			loadingText = textFile.text;
 
 			//メモリ開放
-			textFile = null;
 			Resources.UnloadAsset(textFile);
+			textFile = null;
 		}
 
 		//テキストパース＆リストに展開

@@ -134,6 +134,11 @@ public class AdvTalk : MonoBehaviour
         
         // セリフの修飾情報登録
         setTalkDecoration(cmd.arg_5);
+        if (this.tagInfo != null && this.tagInfo.tagTopIndex >= 0)
+        {
+            this.talkMsgText = this.talkMsgText.Insert(this.tagInfo.tagTopIndex, this.tagInfo.tagTop)
+                .Insert(this.tagInfo.tagEndIndex - this.tagInfo.tagEnd.Length, this.tagInfo.tagEnd);
+        }
 
         // クリックボタン表示生成中であれば、完了させる
         hideKyeWait();

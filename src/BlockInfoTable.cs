@@ -98,8 +98,8 @@ public class BlockInfoTable : MonoBehaviour {
 			else {
 
 				text = ta.text;
-				ta = null;
 				Resources.UnloadAsset(ta);
+				ta = null;
 
 				//ロードしたデータが存在しない場合
 				if(string.IsNullOrEmpty(text) == true) {

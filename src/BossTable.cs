@@ -142,8 +142,8 @@ public class BossTable : MonoBehaviour {
 
 			if(loadAsset != null){
 				tableText = loadAsset.text;
-				loadAsset = null;
 				Resources.UnloadAsset(loadAsset);        
+				loadAsset = null;
 			}
 
 			if(!string.IsNullOrEmpty(tableText)){

@@ -113,8 +113,8 @@ public class ConfigTable : MonoBehaviour {
 			else {
 
 				text = ta.text;
-				ta = null;
 				Resources.UnloadAsset(ta);
+				ta = null;
 
 				//ロードしたデータが存在しない場合
 				if(string.IsNullOrEmpty(text) == true) {

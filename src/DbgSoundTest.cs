@@ -14,7 +14,7 @@ public class DbgSoundTest : MonoBehaviour
     // 表示時種別
     private int typeIdx = 0;
     private readonly int typeMin = (int)SoundTable.SoundType.E_SE;
-    private readonly int typeMax = (int)SoundTable.SoundType.E_VOICE;
+    private readonly int typeMax = (int)SoundTable.SoundType.E_VOICE + 1;
 
     // 種別選択状態
     private int[] typeItemMaxList = null;

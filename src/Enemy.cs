@@ -4,6 +4,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using System.Globalization;
 
 //敵データ管理クラス(敵情報取得)
 public class Enemy : MonoBehaviour
@@ -830,13 +831,13 @@ public class Enemy : MonoBehaviour
                 paramater.param_5			// 移動が現座標を基準にするか
                 */
                 //x座標
-                float seqX = float.Parse(actData.param_1);
+                float seqX = float.Parse(actData.param_1, CultureInfo.InvariantCulture);
                 //移動時間
-                float seqDurX = float.Parse(actData.param_2);
+                float seqDurX = float.Parse(actData.param_2, CultureInfo.InvariantCulture);
                 //イージング
                 int seqEaseX = int.Parse(actData.param_3);
                 //移動開始時の遅延
-                float delayX = float.Parse(actData.param_4);
+                float delayX = float.Parse(actData.param_4, CultureInfo.InvariantCulture);
                 //現在座標の基準移動かどうか
                 bool isReactiveX = Convert.ToBoolean(int.Parse(actData.param_5));
                 //並列かどうか
@@ -857,13 +858,13 @@ public class Enemy : MonoBehaviour
                 paramater.param_5			// 移動が現座標を基準にするか
                 */
                 //y座標
-                float seqY = float.Parse(actData.param_1);
+                float seqY = float.Parse(actData.param_1, CultureInfo.InvariantCulture);
                 //移動時間
-                float seqDurY = float.Parse(actData.param_2);
+                float seqDurY = float.Parse(actData.param_2, CultureInfo.InvariantCulture);
                 //イージング
                 int seqEaseY = int.Parse(actData.param_3);
                 //移動開始時の遅延
-                float delayY = float.Parse(actData.param_4);
+                float delayY = float.Parse(actData.param_4, CultureInfo.InvariantCulture);
                 //現在座標の基準移動かどうか
                 bool isReactiveY = Convert.ToBoolean(int.Parse(actData.param_5));
                 //並列かどうか
@@ -885,14 +886,14 @@ public class Enemy : MonoBehaviour
                 paramater.param_6			// 移動が現座標を基準にするか
                 */
                 //XY座標
-                float seqTargetX = float.Parse(actData.param_1);
-                float seqTargetY = float.Parse(actData.param_2);
+                float seqTargetX = float.Parse(actData.param_1, CultureInfo.InvariantCulture);
+                float seqTargetY = float.Parse(actData.param_2, CultureInfo.InvariantCulture);
                 //移動時間
-                float seqTargetDur = float.Parse(actData.param_3);
+                float seqTargetDur = float.Parse(actData.param_3, CultureInfo.InvariantCulture);
                 //イージング
                 int seqTargetEase = int.Parse(actData.param_4);
                 //移動開始時の遅延
-                float seqTargetDelay = float.Parse(actData.param_5);
+                float seqTargetDelay = float.Parse(actData.param_5, CultureInfo.InvariantCulture);
                 //現在座標の基準移動かどうか
                 bool isTargetReactive = Convert.ToBoolean(int.Parse(actData.param_6));
                 //並列かどうか
@@ -907,7 +908,7 @@ public class Enemy : MonoBehaviour
             //　待)    wait   param_1       　
             case cmd_Wait:
                 float waitTime = 0;
-                float.TryParse(actData.param_1, out waitTime);
+                float.TryParse(actData.param_1, NumberStyles.Float, CultureInfo.InvariantCulture, out waitTime);
                 retTween = GetTweenVertical(0, 0, 0, waitTime, true);
                 break;
 
@@ -924,7 +925,7 @@ public class Enemy : MonoBehaviour
             case cmd_Kill:
                 //死ぬまで待つ
                 float killWaitTime = 0;
-                float.TryParse(actData.param_1, out killWaitTime);
+                float.TryParse(actData.param_1, NumberStyles.Float, CultureInfo.InvariantCulture, out killWaitTime);
                 retTween = GetTweenVertical(0, 0, 0, killWaitTime, true);
                 
                 retTween.OnStart(() =>
@@ -1050,7 +1051,7 @@ public class Enemy : MonoBehaviour
                 bool isAimTarget = Convert.ToBoolean(int.Parse(shotData.param_2));
                 //間隔
                 float attackDelay = 0;
-                float.TryParse(shotData.param_3, out attackDelay);
+                float.TryParse(shotData.param_3, NumberStyles.Float, CultureInfo.InvariantCulture, out attackDelay);
 
                 //攻撃用のシーケンスを生成
                 retSeq = DOTween.Sequence();
@@ -1074,7 +1075,7 @@ public class Enemy : MonoBehaviour
                 
                 //間隔
                 attackDelay = 0;
-                float.TryParse(shotData.param_2, out attackDelay);
+                float.TryParse(shotData.param_2, NumberStyles.Float, CultureInfo.InvariantCulture, out attackDelay);
 
                 //攻撃用のシーケンスを生成
                 retSeq = DOTween.Sequence();
@@ -1095,7 +1096,7 @@ public class Enemy : MonoBehaviour
                 /* paramater.param_1	// 待ち時間
                  */
                 //間隔
-                float wait = float.Parse(shotData.param_1);
+                float wait = float.Parse(shotData.param_1, CultureInfo.InvariantCulture);
 
                 //攻撃用のシーケンスを生成
                 retSeq = DOTween.Sequence();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 // 敵テーブル: Table/Enemy/<encFName> (マスター), Table/Enemy/Act/act<ID:D3>, Table/Enemy/Shot/shot<ID:D3>
 public class EnemyDataTable : MonoBehaviour {
@@ -71,10 +72,10 @@ public class EnemyDataTable : MonoBehaviour {
 				md.type = int.Parse(p.type);
 				md.actId = int.Parse(p.act_id);
 				md.shotId = int.Parse(p.shot_id);
-				md.hp = float.Parse(p.hp);
-				md.startPos = new Vector2(float.Parse(p.pos_x), float.Parse(p.pos_y));
-				md.spawnTime = float.Parse(p.spawn_time);
-				md.respawnInterval = float.Parse(p.respawn_interval);
+				md.hp = float.Parse(p.hp, CultureInfo.InvariantCulture);
+				md.startPos = new Vector2(float.Parse(p.pos_x, CultureInfo.InvariantCulture), float.Parse(p.pos_y, CultureInfo.InvariantCulture));
+				md.spawnTime = float.Parse(p.spawn_time, CultureInfo.InvariantCulture);
+				md.respawnInterval = float.Parse(p.respawn_interval, CultureInfo.InvariantCulture);
 				md.respawnCount = int.Parse(p.respawn_count);
 				masterList.Add(md);
 

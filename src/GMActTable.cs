@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class GMActTable : MonoBehaviour {
@@ -76,10 +77,10 @@ public class GMActTable : MonoBehaviour {
 
 					//テキストデータを読み込む
 					text = dataFileList[i].text;
-					//ロードしたファイルのキャッシュ削除
-					dataFileList[i] = null;
 					//メモリキャッシュ削除
 					Resources.UnloadAsset(dataFileList[i]);
+					//ロードしたファイルのキャッシュ削除
+					dataFileList[i] = null;
 
 					//ロードしたデータが存在しない場合
 					if(string.IsNullOrEmpty(text) == true) {
@@ -103,15 +104,15 @@ public class GMActTable : MonoBehaviour {
 							//仮のデータ
 							GMActData temp;
 
-							temp.time = float.Parse(checkData.mainParam[idx].key_0);
+							temp.time = float.Parse(checkData.mainParam[idx].key_0, CultureInfo.InvariantCulture);
 							temp.cmd = (GMScrCmd.Type)int.Parse(checkData.mainParam[idx].key_1);
-							temp.cmdVal = float.Parse(checkData.mainParam[idx].key_2);
+							temp.cmdVal = float.Parse(checkData.mainParam[idx].key_2, CultureInfo.InvariantCulture);
 							temp.valType = (GMScrValType.Type)int.Parse(checkData.mainParam[idx].key_3);
 
-							temp.trgX = float.Parse(checkData.mainParam[idx].key_4);
-							temp.trgY = float.Parse(checkData.mainParam[idx].key_5);
+							temp.trgX = float.Parse(checkData.mainParam[idx].key_4, CultureInfo.InvariantCulture);
+							temp.trgY = float.Parse(checkData.mainParam[idx].key_5, CultureInfo.InvariantCulture);
                             
-							temp.val = float.Parse(checkData.mainParam[idx].key_6);
+							temp.val = float.Parse(checkData.mainParam[idx].key_6, CultureInfo.InvariantCulture);
 
 							//リストに加える
 							actList.Add(temp);

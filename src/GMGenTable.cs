@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class GMGenTable : MonoBehaviour {
@@ -76,10 +77,10 @@ public class GMGenTable : MonoBehaviour {
 
 					//テキストデータを読み込む
 					text = dataFileList[i].text;
-					//ロードしたファイルのキャッシュ削除
-					dataFileList[i] = null;
 					//メモリキャッシュ削除
 					Resources.UnloadAsset(dataFileList[i]);
+					//ロードしたファイルのキャッシュ削除
+					dataFileList[i] = null;
 
 					//ロードしたデータが存在しない場合
 					if(string.IsNullOrEmpty(text) == true) {
@@ -103,15 +104,15 @@ public class GMGenTable : MonoBehaviour {
 							//仮のデータ
 							GenData temp;
 
-							temp.time = float.Parse(checkData.mainParam[idx].key_0);
+							temp.time = float.Parse(checkData.mainParam[idx].key_0, CultureInfo.InvariantCulture);
 							temp.cmd = (GMScrCmd.Type)int.Parse(checkData.mainParam[idx].key_1);
 							temp.type = (GMGenType.Type)int.Parse(checkData.mainParam[idx].key_2);
                             
 							temp.id = int.Parse(checkData.mainParam[idx].key_3);
-                            temp.val0 = float.Parse(checkData.mainParam[idx].key_4);
-                            temp.val1 = float.Parse(checkData.mainParam[idx].key_5);
-                            temp.val2 = float.Parse(checkData.mainParam[idx].key_6);
-                            temp.val3 = float.Parse(checkData.mainParam[idx].key_7);
+                            temp.val0 = float.Parse(checkData.mainParam[idx].key_4, CultureInfo.InvariantCulture);
+                            temp.val1 = float.Parse(checkData.mainParam[idx].key_5, CultureInfo.InvariantCulture);
+                            temp.val2 = float.Parse(checkData.mainParam[idx].key_6, CultureInfo.InvariantCulture);
+                            temp.val3 = float.Parse(checkData.mainParam[idx].key_7, CultureInfo.InvariantCulture);
 
 							//リストに加える
 							actList.Add(temp);

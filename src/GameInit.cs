@@ -218,6 +218,7 @@ public class GameInit : MonoBehaviour {
         string bossName =  (sd.bossName.Contains("Boss_") == true) ? sd.bossName : defaultBossName;
         GameObject bossPrefab = Resources.Load<GameObject>("Prefabs/Main/Enemy/Boss/" + bossName);
         if ( bossPrefab == null ) {
+            bossName = defaultBossName;
             bossPrefab = Resources.Load<GameObject>("Prefabs/Main/Enemy/Boss/" + defaultBossName);
         }
         yield return StartCoroutine("loadBossTable", bossName);

@@ -288,11 +288,11 @@ public class GameResult : MonoBehaviour {
     {
         isAdvPlay = true;
 
-        if (!ScreenManager.check())
+        while (!ScreenManager.check())
         {
             yield return 0;
         }
-        if (!AudioManager.check())
+        while (!AudioManager.check())
         {
             yield return 0;
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class GimmicDataTable : MonoBehaviour {
@@ -132,8 +133,8 @@ public class GimmicDataTable : MonoBehaviour {
 			else {
 
 				text = ta.text;
-				ta = null;
 				Resources.UnloadAsset(ta);
+				ta = null;
 
 				//ロードしたデータが存在しない場合
 				if(string.IsNullOrEmpty(text) == true) {
@@ -164,23 +165,23 @@ public class GimmicDataTable : MonoBehaviour {
 						GimmicData tempData;
 
 						tempData.id = int.Parse(checkData.mainParam[i].key_0);
-						tempData.x = float.Parse(checkData.mainParam[i].key_1);
-						tempData.y = float.Parse(checkData.mainParam[i].key_2);
-						tempData.w = float.Parse(checkData.mainParam[i].key_3);
-						tempData.h = float.Parse(checkData.mainParam[i].key_4);
-						tempData.xAdd = float.Parse(checkData.mainParam[i].key_5);
-						tempData.yAdd = float.Parse(checkData.mainParam[i].key_6);
-						tempData.wAdd = float.Parse(checkData.mainParam[i].key_7);
-						tempData.hAdd = float.Parse(checkData.mainParam[i].key_8);
+						tempData.x = float.Parse(checkData.mainParam[i].key_1, CultureInfo.InvariantCulture);
+						tempData.y = float.Parse(checkData.mainParam[i].key_2, CultureInfo.InvariantCulture);
+						tempData.w = float.Parse(checkData.mainParam[i].key_3, CultureInfo.InvariantCulture);
+						tempData.h = float.Parse(checkData.mainParam[i].key_4, CultureInfo.InvariantCulture);
+						tempData.xAdd = float.Parse(checkData.mainParam[i].key_5, CultureInfo.InvariantCulture);
+						tempData.yAdd = float.Parse(checkData.mainParam[i].key_6, CultureInfo.InvariantCulture);
+						tempData.wAdd = float.Parse(checkData.mainParam[i].key_7, CultureInfo.InvariantCulture);
+						tempData.hAdd = float.Parse(checkData.mainParam[i].key_8, CultureInfo.InvariantCulture);
 
-						tempData.value0 = float.Parse(checkData.mainParam[i].key_9);
-						tempData.value1 = float.Parse(checkData.mainParam[i].key_10);
-						tempData.value2 = float.Parse(checkData.mainParam[i].key_11);
-						tempData.value3 = float.Parse(checkData.mainParam[i].key_12);
-						tempData.value4 = float.Parse(checkData.mainParam[i].key_13);
-						tempData.value5 = float.Parse(checkData.mainParam[i].key_14);
-						tempData.value6 = float.Parse(checkData.mainParam[i].key_15);
-						tempData.value7 = float.Parse(checkData.mainParam[i].key_16);
+						tempData.value0 = float.Parse(checkData.mainParam[i].key_9, CultureInfo.InvariantCulture);
+						tempData.value1 = float.Parse(checkData.mainParam[i].key_10, CultureInfo.InvariantCulture);
+						tempData.value2 = float.Parse(checkData.mainParam[i].key_11, CultureInfo.InvariantCulture);
+						tempData.value3 = float.Parse(checkData.mainParam[i].key_12, CultureInfo.InvariantCulture);
+						tempData.value4 = float.Parse(checkData.mainParam[i].key_13, CultureInfo.InvariantCulture);
+						tempData.value5 = float.Parse(checkData.mainParam[i].key_14, CultureInfo.InvariantCulture);
+						tempData.value6 = float.Parse(checkData.mainParam[i].key_15, CultureInfo.InvariantCulture);
+						tempData.value7 = float.Parse(checkData.mainParam[i].key_16, CultureInfo.InvariantCulture);
 
 						//取ってきた初期状態を加える
 						instance.gimmicDataList.Add(tempData);

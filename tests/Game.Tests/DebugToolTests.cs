@@ -78,9 +78,11 @@ public class DebugToolTests
         Assert.Contains("[sound] " + SoundTable.DbgGetTagName(SoundTable.SoundType.E_SE, 10), Play.Run("key Space"));
 
         Play.Run("key UpArrow");
+        Assert.Contains("->  VOICE :0, ", Play.Run("state"));
+        Play.Run("key UpArrow");
         Assert.Contains("->  JINGLE:0, ", Play.Run("state"));
         Assert.DoesNotContain("[sound]", Play.Run("key Space"));
-        Play.Run("key DownArrow");
+        Play.Run("key DownArrow", "key DownArrow");
         Assert.Contains(Se(10), Play.Run("state"));
     }
 

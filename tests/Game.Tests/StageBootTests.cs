@@ -1,4 +1,5 @@
 using System.Linq;
+using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -41,6 +42,32 @@ public class StageBootTests
         Assert.Single(Object.FindObjectsOfType<AdvLogMessage>());
         Play.SkipStory();
         Play.Until(() => GameObject.Find("GameUpdate") != null, what: "stage after the story");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void Story_faces_come_back_after_a_fade_in_or_a_faceless_user_and_lines_show_their_decoration()
+    {
+        Play.Start();
+        SceneManager.LoadScene("ADV", LoadSceneMode.Additive);
+        Play.Frames(1);
+        var chara = GameObject.Find("AdvManager").GetComponent<AdvCharactorManager>().Get<AdvCharactor[]>("charaBuffer")[0];
+        var face = new[] { new Sprite(), new Sprite(), new Sprite() };
+        var faceless = new AdvClass.AdvCharactorInfo { bodySprite = face };
+        var faced = new AdvClass.AdvCharactorInfo { bodySprite = face, eyeSprites = face, mouthSprites = face };
+        bool Shown(string part) => chara.transform.Find("Body/" + part).gameObject.activeSelf;
+        chara.setCharactor(faceless);
+        chara.setCharactor(faced);
+        Assert.True(Shown("Eye") && Shown("Mouth"));
+        chara.setFade(Vector2.zero, 0.5f, true, false);
+        Play.Frames(40);
+        Assert.True(Shown("Eye") && Shown("Mouth"));
+        AdvManager.setTalkTime(0.05f);
+        chara.setMouthAnimation(true);
+        var talk = Play.Find<AdvTalk>("AdvTalk");
+        talk.setTalk(new AdvClass.AdvCommand { arg_5 = "1,mirror,#ff0000" }, new AdvClass.AdvMessage { msg = "The magic mirror is calling me..." });
+        Play.Frames(2);
+        Assert.Equal("The magic <color=#ff0000>mirror</color> is calling me...", talk.Get<Text>("talkMsg").text);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }

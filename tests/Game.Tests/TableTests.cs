@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -59,5 +60,20 @@ public class TableTests
         Assert.Equal(0, BlockInfoTable.Get(3).brokenCreateId);
         Assert.Equal(-1, BlockInfoTable.Get(0).brokenCreateId);
         Assert.Equal(BlockInfoTable.Get(0).type, BlockInfoTable.Get(99).type);
+    }
+
+    [Fact]
+    public void Enemy_table_and_story_arguments_read_dot_decimals_on_a_comma_decimal_device()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Load<EnemyDataTable>();
+            EnemyDataTable.Instance.Load("enc_1_1");
+            Assert.Equal(new Vector2(-1.2f, 2.4f), EnemyDataTable.GetEnemyMasterData(2).startPos);
+            Assert.Equal(new Vector2(-5f, 0.5f), AdvClass.convTextToVec2("-5,0.5"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }
