@@ -149,12 +149,13 @@ public class BossExplodeScatterManager : MonoBehaviour {
     private void updateBallActiveOn()
     {
         //調整
+        float oldBallTimer = ballTimer;
         ballTimer += Time.deltaTime;
 
         bool isEnd = true;
         for (int i = 0; i < ball.Length; i++)
         {
-            if (!ball[i].gameObject.activeSelf)
+            if (oldBallTimer <= ballStartTime[i])
             {
                 isEnd = false;
                 if (ballTimer >= ballStartTime[i])

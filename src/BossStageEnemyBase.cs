@@ -753,8 +753,6 @@ public class BossStageEnemyBase : MonoBehaviour {
             return;
         }
 
-        AudioManager.playSe("Effect117");
-
         switch (hitLayerId)
         {
             case SceneLayer.DEFAULT_BALL: //ボール本体
@@ -765,6 +763,8 @@ public class BossStageEnemyBase : MonoBehaviour {
             default:
                 return;
         }
+
+        AudioManager.playSe("Effect117");
         //ダメージの計算
         float receiveValue = calcDamage(other.gameObject.layer);
         receiveDamage(receiveValue);
@@ -1045,8 +1045,6 @@ public class BossStageEnemyBase : MonoBehaviour {
             {
                 animator.Play(hitAnimationName);
             }
-
-            AddScorebyBoss();
 
             hitCounter++;
 

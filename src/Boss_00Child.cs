@@ -198,10 +198,10 @@ public class Boss_00Child : BossStageEnemyBase
 
         moveSequence.Append (getMoveYTweener (0.55f, 2f * actionRate, false));
 
-        moveSequence.Append (getMoveTweener (new Vector3(-0.8f, 0.55f, posZ), 0.5f, false));
+        moveSequence.Append (getMoveTweener (new Vector3(-0.8f, 0.55f, posZ), 0.5f * actionRate, false));
 
-        moveSequence.Append (getMoveTweener (new Vector3(0.8f, 2.8f, posZ), 1.5f, false));
-        moveSequence.Append (getMoveTweener (new Vector3(1.45f, 2.8f, posZ), 0.5f, false));
+        moveSequence.Append (getMoveTweener (new Vector3(0.8f, 2.8f, posZ), 1.5f * actionRate, false));
+        moveSequence.Append (getMoveTweener (new Vector3(1.45f, 2.8f, posZ), 0.5f * actionRate, false));
         moveSequence.Append (getMoveYTweener (0.55f, 1.5f * actionRate, false));
 
         moveSequence.Append (getPathTweener (getPatternBTargetLeft(), 2.5f * actionRate, PathType.Linear, false));
@@ -211,7 +211,7 @@ public class Boss_00Child : BossStageEnemyBase
 
         moveSequence.Append (getMoveYTweener (1.75f, 1.25f * actionRate, false));
         moveSequence.Append (getMoveTweener (defaultPos, placeSetTime * actionRate, false));
-        moveSequence.Append (getMoveXTweener (0f, 2.5f - waitTime + (2.5f - placeSetTime) * actionRate, true));
+        moveSequence.Append (getMoveXTweener (0f, (2.5f - waitTime + (2.5f - placeSetTime)) * actionRate, true));
 
         if (worldId >= 3) {
             moveSequence.AppendCallback (setAttackAnimation);
@@ -448,10 +448,10 @@ public class Boss_00Child : BossStageEnemyBase
         moveSequence.Append (getMoveTweener (new Vector3(-1.45f, -0.3f, posZ), 2.65f * actionRate, false));
         moveSequence.Append (getMoveYTweener (1.3f, 1.5f * actionRate, false));
 
-        moveSequence.Append (getPathTweener (path2, 16f,PathType.CatmullRom, false));
+        moveSequence.Append (getPathTweener (path2, 16f * actionRate,PathType.CatmullRom, false));
         
         moveSequence.Append (getMoveTweener (defaultPos, placeSetTime * actionRate, false));
-        moveSequence.Append (getMoveXTweener (0f, 2.5f - waitTime + (2.5f - placeSetTime) * actionRate, true));
+        moveSequence.Append (getMoveXTweener (0f, (2.5f - waitTime + (2.5f - placeSetTime)) * actionRate, true));
         
         moveSequence.AppendCallback (moveEnd);
     }
@@ -618,7 +618,7 @@ public class Boss_00Child : BossStageEnemyBase
         this.transform.position = pos;
 
         hp = hpMax;
-        col.enabled = true;
+        col.enabled = false;
 
         if (burnObj != null)
         {

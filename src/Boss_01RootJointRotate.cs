@@ -51,6 +51,7 @@ public class Boss_01RootJointRotate : MonoBehaviour
     /// <summary>回転ストップ</summary>
     public void RotateStop()
     {
+        isRotateStart = false;
         moveSequence.Pause();
     }
 

@@ -153,7 +153,7 @@ public class Boss_02Child : BossStageEnemyBase
 	public void setRevolveLoopFast()
 	{
 		resetMoveSequence(false);
-		Vector2 vec = boss.transform.position - transform.position;
+		Vector2 vec = transform.position - boss.transform.position;
 		float rad = Mathf.Atan2(vec.y, vec.x);
 		float angle = Mathf.Rad2Deg * rad;
 		setRevolveLoopTween(angle, 2.5f);

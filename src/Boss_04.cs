@@ -265,7 +265,7 @@ public class Boss_04 : BossStageEnemyBase {
 		moveSequence.Append(getMoveXTweener(0f, 0.1f*actionRate, true));
 		moveSequence.Append(getPathTweener(getMoveOutsidePathPatternD(), 1f*actionRate, PathType.CatmullRom));
 		moveSequence.Append(getMoveXTweener(0f, 1f*actionRate, true));
-		moveSequence.Append(getMoveTweener(new Vector3(0.8f, 1.1f, transform.position.z), 1f));
+		moveSequence.Append(getMoveTweener(new Vector3(0.8f, 1.1f, transform.position.z), 1f*actionRate));
 		moveSequence.Append(getMoveXTweener(0f, 0.25f*actionRate, true));
 		moveSequence.AppendCallback(popChildD);
 		moveSequence.Append(getMoveXTweener(0f, 2.5f*actionRate, true));
@@ -403,7 +403,7 @@ public class Boss_04 : BossStageEnemyBase {
 		radius -= size;
 		moveSequence.Append(getMoveTweener(getCircleAnglePos(circleCenter, radius, 270+20), 0.25f*actionRate));
 		moveSequence.Append(getMoveXTweener(0f, 2f*actionRate, true));
-		moveSequence.Append(getPathTweener(getPathPatternG(), 0.75f, PathType.CatmullRom));
+		moveSequence.Append(getPathTweener(getPathPatternG(), 0.75f*actionRate, PathType.CatmullRom));
 		moveSequence.Append(getMoveXTweener(0f, 1f*actionRate, true));
 		moveSequence.Append(getMoveXTweener(1.35f, 0.5f*actionRate));
 		moveSequence.AppendCallback(setPatternD);

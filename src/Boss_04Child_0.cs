@@ -391,7 +391,7 @@ public class Boss_04Child_0 : BossStageEnemyBase {
 
 		/* 待機位置へ移動 */
 		moveSequence.Append (
-			getMoveTweener (new Vector3 (-0.8f, 1.1f, transform.position.z), 1f)
+			getMoveTweener (new Vector3 (-0.8f, 1.1f, transform.position.z), 1f * actionRate)
 		);
 
 		/* 画面中心へ移動 */
@@ -605,7 +605,7 @@ public class Boss_04Child_0 : BossStageEnemyBase {
 		);
 
 		moveSequence.Append (
-			getPathTweener (getPathPatternG (), 0.75f, PathType.CatmullRom)
+			getPathTweener (getPathPatternG (), 0.75f * actionRate, PathType.CatmullRom)
 		);
 
 		moveSequence.Append (

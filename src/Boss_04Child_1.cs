@@ -407,6 +407,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
         }
 
         deadBarningObj.transform.position = transform.position;
+        deadBarningObj.SetActive(true);
 
         AudioManager.playSe("Effect112");
 

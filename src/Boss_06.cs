@@ -1820,6 +1820,7 @@ public class Boss_06 : BossStageEnemyBase {
 		beam.endBeam();
 
 		resetChildList();
+		resetSubChildList();
 
 		animators[MAIN].Play("Dead");
 

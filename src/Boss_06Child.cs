@@ -824,7 +824,7 @@ public class Boss_06Child : BossStageEnemyBase
 	/// </summary>
 	public void setBurstEnd()
 	{
-		if (updateBurstEndFunc != null)
+		if (updateBurstEndFunc != null || updateDeadFunc != null)
 			return;
 
 		//当たり判定消す

@@ -114,6 +114,25 @@ public class Bosses1Tests
     }
 
     [Fact]
+    public void Boss_00_heads_end_patterns_B_and_C_in_step_with_the_boss_at_another_action_rate()
+    {
+        Play.ToStage(2);
+        Play.StartGame();
+        var boss = Play.Find<Boss_00>("Boss_00(Clone)");
+        var heads = boss.Get<Boss_00Child[]>("childList");
+        foreach (var b in heads.Append<BossStageEnemyBase>(boss)) b.Set("actionRate", 0.25f);
+        int[] Slots() => (int[])boss.Get<int[]>("slot").Clone();
+        // At each pattern's end every head has moved to its next slot (z = -slot) before the boss starts the next one.
+        foreach (var what in new[] { "pattern B", "pattern C", "pattern B again" })
+        {
+            var slots = Slots();
+            Play.Until(() => !Slots().SequenceEqual(slots), 3000, what);
+            Assert.Equal(slots.Select(s => -(float)s), heads.Select(h => h.transform.position.z));
+        }
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void Boss_01_arm_breaks_at_0_HP_pattern_C_restores_it_and_after_the_second_break_it_stays_broken()
     {
         Play.ToStage(3);
@@ -146,6 +165,18 @@ public class Bosses1Tests
         var boss = Play.Find<Boss_02>("Boss_02(Clone)");
         var parts = All<Boss_02Child>();
         Assert.Equal(6, parts.Length);
+        // Pattern B's fast orbit starts each part where it is on its circle.
+        var was = parts.Select(p => (Vector2)p.transform.localPosition).ToArray();
+        Play.Until(() =>
+        {
+            for (int i = 0; i < parts.Length; i++)
+            {
+                Vector2 now = parts[i].transform.localPosition;
+                if (now.magnitude > 1.4f && was[i].magnitude > 1.4f) Assert.InRange((now - was[i]).magnitude, 0f, 0.5f);
+                was[i] = now;
+            }
+            return boss.transform.position.y < 1f;
+        }, 1500, "pattern B");
         HitUntil(parts[0], () => parts[0].Hp <= 0f, "part dead");
         Assert.Equal(15f, boss.Hp);
         Play.Frames(70);
@@ -157,6 +188,23 @@ public class Bosses1Tests
         var world1 = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Main/Enemy/Boss/Boss_02"));
         Play.Frames(2);
         Assert.Equal(8, world1.GetComponentsInChildren<Boss_02Child>(true).Length);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void Boss_01_arms_stopped_in_pattern_B_stay_still_through_a_pause()
+    {
+        Play.ToStage(3);
+        Play.StartGame();
+        var arm = All<Boss_01RootJointRotate>()[0].transform;
+        Play.Until(() => arm.GetComponent<Animator>().CurrentState == "Attack", 1500, "pattern B");
+        float z = arm.eulerAngles.z;
+        Play.Frames(2);
+        Assert.Equal(z, arm.eulerAngles.z);
+        Play.Run("key Escape", "click Continue");
+        Play.Until(() => GameSystem.instance.GetGameStatus() != GameSystem.GameState.PAUSE, 600, "resumed");
+        Play.Frames(30);
+        Assert.Equal(z, arm.eulerAngles.z);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -96,6 +96,35 @@ public class Bosses2Tests
         Play.Until(() => bits[0].gameObject.activeSelf, 2500, "bits pop again");
         Assert.Equal(3f, bits[0].Hp);
         Assert.True(bits[0].GetComponent<Collider2D>().enabled);
+        Kill(bits[0], "Sub_04_1_0");
+        Assert.True(bits[0].Get<GameObject>("deadBarningObj").activeSelf);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void Boss_04_and_its_twin_keep_their_pattern_times_at_another_action_rate()
+    {
+        var boss = Boss<Boss_04>(6);
+        var twin = Play.Find<Boss_04Child_0>("Boss_04_Sub_0(Clone)");
+        foreach (var b in boss.Get<List<Boss_04Child_1>>("childList").Append<BossStageEnemyBase>(boss).Append(twin)) b.Set("actionRate", 0.5f);
+        // The twin ends each pattern (at the frame the boss starts the next one) and the patterns last 0.5 of their time.
+        int frames = 0;
+        void Next(string what)
+        {
+            var seq = boss.Get<object>("moveSequence");
+            frames = 0;
+            Play.Until(() => ++frames > 0 && boss.Get<object>("moveSequence") != seq, 1500, what);
+        }
+        Play.Until(() => GameObject.Find("Sub_04_1_0") != null, 3000, "pattern D");
+        Next("pattern E");
+        Next("pattern F");
+        Next("pattern G");
+        Next("pattern D again");
+        Assert.InRange(frames, 195 - 3, 195 + 3);
+        Assert.InRange(twin.transform.position.x, -1.4f, -1.3f);
+        Next("pattern E again");
+        Assert.InRange(frames, 310 - 3, 310 + 3);
+        Assert.InRange(twin.transform.position.x, -1.65f, -1.5f);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -369,13 +369,14 @@ public class PlayTests
         Play.Run($"hit Ball {boss.name}");
         Assert.Equal(Layers.BallMultiHit, MainBall.gameObject.layer);
         Assert.Equal(0.3f, MainBall.Velocity.magnitude, 3);
-        int hits = 0, frames = 0;
+        int hits = 0, frames = 0, combo = GameSystem.instance.GetCombo(0).Get();
         for (float hp = boss.Hp; MainBall.isMultiHitStart() && frames < 600; frames++, hp = boss.Hp)
         {
             Play.Run($"trigger BallSubMultiHit {boss.name} stay");
             if (boss.Hp < hp) hits++;
         }
         Assert.Equal(7, hits);
+        Assert.Equal(combo + 7, GameSystem.instance.GetCombo(0).Get());
         Assert.InRange(frames, 6 * 30, 7 * 30);
         Assert.Equal(Layers.Ball, MainBall.gameObject.layer);
         Play.Run("frames 10", $"hit Ball {boss.name}");
