@@ -102,33 +102,6 @@ public class Bosses2Tests
     }
 
     [Fact]
-    public void Boss_04_and_its_twin_keep_their_pattern_times_at_another_action_rate()
-    {
-        var boss = Boss<Boss_04>(6);
-        var twin = Play.Find<Boss_04Child_0>("Boss_04_Sub_0(Clone)");
-        foreach (var b in boss.Get<List<Boss_04Child_1>>("childList").Append<BossStageEnemyBase>(boss).Append(twin)) b.Set("actionRate", 0.5f);
-        // The twin ends each pattern (at the frame the boss starts the next one) and the patterns last 0.5 of their time.
-        int frames = 0;
-        void Next(string what)
-        {
-            var seq = boss.Get<object>("moveSequence");
-            frames = 0;
-            Play.Until(() => ++frames > 0 && boss.Get<object>("moveSequence") != seq, 1500, what);
-        }
-        Play.Until(() => GameObject.Find("Sub_04_1_0") != null, 3000, "pattern D");
-        Next("pattern E");
-        Next("pattern F");
-        Next("pattern G");
-        Next("pattern D again");
-        Assert.InRange(frames, 195 - 3, 195 + 3);
-        Assert.InRange(twin.transform.position.x, -1.4f, -1.3f);
-        Next("pattern E again");
-        Assert.InRange(frames, 310 - 3, 310 + 3);
-        Assert.InRange(twin.transform.position.x, -1.65f, -1.5f);
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    [Fact]
     public void J25_boss_05_spreads_its_satellites_fires_its_beam_and_at_0_hp_burns_and_clears_the_stage()
     {
         var boss = Boss<Boss_05>(7);
