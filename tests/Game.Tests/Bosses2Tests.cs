@@ -96,6 +96,8 @@ public class Bosses2Tests
         Play.Until(() => bits[0].gameObject.activeSelf, 2500, "bits pop again");
         Assert.Equal(3f, bits[0].Hp);
         Assert.True(bits[0].GetComponent<Collider2D>().enabled);
+        Kill(bits[0], "Sub_04_1_0");
+        Assert.True(bits[0].Get<GameObject>("deadBarningObj").activeSelf);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
