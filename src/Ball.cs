@@ -239,6 +239,9 @@ public class Ball : BallBase
 				isPenetEnable = true;
 			}
 			break;
+		case 0:
+			isPenetEnable = false;
+			break;
 		}
 	}
 
@@ -422,8 +425,8 @@ public class Ball : BallBase
 		}
 
 		if (velocity.y < 0) {
-			landing.setLandingPos (getLandingPos (velocity, this.transform.position));
 			landing.setActive (true);
+			landing.setLandingPos (getLandingPos (velocity, this.transform.position));
 		} else {
 			landing.setActive (false);
 		}

@@ -84,7 +84,7 @@ public class Beam : MonoBehaviour
                 step++;
                 break;
             case 1:
-                if(anim[0].GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
+                if(anim[0].GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)
                 {
                     gameObject.SetActive(false);
                     resetEnd();

@@ -345,9 +345,10 @@ public class EBullet : BallBase
 		Vector2 vector = Vector2.down;
 		if (isAim)
 		{
-			GameObject gameObject = Camera.main.transform.Find("Player").gameObject;
-			if (gameObject != null)
+			Transform player = Camera.main.transform.Find("Player");
+			if (player != null)
 			{
+				GameObject gameObject = player.gameObject;
 				Vector2 vector2 = gameObject.transform.position;
 				float aimDeg = this.GetAimDeg(startPos, vector2);
 				d += aimDeg;

@@ -686,6 +686,7 @@ public class Flipper : MonoBehaviour {
 
     void setStateSmall(float stateTime)
     {
+        superShotFlipperSpriteRenderer.gameObject.SetActive(false);
         singleFlipperSpriteRenderer.gameObject.SetActive(true);
 
         leftFlipperSpriteRenderer.gameObject.SetActive(false);
@@ -722,6 +723,7 @@ public class Flipper : MonoBehaviour {
     void setSpecialShot(float stateTime)
     {
         superShotFlipperSpriteRenderer.gameObject.SetActive(true);
+        singleFlipperSpriteRenderer.gameObject.SetActive(false);
 
         leftFlipperSpriteRenderer.gameObject.SetActive(false);
         rightFlipperSpriteRenderer.gameObject.SetActive(false);

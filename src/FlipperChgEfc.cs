@@ -16,7 +16,7 @@ public class FlipperChgEfc : MonoBehaviour
 
     public void BeginMinimam()
     {
-        Begin(6);
+        Begin(3);
     }
 
     public void BeginReset()

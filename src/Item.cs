@@ -339,7 +339,7 @@ public class Item : MonoBehaviour
         Vector3 zv = new Vector3( 0,1,0);
         float zvLength = zv.magnitude;
         float cosr = Vector3.Dot( dir, zv) / (zvLength * speed);
-        float tr = Mathf.Acos( cosr) ;    // ﾗｼﾞｱﾝ角
+        float tr = Mathf.Acos( Mathf.Clamp( cosr, -1f, 1f)) * Mathf.Sign( -dir.x);    // ﾗｼﾞｱﾝ角
         float zr = Mathf.Rad2Deg * tr;  // 度数
  
         Quaternion rotation = Quaternion.Euler( new Vector3( 0,0,zr) );

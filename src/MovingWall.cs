@@ -27,6 +27,10 @@ public class MovingWall : MonoBehaviour
         end_start_timecount = end_start_time;
         movestart_timecount = movestart_time;
         moveend_timecount = moveend_time;
+        if (gamestart_time <= 0)
+        {
+            start_end_timecount = 0;
+        }
 
         //壁がどの方向に進むのかを決めて回転処理
         float rad = (float)System.Math.Atan2(endPos.y - startPos.y, endPos.x - startPos.x);
@@ -72,6 +76,10 @@ public class MovingWall : MonoBehaviour
                 transform.position = endPos;
                 start_end_timecount = start_end_time;
                 moveend_timecount = 0;
+                if (moveend_time <= 0)
+                {
+                    end_start_timecount = 0;
+                }
             }
         }
 
@@ -90,6 +98,10 @@ public class MovingWall : MonoBehaviour
                 transform.position = startPos;
                 end_start_timecount = end_start_time;
                 movestart_timecount = 0;
+                if (movestart_time <= 0)
+                {
+                    start_end_timecount = 0;
+                }
             }
         }
 

@@ -204,7 +204,10 @@ public class Bosses2Tests
         Play.Until(() => beams[1].gameObject.activeSelf, what: "freeze beam");
         Play.Until(() => !beams[1].gameObject.activeSelf, 120, "freeze beam off");
         Play.Until(() => beams[2].gameObject.activeSelf, what: "kame beam");
-        Play.Until(() => !beams[2].gameObject.activeSelf, 120, "kame beam off");
+        Play.Until(() => beams[2].Get<Animator[]>("anim")[0].CurrentState == "End", 120, "kame beam ends");
+        Play.Frames(50);
+        Assert.True(beams[2].gameObject.activeSelf);   // while its end animation (1 s) plays
+        Play.Until(() => !beams[2].gameObject.activeSelf, 20, "kame beam off");
         Assert.True(Bullets() > 0);
         Hit(boss, "Boss_07(Clone)");
         Defeat(boss, "Boss_07(Clone)");

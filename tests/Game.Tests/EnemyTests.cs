@@ -123,6 +123,8 @@ public class EnemyTests
         Play.Run("trigger EBeam/Laser Character");
         Assert.Equal(PlayerCharacter.PlayerState.Freez, Play.Find<PlayerCharacter>("Character").getState());
         Play.Until(() => GameObject.Find("EBeam") == null, 150, "beam end");
+        GameObject.Find("Player").transform.SetParent(null);   // no "Player" under the camera: the shot goes unaimed
+        NextBullet();
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -286,6 +286,12 @@ public class GimmickTests
         }
         // 60 and 120 are frames (gamestart/moveend/movestart 60, start_end/end_start 120)
         Assert.Contains("moving118 end62 moving118 start62 moving118", string.Join(" ", runs));
+        var now = Object.Instantiate(mw);   // no wait at the start nor at the end point
+        (now.gamestart_time, now.moveend_time) = (0, 0);
+        Play.Frames(1);
+        Play.Until(() => now.transform.position == now.endPos, 130, "the wall at its end point");
+        Play.Frames(2);
+        Assert.NotEqual(now.endPos, now.transform.position);
     }
 
     [Fact]

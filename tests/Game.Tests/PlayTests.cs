@@ -104,6 +104,11 @@ public class PlayTests
     {
         Playing();
         var ball = MainBall;
+        var (at, v) = (ball.transform.position, ball.Velocity);
+        (ball.transform.position, ball.Velocity) = (new Vector3(-2.4f, 2.3f, 0), new Vector2(3.5f, -2.4f));
+        Play.Run("hit Ball WallLeft");
+        Assert.Null(GameObject.Find("BallLanding"));   // it would land on Block7's top
+        (ball.transform.position, ball.Velocity) = (at, v);
         FlipShot();
         Assert.Equal(6.3f, ball.Velocity.magnitude, 2);
         Assert.True(ball.Velocity.y > 0);
@@ -300,6 +305,12 @@ public class PlayTests
         Assert.Contains("[sound] ShotChr0", shot);
         Assert.DoesNotContain("Effect2", shot);
         Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Length);
+        Beam(global::Beam.BeamType.Minimam);
+        Assert.Null(GameObject.Find("FlipperCannon"));
+        GamePlayer.setFlipperState(Flipper.FlipperState.Special_Shot, 30f);
+        Assert.Null(GameObject.Find("FlipperSingle"));
+        Play.Find<FlipperChgEfc>("FlipperChgEfc").BeginMinimam();
+        Assert.Equal("Small", Play.Find<Animator>("FlipperChgEfc").CurrentState);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -346,10 +357,12 @@ public class PlayTests
     public void Multi_ball_and_speed_down_items_and_the_bottom_line_removes_a_sub_ball_and_ignores_others()
     {
         Playing();
+        MainBall.Velocity = Vector2.one.normalized * 3.5f;
         Catch(ItemType.Type.MULTI_BALL);
         var subs = Object.FindObjectsOfType<Ball>().Where(b => b.name.StartsWith("BallSub")).ToArray();
         Assert.Equal(4, subs.Length);
         Assert.All(subs, b => Assert.Equal(3.5f, b.Velocity.magnitude, 3));
+        Assert.Equal(1f, Play.Find<Ball>("BallSub0").Velocity.normalized.y, 3);   // (-1, 1) turned from up to the ball's way (1, 1)
         Catch(ItemType.Type.BALL_SPD_DOWN);
         Assert.All(subs.Append(MainBall), b => Assert.Equal(2f, b.Velocity.magnitude, 3));
         Play.Run("hit BallSub0 BottomKill", "hit Item_WIDE(Clone) BottomKill");
@@ -380,6 +393,11 @@ public class PlayTests
         Assert.Equal(Layers.Ball, MainBall.gameObject.layer);
         Play.Run("frames 10", $"hit Ball {boss.name}");
         Assert.Equal(3f, MainBall.Velocity.magnitude, 2);
+        MainBall.Velocity = Vector2.down;
+        FlipShot();
+        MainBall.Velocity = -MainBall.Velocity;   // falling again: a plain ball, which bounces off the boss
+        Play.Run("frames 2", $"hit Ball {boss.name}");
+        Assert.Equal(Layers.Ball, MainBall.gameObject.layer);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
