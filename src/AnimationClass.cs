@@ -54,7 +54,7 @@ public class AnimationClass {
 		
 		public float Timer
 		{
-			get{return startTime - Time.timeSinceLevelLoad;}
+			get{return Time.timeSinceLevelLoad - startTime;}
 		}
 		
 		public bool IsEnd

@@ -507,8 +507,7 @@ public class Block : MonoBehaviour
 		Vector3 pos = gameObject.transform.position;
 		GameObject obj = blockBrokenEfcPrefab;
 		if( blockBrokenEfcPrefabList.Length > 0 ) {
-			var random = new System.Random();
-			int idx = random.Next( blockBrokenEfcPrefabList.Length );
+			int idx = Random.Range( 0, blockBrokenEfcPrefabList.Length );
 			obj = blockBrokenEfcPrefabList[idx];
 		}
 		GameObject eObj = Instantiate(obj, pos, Quaternion.identity) as GameObject;
@@ -543,10 +542,9 @@ public class Block : MonoBehaviour
 
 		bool flg = false;
 
-		var random = new System.Random();
 		int per = ItemMgr.instance.blockItemPer;
-		int rslt = random.Next(0, 100);
-		if( rslt <= per ) {
+		int rslt = Random.Range(0, 100);
+		if( rslt < per ) {
 			flg = true;
 		}
 

@@ -4,6 +4,7 @@ public class BlockColCtrl : MonoBehaviour {
 
 	[SerializeField]
 	private int noHitFrames = 3;
+	private int noHitCount;
 
 	private bool flgHitOff;
 
@@ -15,13 +16,14 @@ public class BlockColCtrl : MonoBehaviour {
 	private void OnEnable()
 	{
 		flgHitOff = true;
+		noHitCount = noHitFrames;
 		Debug.Log(gameObject.name + " flgHitOff is ON!!!!");
 	}
 
 	private void FixedUpdate()
 	{
-		noHitFrames--;
-		if( noHitFrames <= 0 ) {
+		noHitCount--;
+		if( noHitCount <= 0 ) {
 			flgHitOff = false;
 			enabled = false;
 		}

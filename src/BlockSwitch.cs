@@ -15,7 +15,7 @@ public class BlockSwitch : MonoBehaviour {
 	[SerializeField]
 	private float anmTime = 0.016f * 1.0f;
 
-	private float anmBeginTime;
+	private float anmBeginTime = -1.0f;
 	private int anmIdx;
 	private int anmIdxDif;
 	private SpriteRenderer sr;
@@ -86,7 +86,7 @@ public class BlockSwitch : MonoBehaviour {
 
 	void UpdateAnim(bool flgOn)
 	{
-		if( anmBeginTime == 0.0f ) { return; }
+		if( anmBeginTime < 0.0f ) { return; }
 
 		if( flgOn ) { UpdateAppear(); }
 		else { UpdateDisappear(); }
@@ -96,11 +96,12 @@ public class BlockSwitch : MonoBehaviour {
 	{
 		float dif = elapsedTime - anmBeginTime;
 		if( dif >= anmTime ) {
+			anmBeginTime += anmTime;
 			anmIdx++;
 			if( anmIdx >= sprAppearList.Length ) {
 				anmIdx = sprAppearList.Length - 1;
 				SetDirect(true);
-				anmBeginTime = 0.0f; // 終了
+				anmBeginTime = -1.0f; // 終了
 			}
 			sr.sprite = sprAppearList[anmIdx];
 		}
@@ -109,11 +110,12 @@ public class BlockSwitch : MonoBehaviour {
 	{
 		float dif = elapsedTime - anmBeginTime;
 		if( dif >= anmTime ) {
+			anmBeginTime += anmTime;
 			anmIdx--;
 			if( anmIdx < 0 ) {
 				anmIdx = 0;
 				SetDirect(false);
-				anmBeginTime = 0.0f; // 終了
+				anmBeginTime = -1.0f; // 終了
 			}
 			sr.sprite = sprAppearList[anmIdx];
 		}

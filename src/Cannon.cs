@@ -21,7 +21,7 @@ public class Cannon : MonoBehaviour
 
     private int bltSpdIdx = 0;
     private int pcShotDataIdx = 0;
-    private float anmBeginTime = 0;
+    private float anmBeginTime = -1;
     private float anmTime = 0.01f;
     int anmIdx = 0;
 
@@ -41,7 +41,7 @@ public class Cannon : MonoBehaviour
         this.afterImageBltIdx = 0;
         this.bltSpdIdx = 0;
         this.pcShotDataIdx = 0;
-        this.anmBeginTime = 0.0f;
+        this.anmBeginTime = -1.0f;
         this.anmTime = 0.01f;
         this.anmIdx = 0;
     }
@@ -167,7 +167,7 @@ public class Cannon : MonoBehaviour
     void UpdateFireAnime()
     {
         // 非発射中はスルー
-        if (this.anmBeginTime == 0) {
+        if (this.anmBeginTime < 0) {
             return;
         }
 
@@ -182,7 +182,7 @@ public class Cannon : MonoBehaviour
             if (this.anmIdx >= this.sprCannonFireList.Count) {
                 this.sprRendCannon.sprite = this.sprCannonFireList [0];
                 this.anmIdx = 0;
-                this.anmBeginTime = 0;
+                this.anmBeginTime = -1;
             }
         }
     }

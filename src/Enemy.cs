@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour
         }
         private set
         {
-            m_Hp = (m_Hp <= 0) ? 0 : value;
+            m_Hp = (value <= 0) ? 0 : value;
         }
     }
 
@@ -519,6 +519,7 @@ public class Enemy : MonoBehaviour
         m_boxCollider.enabled = false;
         updateFunc = updateSpawn;
         float scaleTime = getAnimationLength();
+        endTime = scaleTime;
 
         this.transform.localScale = Vector3.zero;
 

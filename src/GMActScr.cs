@@ -101,6 +101,7 @@ public class GMActScr : MonoBehaviour {
 					if(UpdateWait(ref data) == true) {
 						isExit = false;
 						dataIdx++;
+						beginTime = 0;
 					}
 				}
 

@@ -113,7 +113,7 @@ public class HierarchyParent : GlobalSingleton<HierarchyParent> {
 		m_goEnemyBulletParent.transform.localPosition = new Vector3(0,0,-3.5f);
 		m_goPlayerParent.transform.localPosition = new Vector3(0,0,-2);
 		m_goPlayerBulletParent.transform.localPosition = new Vector3(0,0,-3);
-		m_goAirTopParent.transform.localPosition = new Vector3(0,0,-5);
+		m_goAirTopParent.transform.localPosition = new Vector3(0,0,-4);
 	}
 
 	#endregion

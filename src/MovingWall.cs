@@ -35,7 +35,7 @@ public class MovingWall : MonoBehaviour
         //壁がどの方向に進むのかを決めて回転処理
         float rad = (float)System.Math.Atan2(endPos.y - startPos.y, endPos.x - startPos.x);
         float angle = rad * 180 / Mathf.PI;
-        transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, angle + 90);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, angle + 90);
 
         //壁の大きさを調整
         GetComponent<BoxCollider2D>().size = wallSize;

@@ -33,7 +33,7 @@ public class StopWatchSub : MonoBehaviour
 		if(hit_flag == 1)
 		{
         	anim_count++;
-			int num = anim_count;
+			int num = anim_count - 1;
 			if(num >= 0 && num < 9)
 			{
 				sr.sprite = animStart[num];
@@ -48,7 +48,7 @@ public class StopWatchSub : MonoBehaviour
 		if(hit_flag == 3)
 		{
         	anim_count++;
-			int num = anim_count;
+			int num = anim_count - 1;
 			if(num >= 0 && num < 9)
 			{
 				sr.sprite = animEnd[num];
