@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J6 (boot and stage build) and J28 (the story), from the menu as a new player would go.
+// Boot and stage build, and the story, from the menu as a new player would go.
 public class StageBootTests
 {
     [Fact]
-    public void J6_main_boots_builds_stage_1_1_and_waits_for_the_player()
+    public void main_boots_builds_stage_1_1_and_waits_for_the_player()
     {
         Play.ToStage(0);
         Assert.Equal(0, GameSystem.instance.GetStageId());
@@ -30,7 +30,7 @@ public class StageBootTests
     }
 
     [Fact]
-    public void J28_story_before_1_1_shows_characters_talk_log_and_mirror_then_the_stage_goes_on()
+    public void story_before_1_1_shows_characters_talk_log_and_mirror_then_the_stage_goes_on()
     {
         Play.Start();
         Play.Run("frames 10", "click Arcade", "frames 30", "click Start");

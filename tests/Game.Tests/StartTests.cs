@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J1-J5: the start and the menus, through the host's Title and CharacterSelect scenes.
+// The start and the menus, through the host's Title and CharacterSelect scenes.
 public class StartTests
 {
     [Fact]
-    public void J1_start_fades_in_plays_BGM12_and_animates_the_arcade_button()
+    public void start_fades_in_plays_BGM12_and_animates_the_arcade_button()
     {
         Play.Start();
         var arcade = Play.Find<Image>("Arcade");
@@ -22,7 +22,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_arcade_opens_character_select_back_returns_and_escape_reloads_title()
+    public void arcade_opens_character_select_back_returns_and_escape_reloads_title()
     {
         Play.Start();
         Play.Frames(30);
@@ -44,7 +44,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_sound_switches_change_states_buttons_and_what_plays()
+    public void sound_switches_change_states_buttons_and_what_plays()
     {
         Play.Start();
         Play.Frames(10);
@@ -61,7 +61,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J4_character_select_lists_selects_and_starts_Main_with_that_character()
+    public void character_select_lists_selects_and_starts_Main_with_that_character()
     {
         Play.Start();
         Play.Run("frames 10", "click Arcade", "frames 30");
@@ -76,7 +76,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J5_google_buttons_sign_in_and_out_and_show_the_leaderboard()
+    public void google_buttons_sign_in_and_out_and_show_the_leaderboard()
     {
         Play.Start();
         Play.Frames(5);
