@@ -86,9 +86,8 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum) return v;
             if (t.IsValueType && t.Assembly == s_engine) return v;
             var copy = t.IsValueType ? v : Activator.CreateInstance(t, true);
-            object boxed = copy;
-            foreach (var f in Fields(t)) f.SetValue(boxed, CopyValue(f.GetValue(v), map));
-            return boxed;
+            foreach (var f in Fields(t)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+            return copy;
         }
     }
 }
