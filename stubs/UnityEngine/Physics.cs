@@ -130,18 +130,18 @@ namespace UnityEngine
             if (ca == null || cb == null) return false;
             string msg = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
             Vector2 va = ca.attachedRigidbody?.velocity ?? Vector2.zero, vb = cb.attachedRigidbody?.velocity ?? Vector2.zero;
-            object ForA = trigger ? (object)cb : new Collision2D
+            object argA = trigger ? (object)cb : new Collision2D
             {
                 collider = cb, otherCollider = ca, gameObject = b, relativeVelocity = vb - va,
                 contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = cb, otherCollider = ca } }
             };
-            object ForB = trigger ? (object)ca : new Collision2D
+            object argB = trigger ? (object)ca : new Collision2D
             {
                 collider = ca, otherCollider = cb, gameObject = a, relativeVelocity = va - vb,
                 contacts = new[] { new ContactPoint2D { point = point, normal = -normal, collider = ca, otherCollider = cb } }
             };
-            Deliver(ca, msg, ForA);
-            Deliver(cb, msg, ForB);
+            Deliver(ca, msg, argA);
+            Deliver(cb, msg, argB);
             return true;
         }
 
