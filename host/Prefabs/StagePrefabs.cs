@@ -108,8 +108,8 @@ namespace Host
         /// <summary>ItemMgr.itemPrefabList by ItemType.Type (0 empty). Falls at a constant speed from the Start force.</summary>
         public static GameObject[] Items()
         {
-            var F = Flipper.FlipperState.None;
-            var efc = new[] { F, Flipper.FlipperState.Wide, Flipper.FlipperState.Hyper, F, F, F, Flipper.FlipperState.Wide, Flipper.FlipperState.Special_Shot, F };
+            var none = Flipper.FlipperState.None;
+            var efc = new[] { none, Flipper.FlipperState.Wide, Flipper.FlipperState.Hyper, none, none, none, Flipper.FlipperState.Wide, Flipper.FlipperState.Special_Shot, none };
             return Enumerable.Range(0, efc.Length).Select(i => i == 0 ? null : Asset(() =>
             {
                 var type = (ItemType.Type)i;
@@ -118,7 +118,7 @@ namespace Host
                 go.tag = "Item";
                 go.GetComponent<SpriteRenderer>().sprite = Sprite("item_" + type);
                 go.GetComponent<Rigidbody2D>().gravityScale = 0f;
-                go.GetComponent<Item>().Set("velocityY", -120f).Set("type", type).Set("flipperEfc", efc[i]).Set("isEfcTime", efc[i] != F);
+                go.GetComponent<Item>().Set("velocityY", -120f).Set("type", type).Set("flipperEfc", efc[i]).Set("isEfcTime", efc[i] != none);
                 return go;
             })).ToArray();
         }
