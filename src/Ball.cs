@@ -140,13 +140,13 @@ public class Ball : BallBase
 			}
 			spriteRendere.sortingOrder = sortingOrder;
 			Velocity = tmpVelocity;
-			gameObject.layer = 10;
+			gameObject.layer = (int)LAYER_TAG.BALL;
 			isAlive = true;
 		}
 		new_isFlipper_flag = false;
 		old_isFlipper_flag = false;
-		flgSuperMagic = 0;
-		animatorSuperMagic = 0;
+		flgSuperMagic = eFlgSuperMagic_Not;
+		animatorSuperMagic = eFlgSuperMagic_Not;
 		old_position_update = new Vector3 (0f, 0f);
 		old_velocity_update = new Vector2 (0f, 0f);
 		old_velocityy = 0;
@@ -229,17 +229,17 @@ public class Ball : BallBase
 		}
 
 		switch(FlgSuperMagic ){
-		case 1:
+		case eFlgSuperMagic_Air:
 			if( !isMultiHit() ){
 				isPenetEnable = true;
 			}
 			break;
-		case 2:
+		case eFlgSuperMagic_Cookie:
 			if( !isMultiHit() ){
 				isPenetEnable = true;
 			}
 			break;
-		case 0:
+		case eFlgSuperMagic_Not:
 			isPenetEnable = false;
 			break;
 		}
@@ -273,7 +273,7 @@ public class Ball : BallBase
 			if (new_velocityy == -1) {
 				ballPenetration.setDownflgPenetProc (true);
 				if(current_penetration_type == PENETRATION_TYPE.Type.NORMAL){
-					flgSuperMagic = 0;
+					flgSuperMagic = eFlgSuperMagic_Not;
 				}
 				if(current_penetration_type == PENETRATION_TYPE.Type.NONE){
 					isFlipper = false;
@@ -292,7 +292,7 @@ public class Ball : BallBase
 		if (gmaccelpanel_flag) {
 			if (new_gmaccelpanel == false) {
 				if(current_penetration_type == PENETRATION_TYPE.Type.NORMAL){
-					flgSuperMagic = 0;
+					flgSuperMagic = eFlgSuperMagic_Not;
 				}
 				new_gmaccelpanel = true;
 				velocity_set_flag = true;
@@ -304,12 +304,12 @@ public class Ball : BallBase
 
 		if (old_flipperPenType != current_penetration_type) {	// 強化瞬間に切り替え
 			if (current_penetration_type == PENETRATION_TYPE.Type.SUPER) {
-				flgSuperMagic = 2;
+				flgSuperMagic = eFlgSuperMagic_Cookie;
 			} else if (current_penetration_type == PENETRATION_TYPE.Type.NONE || current_penetration_type == PENETRATION_TYPE.Type.NORMAL) {
 				if (current_penetration_type == PENETRATION_TYPE.Type.NORMAL) {
 					ballPenetration.setFlipperflg(false);
 				}
-				flgSuperMagic = 0;
+				flgSuperMagic = eFlgSuperMagic_Not;
 			}
 			velocity_set_flag = true;
 			old_flipperPenType = current_penetration_type;
@@ -339,7 +339,7 @@ public class Ball : BallBase
 	}
 
 	Vector2 SuperBall(bool correct, bool max_flag, Vector2 tmpVelocity){//スーパー
-		if (flgSuperMagic == 2) {
+		if (flgSuperMagic == eFlgSuperMagic_Cookie) {
 			if (correct == true) {
 				if (max_flag == true) {
 					tmpVelocity = adjustVelocityDecelerationMax(tmpVelocity);
@@ -359,7 +359,7 @@ public class Ball : BallBase
 				}
 				animatorSuperMagic = flgSuperMagic;
 			}
-		}else if (flgSuperMagic == 1) {//泡反射
+		}else if (flgSuperMagic == eFlgSuperMagic_Air) {//泡反射
 			if (correct == true) {
 				if (max_flag == true) {
 					tmpVelocity = adjustVelocityDefaultMax(tmpVelocity);
@@ -379,7 +379,7 @@ public class Ball : BallBase
 				}
 				animatorSuperMagic = flgSuperMagic;
 			}
-		}else if (flgSuperMagic == 0) {//通常はここに来る
+		}else if (flgSuperMagic == eFlgSuperMagic_Not) {//通常はここに来る
 			if (correct == true) {
 				if (max_flag == true) {
 					tmpVelocity = adjustVelocityDefaultMax(tmpVelocity);
@@ -528,12 +528,12 @@ public class Ball : BallBase
 			if (flipperOnOff == true) {
 				PENETRATION_TYPE.Type penetration_type = GamePlayer.GetFlipperPenetationType ();
 				if (penetration_type == PENETRATION_TYPE.Type.NORMAL) {
-					flgSuperMagic = 1;
+					flgSuperMagic = eFlgSuperMagic_Air;
 					ballPenetration.InitPenetration ();
 					ballPenetration.setFlipperflg(true);
 				}
 				if (penetration_type == PENETRATION_TYPE.Type.SUPER) {
-					flgSuperMagic = 2;
+					flgSuperMagic = eFlgSuperMagic_Cookie;
 				}
 			}
 			hit_flipper_flag = true;
@@ -584,9 +584,9 @@ public class Ball : BallBase
 			penetration_recovery_flag = true;
 		}
 
-		if (this.gameObject.layer == 18) {
-			if (colLayer == 9) {
-				this.gameObject.layer = 10;
+		if (this.gameObject.layer == (int)LAYER_TAG.PLAYERINSIDE) {
+			if (colLayer == (int)LAYER_TAG.PLAYER) {
+				this.gameObject.layer = (int)LAYER_TAG.BALL;
 			}
 		}
 
@@ -602,7 +602,7 @@ public class Ball : BallBase
 			}
 			bool ballCreateFlag = ballPenetration.NumberRelease ();
 			if (ballCreateFlag == false) {
-				flgSuperMagic = 0;
+				flgSuperMagic = eFlgSuperMagic_Not;
 			}
 		}
 
@@ -684,12 +684,12 @@ public class Ball : BallBase
 		int mhNum = 8;
 		if (charaId == 0) {//ペンダントの効果受けない
 			mhNum = 8;
-			if (FlgSuperMagic == 2) {
+			if (FlgSuperMagic == eFlgSuperMagic_Cookie) {
 				mhNum = 13;
 			}
 		} else {
 			mhNum = 11;
-			if (FlgSuperMagic == 2) {
+			if (FlgSuperMagic == eFlgSuperMagic_Cookie) {
 				mhNum = 21;
 			}
 		}
@@ -706,7 +706,7 @@ public class Ball : BallBase
 		multiHitStartFrameCnt = 0;
 		multiHitProcCnt = 0;
 		multiHitNoHitProcTime = 0.0f;
-		gameObject.layer = 10;
+		gameObject.layer = (int)LAYER_TAG.BALL;
 		if( flgChkColExit )
 			endState = Ball.EState.WAIT_REFLECTION;
 		else
@@ -749,7 +749,7 @@ public class Ball : BallBase
 
 	private Vector3 CalcEndVelocityDirect(Vector3 vel)
 	{	//マルチヒット中の速度の方向に飛ばす
-		flgSuperMagic = 0;
+		flgSuperMagic = eFlgSuperMagic_Not;
 		SuperBall(true, true, vel);
 		Vector3 v = mhStartVel.normalized;
 		v = v * MHEndSpd;
@@ -761,7 +761,7 @@ public class Ball : BallBase
 	/// </summary>
 	private Vector3 CalcEndVelocity(Vector3 vel)
 	{
-		flgSuperMagic = 0;
+		flgSuperMagic = eFlgSuperMagic_Not;
 		SuperBall( true, true, vel );
 		vel = vel.normalized * MHEndSpd;
 		return vel;
