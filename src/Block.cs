@@ -46,7 +46,7 @@ public class Block : MonoBehaviour
 			_info = value;
 			//
 			var pt = PENETRATION_TYPE.Type.NORMAL;
-			if( _info.hpType == 1 ) { pt = PENETRATION_TYPE.Type.SUPER; }
+			if( _info.hpType == (int)BlockEnum.HPType.ETERNAL ) { pt = PENETRATION_TYPE.Type.SUPER; }
 			penetType = pt;
 		}
 		get { return _info; }
@@ -177,8 +177,7 @@ public class Block : MonoBehaviour
 
 	int GetAnmNum()
 	{
-		int num = anmNumList[(int)anmType];
-		return num;
+		return anmNumList[(int)anmType];
 	}
 
 	Sprite GetAnmSprite(int anmIdx)
@@ -273,7 +272,7 @@ public class Block : MonoBehaviour
 		int blockBroken = 0;
 		if( ball != null ) {
 			blockBroken = ball.GetBlockBroken();
-			if( ball.FlgSuperMagic == 0 ) {
+			if( ball.FlgSuperMagic == Ball.eFlgSuperMagic_Not ) {
 				if( bcc.IsNoHitFrame() ) { return; }
 
 				if( blockBroken >= 1 ) { return; }
@@ -326,7 +325,7 @@ public class Block : MonoBehaviour
 		if( hpType == BlockEnum.HPType.ETERNAL ) {
 			if( ball != null ) {
 				// スーパーレインボーの場合スコアを消滅する
-				if( ball.FlgSuperMagic == 2 ) {
+				if( ball.FlgSuperMagic == Ball.eFlgSuperMagic_Cookie ) {
 					return false;
 				}
 			}
@@ -339,7 +338,7 @@ public class Block : MonoBehaviour
 		
 		if( HP >= 1 ) {
 			if( ball != null ) {
-				if( ball.FlgSuperMagic == 1 || ball.FlgSuperMagic == 2 ) {
+				if( ball.FlgSuperMagic == Ball.eFlgSuperMagic_Air || ball.FlgSuperMagic == Ball.eFlgSuperMagic_Cookie ) {
 					// スーパーレインボーの場合、耐久ブロックを貰えるスコアを消滅する
 					int plNo = 0;
 					int score = 0;
@@ -455,19 +454,18 @@ public class Block : MonoBehaviour
 				}
 			}
 
-			GameObject obj = lastBlock;
-			if( obj != null ) {
+			if( lastBlock != null ) {
 				// マグニフィケーションをもとにして、エフェクト側に格納するスケールを求める。
 				var scale = SpritePosition.GetScale();
 
 				// エフェクトの当たり判定のバグをポジションを調整することで修正する
-				Vector3 pos = obj.transform.position;
+				Vector3 pos = lastBlock.transform.position;
 				pos = pos + blockLastEfcAdjust;
 
-				GameObject eObj = Instantiate(blockLastEfcPrefab, pos, Quaternion.identity) as GameObject;
+				GameObject eObj = Instantiate(blockLastEfcPrefab, pos, Quaternion.identity);
 				eObj.transform.localScale = scale;
 				BlockList.instance.SetLastEfcObj(eObj);
-				var lastBlockComp = obj.GetComponent<Block>();
+				var lastBlockComp = lastBlock.GetComponent<Block>();
 				lastBlockComp.SetAnim(AnmType.LOOP);
 				AudioManager.playSe("Effect21");
 			}
@@ -491,11 +489,11 @@ public class Block : MonoBehaviour
 	public void CreatePotBonusEfc( PotBonus pb )
 	{
 		var type = pb.GetType();
-		GameObject obj = GimmicMgr.instance.GetPotBonusPrefab( (int)type );
-		if( obj == null ) { return; }
+		GameObject prefab = GimmicMgr.instance.GetPotBonusPrefab( type );
+		if( prefab == null ) { return; }
 
 		Vector3 pos = gameObject.transform.position;
-		GameObject eObj = Instantiate( obj, pos, Quaternion.identity) as GameObject;
+		GameObject eObj = Instantiate( prefab, pos, Quaternion.identity);
 		eObj.name = "PotBonus " + this.id;
 	}
 
@@ -505,15 +503,14 @@ public class Block : MonoBehaviour
 	public void CreateBrokenEfc()
 	{
 		Vector3 pos = gameObject.transform.position;
-		GameObject obj = blockBrokenEfcPrefab;
+		GameObject prefab = blockBrokenEfcPrefab;
 		if( blockBrokenEfcPrefabList.Length > 0 ) {
 			int idx = Random.Range( 0, blockBrokenEfcPrefabList.Length );
-			obj = blockBrokenEfcPrefabList[idx];
+			prefab = blockBrokenEfcPrefabList[idx];
 		}
-		GameObject eObj = Instantiate(obj, pos, Quaternion.identity) as GameObject;
+		GameObject eObj = Instantiate(prefab, pos, Quaternion.identity);
 		eObj.transform.localScale = SpritePosition.GetScale();
-        int num = id;
-        eObj.name = "BrokenEfc" + num;
+        eObj.name = "BrokenEfc" + id;
     }
 
 	// ゲーム突入時に設定
@@ -554,11 +551,11 @@ public class Block : MonoBehaviour
 	void CreateItem()
 	{
 		int type = ItemMgr.instance.CalcType();
-		GameObject obj = ItemMgr.instance.GetPrefab(type);
+		GameObject prefab = ItemMgr.instance.GetPrefab(type);
 
 		Vector3 pos = gameObject.transform.position;
 
-		GameObject eObj = (GameObject)Instantiate(obj, pos, Quaternion.identity);
+		GameObject eObj = Instantiate(prefab, pos, Quaternion.identity);
 		var itm = eObj.GetComponent<Item>();
 		itm.Setup((ItemType.Type)type);
 	}
