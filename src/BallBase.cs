@@ -161,8 +161,7 @@ public class BallBase : MonoBehaviour {
 
 
     protected Vector2 colliedBlock(Vector2 velocity) {
-        Vector2 vel = velocity;
-        return vel;    
+        return velocity;    
     }
 
     /// <summary>
@@ -345,10 +344,8 @@ public class BallBase : MonoBehaviour {
             //もし閉じかかっていたら速度を復活させる
             if (oldVel.y >= 0)
             {
-                float tmpVelX = oldVel.x;
-                float tmpVelY = oldVel.y;
-                newVel.x = tmpVelX;
-                newVel.y = tmpVelY;
+                newVel.x = oldVel.x;
+                newVel.y = oldVel.y;
                 bccSCR.Set(0.5f);
             }
 
