@@ -84,8 +84,8 @@ public class BallPenetration : MonoBehaviour {
             return true;
 
         //止め部分に当たっている状態だったら共通系貫通怒らない
-        PenetReleaseObj obj1 = hitObj.GetComponent<PenetReleaseObj>();
-        if (obj1 != null)
+        PenetReleaseObj releaseObj = hitObj.GetComponent<PenetReleaseObj>();
+        if (releaseObj != null)
             if (flipperPenetType == PENETRATION_TYPE.Type.NORMAL)
             {
                 numberRelease = false;
