@@ -29,7 +29,7 @@ public class BallAfterImage : MonoBehaviour {
 
 
 
-    private int isMainAfter;
+    private int afterImageType;
     // Use this for initialization
     void Start () {
         setAnimatorOff();
@@ -95,7 +95,7 @@ public class BallAfterImage : MonoBehaviour {
 
     private void updateAfterChange() {
         for (int i = 0; i < useOderList.Count; i++) {
-            if (isMainAfter == 0) {
+            if (afterImageType == 0) {
                 for (int n = 0; n < ballImageAfterNormalList.Length; n++) {
                     if (9 - n == useOderList[i].sortingOrder) {
                         useOderList[i].sprite = ballImageAfterNormalList[n];
@@ -104,7 +104,7 @@ public class BallAfterImage : MonoBehaviour {
                     }
 
                 }
-            } else if (isMainAfter == 1) {
+            } else if (afterImageType == 1) {
 
                 for (int n = 0; n < ballImageAfterMultiList.Length; n++) {
                     if (9 - n == useOderList[i].sortingOrder) {
@@ -116,7 +116,7 @@ public class BallAfterImage : MonoBehaviour {
                 }
 
 
-            } else if (isMainAfter == 2) {
+            } else if (afterImageType == 2) {
 
                 for (int n = 0; n < EballImageAfterList.Length; n++) {
                     if (9 - n == useOderList[i].sortingOrder) {
@@ -138,11 +138,11 @@ public class BallAfterImage : MonoBehaviour {
         isInit = true;
     }
 
-    public void setSprite(int isMain,Sprite sprite) {
+    public void setSprite(int afterImageType,Sprite sprite) {
         for (int i = 0; i < spriteRenderers.Length; i++) {
             spriteRenderers[i].sprite = sprite;
         }
-        isMainAfter = isMain;
+        this.afterImageType = afterImageType;
 
     }
 
