@@ -162,8 +162,7 @@ public class Flipper : MonoBehaviour {
      */
     public PENETRATION_TYPE.Type GetPenetationType()
     {
-        PENETRATION_TYPE.Type besType = this.penTypeList[(int)this.state];
-        return besType;
+        return this.penTypeList[(int)this.state];
     }
 
     /**
@@ -795,8 +794,7 @@ public class Flipper : MonoBehaviour {
 
     public FlipperState getFlipperState()
     {
-        FlipperState nowState = state;
-        return nowState;
+        return state;
     }
 
     // ゲーム画面からの返し値によって発動しなかった場合の処理
