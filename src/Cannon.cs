@@ -128,7 +128,7 @@ public class Cannon : MonoBehaviour
             // 弾生成
             Vector3 firePos = this.transform.position + this.firePosList [i] + corrPos;
 
-            GameObject bullet = Instantiate (this.bulletPrefabList [this.bulletType], firePos, Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate (this.bulletPrefabList [this.bulletType], firePos, Quaternion.identity);
             bullet.name = "Bullet" + i;
 
             // 角度 //　弾の回転
