@@ -98,10 +98,10 @@ public class GameUpdate : MonoBehaviour {
 	private void UpdateCombo() {
 		Combo combo =  GameSystem.instance.GetCombo(0);
 
-		int num = combo.Get();
+		int comboNum = combo.Get();
 		int score = combo.GetScore();
 
-		comboUI.Set(num, score);
+		comboUI.Set(comboNum, score);
 	}
 
 	private void UpdateStageClear() {
