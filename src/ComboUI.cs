@@ -90,23 +90,23 @@ public class ComboUI : MonoBehaviour
 		this.comboScore = comboScore;
 	}
 
-	private void Set( int val, GameObject[] obj, Image[] sr, Sprite[] tex )
+	private void Set( int val, GameObject[] figureObjList, Image[] figureSRList, Sprite[] texList )
 	{
-		int len = sr.Length;
+		int len = figureSRList.Length;
 		int oton = 1;
 		int idx = 0;
 		for( idx = 0; idx < len; idx++ ) {
 			int rslt = val % 10;
-			sr[idx].sprite = tex[rslt];
+			figureSRList[idx].sprite = texList[rslt];
 			val = val / 10;
 
-			obj[idx].SetActive(true);
+			figureObjList[idx].SetActive(true);
 			if( val == 0 ) { break; }
 		}
 
 		idx++;
 		for( ; idx < len; idx++ ) {
-			obj[idx].SetActive(false);
+			figureObjList[idx].SetActive(false);
 		}
 	}
 
