@@ -45,8 +45,7 @@ public class Beam : MonoBehaviour
     public void playBeam()
     {
         Vector3 pos;
-        Vector3 tmp = baseTransform.position;
-        pos = new Vector3(tmp.x - baseDistance.x, baseTransform.position.y - baseDistance.y, this.transform.position.z);
+        pos = new Vector3(baseTransform.position.x - baseDistance.x, baseTransform.position.y - baseDistance.y, this.transform.position.z);
         transform.position = pos;
         
         resetEnd();
@@ -101,7 +100,7 @@ public class Beam : MonoBehaviour
 
     protected bool pause()
     {
-        bool isEnd = false;
+        bool isPause = false;
         GameSystem.GameState state = GameSystem.instance.GetGameStatus();
         if (state != oldState)
         {
@@ -116,10 +115,10 @@ public class Beam : MonoBehaviour
         }
         if (state == GameSystem.GameState.PAUSE)
         {
-            isEnd = true;
+            isPause = true;
         }
         oldState = state;
-        return (isEnd);
+        return (isPause);
     }
 
     private void setAnimatorSpeed(float speed)

@@ -40,17 +40,17 @@ public class Boss_07ChildShadowManager : MonoBehaviour
         //表示開始
         if (timer > time)
         {
-            bool isEnd = false;
+            bool isShown = false;
             for (int i = 0; i < shadows.Length; i++)
             {
                 if (!shadows[i].IsActive)
                 {
                     shadows[i].show(time);
-                    isEnd = true;
+                    isShown = true;
                     break;
                 }
             }
-            if (!isEnd)
+            if (!isShown)
             {
                 updateFunc = null;
             }
@@ -67,17 +67,17 @@ public class Boss_07ChildShadowManager : MonoBehaviour
         //フェードアウト開始
         if (timer > time)
         {
-            bool isEnd = false;
+            bool isHidden = false;
             for (int i = 0; i < shadows.Length; i++)
             {
                 if (shadows[i].IsActive)
                 {
                     shadows[i].hide(time);
-                    isEnd = true;
+                    isHidden = true;
                     break;
                 }
             }
-            if (!isEnd)
+            if (!isHidden)
             {
                 updateFunc = null;
             }
@@ -112,7 +112,7 @@ public class Boss_07ChildShadowManager : MonoBehaviour
 
     private bool pause()
     {
-        bool isEnd = false;
+        bool isPause = false;
         GameSystem.GameState state = GameSystem.instance.GetGameStatus();
         if (state != oldState)
         {
@@ -133,9 +133,9 @@ public class Boss_07ChildShadowManager : MonoBehaviour
         }
         if (state == GameSystem.GameState.PAUSE)
         {
-            isEnd = true;
+            isPause = true;
         }
         oldState = state;
-        return (isEnd);
+        return (isPause);
     }
 }
