@@ -518,11 +518,11 @@ public class Boss_05 : BossStageEnemyBase {
 	}
 
 	private void setWaitAnimation(){
-		animators [0].Play ("AtkEnd");
+		animators [MAIN].Play ("AtkEnd");
 	}
 
 	private void setAttackAnimation(){
-		animators [0].Play ("Atk");
+		animators [MAIN].Play ("Atk");
 	}
 
 	//--破壊
@@ -536,8 +536,8 @@ public class Boss_05 : BossStageEnemyBase {
 		resetChildList ();
 
 		beam.gameObject.SetActive (false);
-		animators [0].Play ("Dead");
-		deadBarningObj = Instantiate(deadBarningPrefab) as GameObject;
+		animators [MAIN].Play ("Dead");
+		deadBarningObj = Instantiate(deadBarningPrefab);
 		deadBarningObj.transform.position = transform.position;
 
 		GameEnemyMgr.Instance.bossBurningObj = deadBarningObj;

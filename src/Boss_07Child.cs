@@ -31,7 +31,7 @@ public class Boss_07Child : BossStageEnemyBase
     private float deadTimer;
     private float deadTime = 0.6f;
 
-    private float tiemr;
+    private float timer;
     private float time;
     private UnityAction updateFunc;
     [SerializeField]
@@ -692,7 +692,7 @@ public class Boss_07Child : BossStageEnemyBase
         {
             return;
         }
-        animators[0].Play("Atk");
+        animators[MAIN].Play("Atk");
     }
 
     /// <summary>
@@ -704,7 +704,7 @@ public class Boss_07Child : BossStageEnemyBase
         {
             return;
         }
-        animators[0].Play("AtkEnd");
+        animators[MAIN].Play("AtkEnd");
     }
 
     /// <summary>
@@ -720,16 +720,16 @@ public class Boss_07Child : BossStageEnemyBase
         col.enabled = false;
         resetAtkList();
         resetMoveSequence(false);
-        animators[0].Play("End");
-        tiemr   = 0.0f;
+        animators[MAIN].Play("End");
+        timer   = 0.0f;
         time    = 0.2f;
         updateFunc = updateEnd;
     }
 
     private void updateEnd()
     {
-        tiemr += Time.deltaTime;
-        if (tiemr > time)
+        timer += Time.deltaTime;
+        if (timer > time)
         {
             this.gameObject.SetActive(false);
             updateFunc = null;
@@ -755,7 +755,7 @@ public class Boss_07Child : BossStageEnemyBase
         base.setDead();
         col.enabled = false;
         shadow.endShowShadow();
-        animators[0].Play("Dead");
+        animators[MAIN].Play("Dead");
 
         if (burnObj == null)
         {
