@@ -94,19 +94,19 @@ public class Boss_07 : BossStageEnemyBase
     /// <summary>
     /// 衛星の生成
     /// </summary>
-    /// <param name="value"></param>
-    private void createChild(int value)
+    /// <param name="count"></param>
+    private void createChild(int count)
     {
 
         resetChild();
         childList = new List<Boss_07Child>();
          var shadowMats = createChildShadowMat();
 
-        var obj = Resources.Load<Boss_07Child>("Prefabs/Main/Enemy/Boss/Boss_07_Sub_0");
+        var childPrefab = Resources.Load<Boss_07Child>("Prefabs/Main/Enemy/Boss/Boss_07_Sub_0");
 
-        for (int i = 0; i < value; i++)
+        for (int i = 0; i < count; i++)
         {
-            var child = Instantiate(obj);
+            var child = Instantiate(childPrefab);
             child.gameObject.transform.localScale = Vector3.zero;
             child.init(this, childMat, i,shadowMats);
             child.gameObject.SetActive(false);
@@ -300,8 +300,8 @@ public class Boss_07 : BossStageEnemyBase
     {
         resetAtkList();
 
-        Vector2 bulletSpeed = new Vector2(0.41f, 0.58f);
-        float wait = 3f;
+        Vector2 shotPos = new Vector2(0.41f, 0.58f);
+        float speed = 3f;
         for (int ix = 0; ix < 5; ix++)
         {
             for (int i = 0; i < 3; i++)
@@ -310,30 +310,30 @@ public class Boss_07 : BossStageEnemyBase
                 {
                     if (i == 0)
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, setAttackPatternASetup, null,0.25f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, setAttackPatternASetup, null,0.25f));
                     }
                     else
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null,0.0f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null,0.0f));
                     }
                 }
                 else if (ix == 4)
                 {
                     if (i == 2)
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, setAttackPatternAEnd, 0.025f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, setAttackPatternAEnd, 0.025f));
                     }
                     else
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null, 0.0f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null, 0.0f));
                     }
                 }
                 else
                 {
-                    atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null, 0.0f));
+                    atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null, 0.0f));
                 }
             }
-            wait += 0.5f;
+            speed += 0.5f;
         }
     }
 
@@ -392,18 +392,18 @@ public class Boss_07 : BossStageEnemyBase
     private void setAtackPatternC()
     {
         resetAtkList();
-        Vector2 bulletSpeed = new Vector2(0.41f, 0.58f);
+        Vector2 shotPos = new Vector2(0.41f, 0.58f);
         float angle = 225.0f;
 
         //ここからスタート!
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, startCaneEffect,null, 2.0f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, startCaneEffect,null, 2.0f));
         for (int ix = 0; ix < 14; ix++)
         {
             angle -= 5f;
-            atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false,null,null, 0.05f));
+            atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false,null,null, 0.05f));
         }
         angle -= 5f;
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, null, endtCaneEffect, 0.05f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, null, endtCaneEffect, 0.05f));
     }
 
     /// <summary>
@@ -429,14 +429,14 @@ public class Boss_07 : BossStageEnemyBase
 
         moveSequence.AppendCallback(setPatternF);
 
-        setPtterbDChild();
+        setPatternDChild();
 
         moveSequence.Play();
     }
     /// <summary>
     /// 衛星のセットアップ
     /// </summary>
-    private void setPtterbDChild()
+    private void setPatternDChild()
     {
         setPopChild(Boss_07Child.PopPattern.Pattern_A, 0, 1, 2, 3);
 
@@ -492,13 +492,13 @@ public class Boss_07 : BossStageEnemyBase
     private void setAtackPatternF()
     {
         resetAtkList();
-        Vector2 bulletSpeed = new Vector2(0.41f, 0.58f);
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, 0.0f, 6.5f, false, false, startCaneEffect, null,1.5f));
+        Vector2 shotPos = new Vector2(0.41f, 0.58f);
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, 0.0f, 6.5f, false, false, startCaneEffect, null,1.5f));
         for (float wait = 0.0f; wait < 6.6f; wait += 0.15f)
         {
-            atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, 0.0f, 6.5f, false, false, null,null, 0.15f));
+            atkList.Add(new AttackInfo(this.gameObject, shotPos, 0.0f, 6.5f, false, false, null,null, 0.15f));
         }
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, 0.0f, 6.5f, false, false, null, endtCaneEffect, 0.15f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, 0.0f, 6.5f, false, false, null, endtCaneEffect, 0.15f));
     }
 
     /// <summary>
@@ -547,18 +547,18 @@ public class Boss_07 : BossStageEnemyBase
     private void setAtackPatternG()
     {
         resetAtkList();
-        Vector2 bulletSpeed = new Vector2(0.41f, 0.58f);
+        Vector2 shotPos = new Vector2(0.41f, 0.58f);
         float angle = 225.0f;
 
         //ここからスタート!
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, startCaneEffect,null, 1.5f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, startCaneEffect,null, 1.5f));
         for (int ix = 0; ix < 14; ix++)
         {
             angle -= 5f;
-            atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, null, null, 0.05f));
+            atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, null, null, 0.05f));
         }
         angle -= 5f;
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, null, endtCaneEffect, 0.05f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, null, endtCaneEffect, 0.05f));
     }
     /// <summary>
     /// Hパターンを開始
@@ -627,21 +627,21 @@ public class Boss_07 : BossStageEnemyBase
     private void setAtackPatternJ()
     {
         resetAtkList();
-        Vector2 bulletSpeed = new Vector2(0.41f, 0.58f);
+        Vector2 shotPos = new Vector2(0.41f, 0.58f);
         float angle = 225.0f;
 
         //ここからスタート!
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, startCaneEffect,null, 1.5f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, startCaneEffect,null, 1.5f));
         for (int ix = 0; ix < 14; ix++)
         {
             angle -= 5f;
-            atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false,null,null, 0.05f));
+            atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false,null,null, 0.05f));
         }
         angle -= 5f;
-        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, angle, 5, false, false, null, endtCaneEffect, 0.05f));
+        atkList.Add(new AttackInfo(this.gameObject, shotPos, angle, 5, false, false, null, endtCaneEffect, 0.05f));
 
 
-        float wait = 3f;
+        float speed = 3f;
         for (int ix = 0; ix < 5; ix++)
         {
             for (int i = 0; i < 3; i++)
@@ -650,30 +650,30 @@ public class Boss_07 : BossStageEnemyBase
                 {
                     if (i == 0)
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, setAttackPatternASetup, null, 0.5f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, setAttackPatternASetup, null, 0.5f));
                     }
                     else
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null, 0.0f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null, 0.0f));
                     }
                 }
                 else if (ix == 4)
                 {
                     if (i == 2)
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, setAttackPatternAEnd, 0.025f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, setAttackPatternAEnd, 0.025f));
                     }
                     else
                     {
-                        atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null, 0.0f));
+                        atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null, 0.0f));
                     }
                 }
                 else
                 {
-                    atkList.Add(new AttackInfo(this.gameObject, bulletSpeed, -20.0f + (i * 20.0f), wait, false, true, null, null, 0.0f));
+                    atkList.Add(new AttackInfo(this.gameObject, shotPos, -20.0f + (i * 20.0f), speed, false, true, null, null, 0.0f));
                 }
             }
-            wait += 0.5f;
+            speed += 0.5f;
         }
     }
 
