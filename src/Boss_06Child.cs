@@ -326,8 +326,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, 2f * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, 2f * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -352,7 +351,7 @@ public class Boss_06Child : BossStageEnemyBase
 		resetAtkList(); //攻撃リストクリア
 
 		//弾発射
-		Vector2[] target = new Vector2[] {
+		Vector2[] posList = new Vector2[] {
 			new Vector2(0, 0)
 		};
 
@@ -361,15 +360,15 @@ public class Boss_06Child : BossStageEnemyBase
 
 		float interval = 0.07f;
 
-		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, target[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(13.0f), bulletSpeed * 1.2f, true, false, setupActList, 0));
+		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, posList[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(13.0f), bulletSpeed * 1.2f, true, false, setupActList, 0));
 
-		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, target[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(-13.0f), bulletSpeed * 1.2f, true, false, setupActList, 0));
+		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, posList[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(-13.0f), bulletSpeed * 1.2f, true, false, setupActList, 0));
 
-		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, target[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(5.0f), bulletSpeed * 1.1f, true, false, setupActList, interval));
+		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, posList[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(5.0f), bulletSpeed * 1.1f, true, false, setupActList, interval));
 
-		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, target[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(-5.0f), bulletSpeed * 1.1f, true, false, setupActList, 0));
+		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, posList[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(-5.0f), bulletSpeed * 1.1f, true, false, setupActList, 0));
 
-		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, target[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(0), bulletSpeed, true, false, setupActList, interval));
+		atkList.Add(new BossStageEnemyBase.AttackInfo(gameObject, posList[0], BossStageEnemyBase.AttackInfo.getAttackAngleList(0), bulletSpeed, true, false, setupActList, interval));
 	}
 
 	/// <summary>
@@ -421,8 +420,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -465,8 +463,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -509,8 +506,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -553,8 +549,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -618,8 +613,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -683,8 +677,7 @@ public class Boss_06Child : BossStageEnemyBase
 		{
 			resetMoveSequence(false);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime * 2 * actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime * 2 * actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
@@ -772,8 +765,7 @@ public class Boss_06Child : BossStageEnemyBase
 
 			moveSequence.AppendInterval(bubbleFirstWaitTime);
 
-			float targetPos = verticalWaitMoveAmout;
-			Tween tween = getMoveYTweener(targetPos, verticalMoveTime*2*actionRate, true);
+			Tween tween = getMoveYTweener(verticalWaitMoveAmout, verticalMoveTime*2*actionRate, true);
 
 			moveSequence.Append(tween)
 				.SetLoops(-1, LoopType.Yoyo)
