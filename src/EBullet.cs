@@ -243,8 +243,7 @@ public class EBullet : BallBase
 	private void updateStunAnimation()
 	{
 		this.timer += Time.deltaTime;
-		int num = this.animStateStep;
-		if (num != 0)
+		if (this.animStateStep != 0)
 		{
 
 		}
@@ -259,10 +258,9 @@ public class EBullet : BallBase
     
 	private void updateStunEndAnimation()
 	{
-		int num = this.animStateStep;
-		if (num != 0)
+		if (this.animStateStep != 0)
 		{
-			if (num == 1)
+			if (this.animStateStep == 1)
 			{
     
 				this.timer += Time.deltaTime;
@@ -285,10 +283,9 @@ public class EBullet : BallBase
     
 	private void updateDeadAnimation()
 	{
-		int num = this.animStateStep;
-		if (num != 0)
+		if (this.animStateStep != 0)
 		{
-			if (num == 1)
+			if (this.animStateStep == 1)
 			{
     
 				this.timer += Time.deltaTime;
@@ -311,10 +308,9 @@ public class EBullet : BallBase
     
 	private void updateDisappearAnimation()
 	{
-		int num = this.animStateStep;
-		if (num != 0)
+		if (this.animStateStep != 0)
 		{
-			if (num == 1)
+			if (this.animStateStep == 1)
 			{
     
 				this.timer += Time.deltaTime;
@@ -341,22 +337,20 @@ public class EBullet : BallBase
 		position.x = startPos.x;
 		position.y = startPos.y;
 		base.transform.position = position;
-		float d = angle;
-		Vector2 vector = Vector2.down;
+		float deg = angle;
+		Vector2 rayDir = Vector2.down;
 		if (isAim)
 		{
 			Transform player = Camera.main.transform.Find("Player");
 			if (player != null)
 			{
-				GameObject gameObject = player.gameObject;
-				Vector2 vector2 = gameObject.transform.position;
-				float aimDeg = this.GetAimDeg(startPos, vector2);
-				d += aimDeg;
-				vector = (vector2 - startPos).normalized;
+				Vector2 playerPos = player.gameObject.transform.position;
+				deg += this.GetAimDeg(startPos, playerPos);
+				rayDir = (playerPos - startPos).normalized;
 			}
 		}
-		Debug.DrawRay(startPos, vector * 2f, Color.green, 1.5f);
-		Quaternion rotation = Quaternion.AngleAxis(d, Vector3.forward);
+		Debug.DrawRay(startPos, rayDir * 2f, Color.green, 1.5f);
+		Quaternion rotation = Quaternion.AngleAxis(deg, Vector3.forward);
 		Vector2 initDir = rotation * Vector2.down;
 		this.InitVelocity = initVelocity ;
 		this.initDir = initDir;
@@ -387,16 +381,16 @@ public class EBullet : BallBase
 			this.isFlipper = false;
 			base.afterImage.setCreate(false);
 		}
-		bool flag = true;
-		bool flag2 = false;
-		bool flag3 = false;
-		bool flag4 = false;
-		bool flag5 = false;
+		bool isBounce = true;
+		bool isFatalHit = false;
+		bool isFlipperHit = false;
+		bool isFinished = false;
+		bool isBallHit = false;
 		this.isFlipper = false;
 		int layer = other.gameObject.layer;
 		if (layer == 11)
 		{
-			flag2 = true;
+			isFatalHit = true;
 		}
 		else
 		{
@@ -405,78 +399,74 @@ public class EBullet : BallBase
 				if (this.gameObject.layer == 20)
 				{
 					this.gameObject.layer = 19;
-					foreach (Transform current in (from transform in base.GetComponentsInChildren<Transform>(true)
+					foreach (Transform child in (from transform in base.GetComponentsInChildren<Transform>(true)
 					select transform).ToList<Transform>())
 					{
-						current.gameObject.layer = 19;
+						child.gameObject.layer = 19;
 					}
 				}
 				this.isReflectFlipper = true;
 				velocity = this.colliedFlipper(velocity, other);
 				AudioManager.playSe("Effect1");
-				flag3 = true;
-				flag = false;
+				isFlipperHit = true;
+				isBounce = false;
 			}
 			else
 			{
-				if (layer == 18 || layer == 10)
+				if (layer == (int)LAYER_TAG.PLAYERINSIDE || layer == (int)LAYER_TAG.BALL)
 				{
-					flag5 = true;
-					flag2 = true;
+					isBallHit = true;
+					isFatalHit = true;
 				}
 				else
 				{
 					if (layer == 23)
 					{
-						GMSwitch component = other.gameObject.GetComponent<GMSwitch>();
-						if (component != null)
+						if (other.gameObject.GetComponent<GMSwitch>() != null)
 						{
-							flag2 = true;
+							isFatalHit = true;
 						}
-						MovingWall component2 = other.gameObject.GetComponent<MovingWall>();
-						if (component2 != null)
+						if (other.gameObject.GetComponent<MovingWall>() != null)
 						{
-							flag2 = true;
+							isFatalHit = true;
 						}
-						Bumper component3 = other.gameObject.GetComponent<Bumper>();
-						if (component3 != null)
+						if (other.gameObject.GetComponent<Bumper>() != null)
 						{
-							flag2 = true;
+							isFatalHit = true;
 						}
-						GMTreBase component4 = other.gameObject.GetComponent<GMTreBase>();
-						if (component4 != null)
+						if (other.gameObject.GetComponent<GMTreBase>() != null)
 						{
-							flag2 = true;
+							isFatalHit = true;
 						}
 					}
 					else
 					{
 						if (layer == 13)
 						{
-							flag2 = true;
+							isFatalHit = true;
 						}
 						else
 						{
 							if (layer == 0 || layer == 12)
 							{
-								flag2 = true;
+								isFatalHit = true;
 							}
 						}
 					}
 				}
 			}
 		}
-		if (!this.IsReflectFlipperCheck && !flag5)
+		if (!this.IsReflectFlipperCheck && !isBallHit)
 		{
 			return;
 		}
 		if (this.state != EBullet.EBulletState.Dead)
 		{
-			if (flag2)
+			if (isFatalHit)
 			{
-				flag4 = true;
-				flag = false;
-				if (flag5)
+				isFinished = true;
+				isBounce = false;
+				if (isBallHit)
 				{
 					this.Disappear();
 				}
@@ -487,18 +477,18 @@ public class EBullet : BallBase
 				}
 			}
 		}
-		if (flag)
+		if (isBounce)
 		{
 			velocity = this.CalcVecChange(velocity);
 		}
 		velocity = this.adjustVelocityDefault(velocity);
-		if (flag3)
+		if (isFlipperHit)
 		{
 			bool flipperMoveState = GamePlayer.getFlipperMoveState();
 			this.flipCnt = 5;
 			velocity = this.adjustVelocityHitFlipper(velocity, base.oldVelocity, other, flipperMoveState);
 		}
-		if (flag4)
+		if (isFinished)
 		{
 			velocity = Vector2.zero;
 		}
@@ -523,9 +513,8 @@ public class EBullet : BallBase
 	
 	public float GetAimDeg(Vector2 myPos, Vector2 targetPos)
 	{
-		Vector2 vector = targetPos - myPos;
-		float num = Mathf.Atan2(vector.y, vector.x);
-		return 57.29578f * num + 90f;
+		Vector2 toTarget = targetPos - myPos;
+		return 57.29578f * Mathf.Atan2(toTarget.y, toTarget.x) + 90f;
 	}
     
 	private float getAnimationLength()
