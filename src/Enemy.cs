@@ -561,7 +561,7 @@ public class Enemy : MonoBehaviour
     //================================================================================
     void OnCollisionEnter2D(Collision2D coll)
     {
-        if (coll.gameObject.layer != 21 && coll.gameObject.layer != 10 && coll.gameObject.layer != 19) return;
+        if (coll.gameObject.layer != SceneLayer.REFLECTABLEBULLET && coll.gameObject.layer != SceneLayer.DEFAULT_BALL && coll.gameObject.layer != 19) return;
         if (coll.gameObject.layer == 19)
         {
             EBullet cmp=coll.collider.gameObject.GetComponent<EBullet>();

@@ -99,7 +99,7 @@ public class Item : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if( collision.gameObject.layer != 9 )
+        if( collision.gameObject.layer != (int)LAYER_TAG.PLAYER )
         {
             return ;
         }
@@ -116,7 +116,7 @@ public class Item : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        if( other.gameObject.layer != 9 )
+        if( other.gameObject.layer != (int)LAYER_TAG.PLAYER )
         {
             return;
         }

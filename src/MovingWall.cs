@@ -131,7 +131,7 @@ public class MovingWall : MonoBehaviour
     //プレイヤーと接触したらスルー
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.layer != 10 && col.gameObject.layer != 19 && col.gameObject.layer != 21)
+        if (col.gameObject.layer != SceneLayer.DEFAULT_BALL && col.gameObject.layer != 19 && col.gameObject.layer != SceneLayer.REFLECTABLEBULLET)
         {
             return;
         }

@@ -67,7 +67,7 @@ public class StopWatch : GMBase
 	void OnCollisionEnter2D(Collision2D col)
 	{
 		// 衝突したのが、プレイヤーかプレイヤー連鎖でなかったらreturn
-		if( col.gameObject.layer != 10 && col.gameObject.layer != 19 && col.gameObject.layer != 21 )
+		if( col.gameObject.layer != SceneLayer.DEFAULT_BALL && col.gameObject.layer != 19 && col.gameObject.layer != SceneLayer.REFLECTABLEBULLET )
 		{
 			return;
 		}
