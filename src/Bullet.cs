@@ -53,7 +53,7 @@ public class Bullet : MonoBehaviour
 			Vector3 pos = transform.position; // Bulletの場所に（自身の子にしない）
 
 			// 残像生成
-			GameObject afterEffect = Instantiate(afterEffectPrefab, pos, Quaternion.identity) as GameObject;
+			GameObject afterEffect = Instantiate(afterEffectPrefab, pos, Quaternion.identity);
 			Animator anim = afterEffect.GetComponent<Animator>();
 			if ( anim != null) {
 				anim.Play("PCBulletAfterImage_" + afterImagePlayAnimationIdx.ToString("D2"));

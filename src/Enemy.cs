@@ -617,8 +617,7 @@ public class Enemy : MonoBehaviour
     {
         if (beamKame == null)
         {
-            GameObject src_b = eBeamPrefab;
-            GameObject beamObj = GameObject.Instantiate(src_b);
+            GameObject beamObj = GameObject.Instantiate(eBeamPrefab);
             beamObj.name = "EBeam";
             beamKame = beamObj.GetComponent<Beam>();
         }

@@ -24,9 +24,7 @@ public class GMActMove {
 			beginTime = 0;
 		}
 
-		Vector3	v3 = Vector3.Lerp(srcPos, trgPos, rt);
-
-		obj.transform.position = v3;
+		obj.transform.position = Vector3.Lerp(srcPos, trgPos, rt);
 
 	}
 

@@ -153,7 +153,7 @@ public class GMActScr : MonoBehaviour {
 			beginTime = elapsedTime;
 		}
 
-		float	waitTime = (float)elapsedTime - beginTime;
+		float	waitTime = elapsedTime - beginTime;
 		if(waitTime >= data.cmdVal) {
 			ret = true;
 		}
