@@ -22,20 +22,20 @@ public class BumperSub : MonoBehaviour {
 
 		if (hit_flag == 1) {
 			anim_count += 1;
-			int num = anim_count - 1;
+			int frame = anim_count - 1;
 
-			if (0 <= num && 9 > num) {
-				sr.sprite = animStart [num];
+			if (0 <= frame && 9 > frame) {
+				sr.sprite = animStart [frame];
 			} else {
 				hit_flag = 2;
 				sr.sprite = null;
 			}
 		} else if (hit_flag == 3) {
 			anim_count += 1;
-			int num = anim_count - 1;
+			int frame = anim_count - 1;
 
-			if (0 <= num && 9 > num) {
-				sr.sprite = animStart [num];
+			if (0 <= frame && 9 > frame) {
+				sr.sprite = animStart [frame];
 			} else {
 				hit_flag = 4;
 				sr.sprite = null;

@@ -633,9 +633,9 @@ public class Enemy : MonoBehaviour
     //*******************************************
     private bool IsPlayAnimationByName(string animationName)
     {
-        var ainm = m_anim.GetLayerIndex("Base Layer");
+        var layerIndex = m_anim.GetLayerIndex("Base Layer");
         
-        return m_anim.GetCurrentAnimatorStateInfo(ainm).IsName(animationName);
+        return m_anim.GetCurrentAnimatorStateInfo(layerIndex).IsName(animationName);
     }
 
     private string GetDestrySeNameByType(int type)

@@ -245,11 +245,11 @@ public class Item : MonoBehaviour
     // 1-up処理
     bool Extend( int playerId, GameObject pcObj )
     {
-        int num = GameSystem.instance.GetPlayerNum( playerId);
-        GameSystem.instance.SetPlayerNum( playerId, num + 1 );
-        num = GameSystem.instance.GetPlayerNum( playerId );
+        int playerNum = GameSystem.instance.GetPlayerNum( playerId);
+        GameSystem.instance.SetPlayerNum( playerId, playerNum + 1 );
+        playerNum = GameSystem.instance.GetPlayerNum( playerId );
         PlayerNum plNum = StageUIMgr.instance.GetPLayerNum();
-        plNum.SetPlayerNum( num );
+        plNum.SetPlayerNum( playerNum );
         return true;
     }
 

@@ -33,10 +33,10 @@ public class StopWatchSub : MonoBehaviour
 		if(hit_flag == 1)
 		{
         	anim_count++;
-			int num = anim_count - 1;
-			if(num >= 0 && num < 9)
+			int frame = anim_count - 1;
+			if(frame >= 0 && frame < 9)
 			{
-				sr.sprite = animStart[num];
+				sr.sprite = animStart[frame];
 			}
 			else
 			{
@@ -48,10 +48,10 @@ public class StopWatchSub : MonoBehaviour
 		if(hit_flag == 3)
 		{
         	anim_count++;
-			int num = anim_count - 1;
-			if(num >= 0 && num < 9)
+			int frame = anim_count - 1;
+			if(frame >= 0 && frame < 9)
 			{
-				sr.sprite = animEnd[num];
+				sr.sprite = animEnd[frame];
 			}
 			else
 			{
