@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// J18 (enemies) and J19 (enemy bullets) in stage 1-1, whose enemy table (Table/Enemy/enc_1_1) holds: 1 pot (treasure
+// Enemies and enemy bullets in stage 1-1, whose enemy table (Table/Enemy/enc_1_1) holds: 1 pot (treasure
 // box only, act003), 2 angel (spawn 0 s, act001, no shot), 3 robot (2 s, HP 2, aimed shot001), 4 plant (4 s, beam
 // shot002), 5 monkey (6 s, respawns 3 s after its death, twice).
 public class EnemyTests
@@ -32,7 +32,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J18_enemy_spawns_scales_in_moves_shoots_and_dies_to_the_ball()
+    public void enemy_spawns_scales_in_moves_shoots_and_dies_to_the_ball()
     {
         Play.ToStage(0);
         Play.StartGame();
@@ -56,7 +56,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J19_reflected_bullet_kills_an_enemy_stunned_bullet_stuns_the_player()
+    public void reflected_bullet_kills_an_enemy_stunned_bullet_stuns_the_player()
     {
         Play.ToStage(0);
         Play.StartGame();

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J13 to J17 (stage 1-1's gimmicks, the moving wall, the background wall) and the rules they rest on.
+// Stage 1-1's gimmicks, the moving wall, the background wall, and the rules they rest on.
 public class GimmickTests
 {
     static GameObject Go(string name) => GameHost.Find(name);
@@ -28,7 +28,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void J13_bumper_pops_in_scores_and_shakes_on_a_ball_hit_and_ends_with_its_pop_effect()
+    public void bumper_pops_in_scores_and_shakes_on_a_ball_hit_and_ends_with_its_pop_effect()
     {
         ToStage();
         var bumper = Go("Bumper(Clone)");
@@ -50,7 +50,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void J14_accel_panel_appears_and_disappears_on_its_cycle_and_pushes_bodies_north_while_they_stay()
+    public void accel_panel_appears_and_disappears_on_its_cycle_and_pushes_bodies_north_while_they_stay()
     {
         ToStage();
         var panel = Go("GMAccelPanel(Clone)");
@@ -72,7 +72,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void J15_stopwatch_hit_scores_adds_ten_seconds_over_ten_frames_and_burns_away()
+    public void stopwatch_hit_scores_adds_ten_seconds_over_ten_frames_and_burns_away()
     {
         ToStage();
         Play.Frames(90);
@@ -91,7 +91,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void J16_treasure_box_appears_moves_spawns_an_enemy_when_hit_and_burns_away_after_its_stay()
+    public void treasure_box_appears_moves_spawns_an_enemy_when_hit_and_burns_away_after_its_stay()
     {
         ToStage();
         Assert.Contains("[sound] Effect40", Play.Log);
@@ -110,7 +110,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void J17_switch_toggles_its_blocks_moving_wall_travels_and_background_wall_removes_strays()
+    public void switch_toggles_its_blocks_moving_wall_travels_and_background_wall_removes_strays()
     {
         ToStage();
         var blocks = Object.FindObjectsOfType<BlockSwitch>().Select(b => b.GetComponent<SpriteRenderer>()).ToArray();

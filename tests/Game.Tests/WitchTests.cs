@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J34 (the witch) with Table/Majo/majo000: a normal start drops WIDE, MULTI_BALL, BALL_SPD_DOWN or HYPER; a witch
+// The witch with Table/Majo/majo000: a normal start drops WIDE, MULTI_BALL, BALL_SPD_DOWN or HYPER; a witch
 // surely at 100 s left, then 10 % a second from 80 s left, forced after 10 misses, at most 3; the extend start drops
 // EXTENED (the config's extend rule: stage 1-2).
 public class WitchTests
@@ -13,7 +13,7 @@ public class WitchTests
     static Item[] Items => Object.FindObjectsOfType<Item>();
 
     [Fact]
-    public void J34_witch_flies_in_at_100_s_left_drops_an_item_and_leaves()
+    public void witch_flies_in_at_100_s_left_drops_an_item_and_leaves()
     {
         Play.ToStage(0);
         Play.StartGame();
