@@ -80,16 +80,16 @@ public class GMTreasure : GMBase
 			return ;
 		}
 
-		PState tempState = state;
+		PState beforeState = state;
 		if( state == PState.APPEAR_WAIT )
 		{
 				// 出現ウェイト
 			state = UpdateAppearWait();
-			if( tempState != state ){
+			if( beforeState != state ){
 				procCnt = 0;
 				beginTime = elapsedTime;
 			}
-			tempState = state;
+			beforeState = state;
 		}
 
 		switch( state )
@@ -101,7 +101,7 @@ public class GMTreasure : GMBase
 
 		// 処理回数加算
 		procCnt++;
-		if( tempState != state )
+		if( beforeState != state )
 		{
 			// 処理が切り替わったらカウンターをリセット
 			procCnt = 0;
