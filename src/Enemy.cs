@@ -561,7 +561,7 @@ public class Enemy : MonoBehaviour
     //================================================================================
     void OnCollisionEnter2D(Collision2D coll)
     {
-        if (coll.gameObject.layer != 21 && coll.gameObject.layer != 10 && coll.gameObject.layer != 19) return;
+        if (coll.gameObject.layer != SceneLayer.REFLECTABLEBULLET && coll.gameObject.layer != SceneLayer.DEFAULT_BALL && coll.gameObject.layer != 19) return;
         if (coll.gameObject.layer == 19)
         {
             EBullet cmp=coll.collider.gameObject.GetComponent<EBullet>();
@@ -617,8 +617,7 @@ public class Enemy : MonoBehaviour
     {
         if (beamKame == null)
         {
-            GameObject src_b = eBeamPrefab;
-            GameObject beamObj = GameObject.Instantiate(src_b);
+            GameObject beamObj = GameObject.Instantiate(eBeamPrefab);
             beamObj.name = "EBeam";
             beamKame = beamObj.GetComponent<Beam>();
         }
@@ -634,9 +633,9 @@ public class Enemy : MonoBehaviour
     //*******************************************
     private bool IsPlayAnimationByName(string animationName)
     {
-        var ainm = m_anim.GetLayerIndex("Base Layer");
+        var layerIndex = m_anim.GetLayerIndex("Base Layer");
         
-        return m_anim.GetCurrentAnimatorStateInfo(ainm).IsName(animationName);
+        return m_anim.GetCurrentAnimatorStateInfo(layerIndex).IsName(animationName);
     }
 
     private string GetDestrySeNameByType(int type)

@@ -99,7 +99,7 @@ public class Item : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if( collision.gameObject.layer != 9 )
+        if( collision.gameObject.layer != (int)LAYER_TAG.PLAYER )
         {
             return ;
         }
@@ -116,7 +116,7 @@ public class Item : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        if( other.gameObject.layer != 9 )
+        if( other.gameObject.layer != (int)LAYER_TAG.PLAYER )
         {
             return;
         }
@@ -245,11 +245,11 @@ public class Item : MonoBehaviour
     // 1-up処理
     bool Extend( int playerId, GameObject pcObj )
     {
-        int num = GameSystem.instance.GetPlayerNum( playerId);
-        GameSystem.instance.SetPlayerNum( playerId, num + 1 );
-        num = GameSystem.instance.GetPlayerNum( playerId );
+        int playerNum = GameSystem.instance.GetPlayerNum( playerId);
+        GameSystem.instance.SetPlayerNum( playerId, playerNum + 1 );
+        playerNum = GameSystem.instance.GetPlayerNum( playerId );
         PlayerNum plNum = StageUIMgr.instance.GetPLayerNum();
-        plNum.SetPlayerNum( num );
+        plNum.SetPlayerNum( playerNum );
         return true;
     }
 
