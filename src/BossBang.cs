@@ -8,7 +8,7 @@ public class BossBang : MonoBehaviour
     private Animator anm;
     private SpriteRenderer sr;
     private float beginTime;
-    private float timer;
+    private float delay;
     private int state;
 
     // Use this for initialization
@@ -29,8 +29,8 @@ public class BossBang : MonoBehaviour
     {
         if (state == 0)
         {
-            float testTimer = Time.time - beginTime;
-            if (testTimer >= timer)
+            float elapsed = Time.time - beginTime;
+            if (elapsed >= delay)
             {
                 sr.enabled = true;
 				anm.enabled = false;
@@ -43,7 +43,7 @@ public class BossBang : MonoBehaviour
     public void Setup(float sec)
     {
         beginTime = Time.time;
-        timer = sec;
+        delay = sec;
         state = 0;
     }
 }

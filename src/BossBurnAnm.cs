@@ -20,8 +20,8 @@ public class BossBurnAnm:MonoBehaviour {
     IEnumerator WaitAnimation()
     {
         chkAnm.Play(0);
-        WaitForAnimation anm = new WaitForAnimation(chkAnm, 0);
-        yield return new WaitWhile(() => anm.keepWaiting);
+        WaitForAnimation wait = new WaitForAnimation(chkAnm, 0);
+        yield return new WaitWhile(() => wait.keepWaiting);
         gameObject.SetActive(false);
     }
 }
