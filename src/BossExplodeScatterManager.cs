@@ -47,11 +47,11 @@ public class BossExplodeScatterManager : MonoBehaviour {
         smoke = new BossExplodeScatterSmoke[length];
         for (int i = 0; i < length; i++)
         {
-            BossExplodeScatterSmoke tmp = Instantiate(smokePrefab);
-            tmp.setup(smokeTargetPos[i%smokeTargetPos.Length], smokeAnimeController[i%smokeAnimeController.Length]);
-            tmp.transform.position = transform.position;
-            tmp.gameObject.SetActive(false);
-            smoke[i] = tmp;
+            BossExplodeScatterSmoke newSmoke = Instantiate(smokePrefab);
+            newSmoke.setup(smokeTargetPos[i%smokeTargetPos.Length], smokeAnimeController[i%smokeAnimeController.Length]);
+            newSmoke.transform.position = transform.position;
+            newSmoke.gameObject.SetActive(false);
+            smoke[i] = newSmoke;
         }
     }
 
@@ -60,19 +60,19 @@ public class BossExplodeScatterManager : MonoBehaviour {
         int length = ballStartTime.Length;
         ball = new BossExplodeScatterBall[length];
         
-        float fP1_Deg2Rad = Mathf.PI / 180.0f;
+        float degToRad = Mathf.PI / 180.0f;
         for (int i = 0; i < length; i++)
         {
-            BossExplodeScatterBall tmp = Instantiate(ballPrefab);
+            BossExplodeScatterBall newBall = Instantiate(ballPrefab);
             
             Vector3 pos = Vector3.zero;
-            float Rot = (float)(45 * (i % 8));
-            pos.x = 7.5f * Mathf.Cos(fP1_Deg2Rad * Rot);
-            pos.y = 7.5f * Mathf.Sin(fP1_Deg2Rad * Rot);
-            tmp.setup(pos, ballAnimeController[i%ballAnimeController.Length]);
-            tmp.transform.position = transform.position;
-            tmp.gameObject.SetActive(false);
-            ball[i] = tmp;
+            float angle = (float)(45 * (i % 8));
+            pos.x = 7.5f * Mathf.Cos(degToRad * angle);
+            pos.y = 7.5f * Mathf.Sin(degToRad * angle);
+            newBall.setup(pos, ballAnimeController[i%ballAnimeController.Length]);
+            newBall.transform.position = transform.position;
+            newBall.gameObject.SetActive(false);
+            ball[i] = newBall;
         }
     }
 
@@ -174,7 +174,7 @@ public class BossExplodeScatterManager : MonoBehaviour {
 
     private bool pasue()
     {
-        bool isEnd = false;
+        bool isPaused = false;
         GameSystem.GameState state = GameSystem.instance.GetGameStatus();
         if (oldGameSatate != state)
         {
@@ -195,9 +195,9 @@ public class BossExplodeScatterManager : MonoBehaviour {
         }
         if (state == GameSystem.GameState.PAUSE)
         {
-            isEnd = true;
+            isPaused = true;
         }
         oldGameSatate = state;
-        return (isEnd);
+        return (isPaused);
     }
 }

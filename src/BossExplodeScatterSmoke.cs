@@ -39,10 +39,10 @@ public class BossExplodeScatterSmoke : MonoBehaviour {
         {
             float rate = (float)i / (float)size;
             float y = curve.Evaluate(rate);
-            Vector3 tmp = targetPos;
-            tmp.x = targetPos.x * rate;
-            tmp.y = targetPos.y * y;
-            posList.Add(tmp);
+            Vector3 pos = targetPos;
+            pos.x = targetPos.x * rate;
+            pos.y = targetPos.y * y;
+            posList.Add(pos);
         }
         posIndex = 0;
         activeOnIndexEnd = 0;
@@ -65,16 +65,16 @@ public class BossExplodeScatterSmoke : MonoBehaviour {
 
     private void updateSmokeEnd()
     {
-        bool isEnd = false;
+        bool isShown = false;
         for (int i = 0; i < smokeObj.Length; i++)
         {
             if(smokeObj[i].enabled)
             {
-                isEnd = true;
+                isShown = true;
                 break;
             }
         }
-        if(!isEnd)
+        if(!isShown)
         {
             updateSmokeFunc = null;
         }
@@ -112,14 +112,14 @@ public class BossExplodeScatterSmoke : MonoBehaviour {
         }
     }
 
-    private bool updateSmokePos(int oojId)
+    private bool updateSmokePos(int objIndex)
     {
         bool isEnd = false;
         posIndex++;
         if (posIndex < posList.Count)
         {
-            smokeAnim[oojId].Play("Play");
-            smokeObj[oojId].gameObject.transform.localPosition = posList[posIndex];
+            smokeAnim[objIndex].Play("Play");
+            smokeObj[objIndex].gameObject.transform.localPosition = posList[posIndex];
         }
         else
         {
