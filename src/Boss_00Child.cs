@@ -407,7 +407,7 @@ public class Boss_00Child : BossStageEnemyBase
         float pathTime = 0f;
         getMoveToCenter (ref path, ref waitTime, ref pathTime);
 
-        Vector3[] path2 = getCircleMotion (new Vector3 (0f, 1.3f, 0f), 1.45f, 16, 135f, 45f, true);
+        Vector3[] circlePath = getCircleMotion (new Vector3 (0f, 1.3f, 0f), 1.45f, 16, 135f, 45f, true);
 
         float posZ = transform.position.z;
 
@@ -448,7 +448,7 @@ public class Boss_00Child : BossStageEnemyBase
         moveSequence.Append (getMoveTweener (new Vector3(-1.45f, -0.3f, posZ), 2.65f * actionRate, false));
         moveSequence.Append (getMoveYTweener (1.3f, 1.5f * actionRate, false));
 
-        moveSequence.Append (getPathTweener (path2, 16f * actionRate,PathType.CatmullRom, false));
+        moveSequence.Append (getPathTweener (circlePath, 16f * actionRate,PathType.CatmullRom, false));
         
         moveSequence.Append (getMoveTweener (defaultPos, placeSetTime * actionRate, false));
         moveSequence.Append (getMoveXTweener (0f, (2.5f - waitTime + (2.5f - placeSetTime)) * actionRate, true));

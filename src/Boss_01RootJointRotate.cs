@@ -63,7 +63,7 @@ public class Boss_01RootJointRotate : MonoBehaviour
     /// <summary>ポーズ中か?</summary>
     bool pause()
     {
-        bool flag = false;
+        bool isPaused = false;
         GameSystem.GameState nowState = GameSystem.instance.GetGameStatus();
         if (nowState != oldState)
         {
@@ -81,10 +81,10 @@ public class Boss_01RootJointRotate : MonoBehaviour
 
         if(nowState==GameSystem.GameState.PAUSE)
         {
-            flag = true;
+            isPaused = true;
         }
         oldState = nowState;
-        return flag;
+        return isPaused;
     }
 
     /// <summary>初期角度を設定する</summary>

@@ -27,8 +27,8 @@ public class Boss_02 : BossStageEnemyBase
 		bossHpGauge.transform.localPosition = Vector3.zero;
 		bossHpGauge.transform.SetAsFirstSibling();
 		setup();
-		int value = worldId == GameDataManager.WORLD_ID_03 ? 6 : 8;
-		for (int i = 0; i < value; i++)
+		int childCount = worldId == GameDataManager.WORLD_ID_03 ? 6 : 8;
+		for (int i = 0; i < childCount; i++)
 		{
 			Boss_02Child child = Instantiate(childPrefab, transform);
 			child.transform.localScale = Vector3.one;

@@ -327,7 +327,7 @@ public class Boss_02Child : BossStageEnemyBase
 		//burn off effect
 		if (burnObj == null)
 		{
-			burnObj = Instantiate(burnPrefab) as GameObject;
+			burnObj = Instantiate(burnPrefab);
 		}
 		burnObj.transform.position = this.transform.position;
 		burnObj.SetActive(true);
