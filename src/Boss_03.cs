@@ -681,7 +681,7 @@ public class Boss_03 : BossStageEnemyBase
 
 	private void setBit()
 	{
-		gm12TimerPlateObj = (GameObject)Instantiate(gm12TimerPlatePrefab);
+		gm12TimerPlateObj = Instantiate(gm12TimerPlatePrefab);
 		gm12TimerPlateObj.transform.position = transform.position;
 		gm12TimerPlateObj.transform.localScale = SpritePosition.GetScale();
 		gm12TimerPlateObj.GetComponent<BossStageEnemyBase>().setup();
@@ -735,7 +735,7 @@ public class Boss_03 : BossStageEnemyBase
 		animators[MAIN].Play("Dead");
 		animators[CHILD].enabled = false;
 		animators[CHILD].gameObject.SetActive(false);
-		deadBarningObj = (GameObject)Instantiate(deadBarningPrefab);
+		deadBarningObj = Instantiate(deadBarningPrefab);
 		deadBarningObj.transform.position = transform.position;
 		deadBarningObj.transform.localScale = Vector3.one;
 		GameEnemyMgr.Instance.bossBurningObj = deadBarningObj;
