@@ -134,33 +134,33 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[2];
-		float[] forlen = new float[2]{2.9f, 2.6f};
+		float[] angles = new float[2];
+		float[] velocities = new float[2]{2.9f, 2.6f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[2];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.5f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.5f));
 	}
 	// 攻撃パターンA2w
 	private void setAtackPatternA_3w()
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[3];
-		float[] forlen = new float[3]{2.9f, 2.6f, 2.3f};
+		float[] angles = new float[3];
+		float[] velocities = new float[3]{2.9f, 2.6f, 2.3f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[4];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.5f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.5f));
 	}
 	// 攻撃パターンA3w
 	private void setAtackPatternA_4w()
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[4];
-		float[] forlen = new float[4]{2.9f, 2.6f, 2.3f, 2f};
+		float[] angles = new float[4];
+		float[] velocities = new float[4]{2.9f, 2.6f, 2.3f, 2f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[4];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.5f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.5f));
 	}
 
 	// 攻撃パターンB
@@ -208,13 +208,13 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = {10.0f, -10.0f};
-		float[] forlen = {3.0f, 3.0f};
+		float[] angles = {10.0f, -10.0f};
+		float[] velocities = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.9f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 	}
 
 	// 攻撃パターンB3w
@@ -222,14 +222,14 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = {10.0f, -10.0f};
-		float[] forlen = {3.0f, 3.0f};
+		float[] angles = {10.0f, -10.0f};
+		float[] velocities = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.6f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 	}
 
@@ -303,11 +303,11 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[2];
-		float[] forlen = new float[2]{2.9f, 2.6f};
+		float[] angles = new float[2];
+		float[] velocities = new float[2]{2.9f, 2.6f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[2];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.0f));
 	}
 
 	// 攻撃パターンC2w
@@ -315,11 +315,11 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[3];
-		float[] forlen = new float[3]{2.9f, 2.6f, 2.3f};
+		float[] angles = new float[3];
+		float[] velocities = new float[3]{2.9f, 2.6f, 2.3f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[3];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.0f));
 	}
 
 	// 攻撃パターンC3w
@@ -327,11 +327,11 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[4];
-		float[] forlen = new float[4]{2.9f, 2.6f, 2.3f, 2f};
+		float[] angles = new float[4];
+		float[] velocities = new float[4]{2.9f, 2.6f, 2.3f, 2f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[4];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.0f));
 	}
 
 	// 攻撃パターンDその2_1
@@ -413,13 +413,13 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = {10.0f, -10.0f};
-		float[] forlen = {3.0f, 3.0f};
+		float[] angles = {10.0f, -10.0f};
+		float[] velocities = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.14f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 	}
 
 
@@ -428,14 +428,14 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = {10.0f, -10.0f};
-		float[] forlen = {3.0f, 3.0f};
+		float[] angles = {10.0f, -10.0f};
+		float[] velocities = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.2f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, true, false, func, func, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, true, false, func, func, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 	}
 
@@ -524,11 +524,11 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[2];
-		float[] forlen = new float[2]{2.9f, 2.6f};
+		float[] angles = new float[2];
+		float[] velocities = new float[2]{2.9f, 2.6f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[2];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 1.0f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.6f));
 	}
@@ -537,19 +537,19 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[3];
-		float[] forlen = new float[3]{2.9f, 2.6f, 2.3f};
+		float[] angles = new float[3];
+		float[] velocities = new float[3]{2.9f, 2.6f, 2.3f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[3];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
 		
-		float[] ignlen_B = {-10.0f, 10.0f};
-		float[] forlen_B = {3.0f, 3.0f};
+		float[] angles_B = {-10.0f, 10.0f};
+		float[] velocities_B = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func_B = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen_B, forlen_B, true, false, func_B, func_B, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles_B, velocities_B, true, false, func_B, func_B, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.5f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen_B, forlen_B, true, false, func_B, func_B, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles_B, velocities_B, true, false, func_B, func_B, 0.1f));
 	}
 		
 		// 攻撃パターンF3w
@@ -557,20 +557,20 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[4];
-		float[] forlen = new float[4]{2.9f, 2.6f, 2.3f, 2f};
+		float[] angles = new float[4];
+		float[] velocities = new float[4]{2.9f, 2.6f, 2.3f, 2f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[4];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.0f));
 		
-		float[] ignlen_B = {-10.0f, 10.0f};
-		float[] forlen_B = {3.0f, 3.0f};
+		float[] angles_B = {-10.0f, 10.0f};
+		float[] velocities_B = {3.0f, 3.0f};
 		UnityEngine.Events.UnityAction[] func_B = {null, null};
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 1.0f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen_B, forlen_B, true, false, func_B, func_B, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles_B, velocities_B, true, false, func_B, func_B, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen_B, forlen_B, true, false, func_B, func_B, 0.1f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles_B, velocities_B, true, false, func_B, func_B, 0.1f));
 		atkList.Add(new AttackInfo(gameObject, pos, 0.0f, 3.0f, true, false, null, null, 0.3f));
 	}
 
@@ -644,22 +644,22 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[2];
-		float[] forlen = new float[2]{2.9f, 2.6f};
+		float[] angles = new float[2];
+		float[] velocities = new float[2]{2.9f, 2.6f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[2];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.2f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.2f));
 	}
 	// 攻撃パターンG2w
 	private void setAtackPatternG_3w()
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[3];
-		float[] forlen = new float[3]{2.9f, 2.6f, 2.3f};
+		float[] angles = new float[3];
+		float[] velocities = new float[3]{2.9f, 2.6f, 2.3f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[3];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.2f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.2f));
 	}
 	
 		// 攻撃パターンG3w
@@ -667,11 +667,11 @@ public class Boss_03 : BossStageEnemyBase
 	{
 		resetAtkList();
 		Vector2 pos = new Vector2(0.0f, 0.0f);
-		float[] ignlen = new float[4];
-		float[] forlen = new float[4]{2.9f, 2.6f, 2.3f, 2f};
+		float[] angles = new float[4];
+		float[] velocities = new float[4]{2.9f, 2.6f, 2.3f, 2f};
 		UnityEngine.Events.UnityAction[] func = new UnityEngine.Events.UnityAction[4];
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 1.2f));
-		atkList.Add(new AttackInfo(gameObject, pos, ignlen, forlen, false, false, func, func, 2.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 1.2f));
+		atkList.Add(new AttackInfo(gameObject, pos, angles, velocities, false, false, func, func, 2.2f));
 	}
 
 	private void setBeam()
