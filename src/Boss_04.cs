@@ -39,8 +39,8 @@ public class Boss_04 : BossStageEnemyBase {
 		//
 		hpMax = 70f;
 		//
-		Boss_04Child_0 childObj = Resources.Load<Boss_04Child_0>("Prefabs/Main/Enemy/Boss/Boss_04_Sub_0");
-		partner = Instantiate(childObj);
+		Boss_04Child_0 partnerPrefab = Resources.Load<Boss_04Child_0>("Prefabs/Main/Enemy/Boss/Boss_04_Sub_0");
+		partner = Instantiate(partnerPrefab);
 		partner.transform.localScale = Vector3.one;
 		partner.setup(this, flashMaterial);
 		//
@@ -76,15 +76,15 @@ public class Boss_04 : BossStageEnemyBase {
 		childList = new List<Boss_04Child_1>();
 		//
 		Vector3 createPos = new Vector3(0, 0, 0.1f);
-		Boss_04Child_1 childObj = Resources.Load<Boss_04Child_1>("Prefabs/Main/Enemy/Boss/Boss_04_Sub_1");
+		Boss_04Child_1 childPrefab = Resources.Load<Boss_04Child_1>("Prefabs/Main/Enemy/Boss/Boss_04_Sub_1");
 		for(int i = 0; i < value; ++i) {
-			Boss_04Child_1 temp = Instantiate(childObj);
-			temp.name = "Sub_04_1_" + i;
-			temp.transform.localScale = Vector3.one;
-			temp.transform.position = createPos;
-			temp.setup(this, i);
-			temp.gameObject.SetActive(false);
-			childList.Add(temp);
+			Boss_04Child_1 child = Instantiate(childPrefab);
+			child.name = "Sub_04_1_" + i;
+			child.transform.localScale = Vector3.one;
+			child.transform.position = createPos;
+			child.setup(this, i);
+			child.gameObject.SetActive(false);
+			childList.Add(child);
 		}
 	}
 	private void setChildWaitAnimation() {
@@ -370,9 +370,8 @@ public class Boss_04 : BossStageEnemyBase {
 		Vector3 circleCenter = new Vector3(0f, 1.1f, 0f);
 		float size = 0.22500001f;
 		//
-		int index = 0;
 		float radius = 1.35f;
-		circlePath[index] = getCircleAnglePos(circleCenter, radius, 225);
+		circlePath[0] = getCircleAnglePos(circleCenter, radius, 225);
 		for(int i = 1; i < 4; ++i) {
 			radius -= size;
 			circlePath[i] = getCircleAnglePos(circleCenter, radius, 270-(i+1)*45);
