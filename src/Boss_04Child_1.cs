@@ -231,7 +231,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         Vector3 centerPos = new Vector3(0.0f, 1.1f, 0.0f);
 
-        float dis = 0.26666668f;
+        float distanceStep = 0.26666668f;
 
         float distance = 1.6f;
 
@@ -239,7 +239,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         for (int i = 1; i < 4; i++)
         {
-            distance -= dis;
+            distance -= distanceStep;
             posArray[i] = getCircleAnglePos(centerPos, distance, (baseAngle - (i+1)*45));
         }
 
@@ -247,15 +247,15 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         posArray[4] = getCircleAnglePos(centerPos, distance, baseAngle - 225);
 
-        dis = 0.4f;
+        distanceStep = 0.4f;
 
         for (int i = 5; i < 7; i++)
         {
-            distance += dis;
+            distance += distanceStep;
             posArray[i] = getCircleAnglePos(centerPos, distance, (baseAngle - (i + 1) * 45));
         }
 
-        distance += dis;
+        distance += distanceStep;
 
         posArray[7] = getCircleAnglePos(centerPos, distance, baseAngle - 335);
 
@@ -283,9 +283,9 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
     void setTweenPatternG()
     {
-        float dis = 0.28333333f;
+        float distanceStep = 0.28333333f;
 
-        float distance = 2.0f - dis;
+        float distance = 2.0f - distanceStep;
 
         Vector3 centerPos = new Vector3(0.0f, 1.1f, 0.0f);
 
@@ -322,7 +322,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         moveSequence.Append(getMoveXTweener(0, 0.75f * actionRate, true));
 
-        distance -= dis;
+        distance -= distanceStep;
 
         //移動
         moveSequence.Append(getMoveTweener(getCircleAnglePos(centerPos, distance, baseAngle), 0.25f * actionRate, false));
@@ -331,7 +331,7 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         moveSequence.Append(getMoveXTweener(0, 0.75f * actionRate, true));
 
-        distance -= dis;
+        distance -= distanceStep;
 
         //移動
         moveSequence.Append(getMoveTweener(getCircleAnglePos(centerPos, distance, baseAngle), 0.25f * actionRate, false));
@@ -340,10 +340,8 @@ public class Boss_04Child_1 : BossStageEnemyBase
         moveSequence.Append(getMoveXTweener(0, 1.25f * actionRate, true));
 
 
-        var pos = transform.position;
-
         //目的の位置へ移動
-        if (pos.x < 0)
+        if (transform.position.x < 0)
         {
             moveSequence.Append(getMoveXTweener(transform.position.x - 4.5f, 2.0f * actionRate, false));
         }
@@ -361,26 +359,26 @@ public class Boss_04Child_1 : BossStageEnemyBase
     {
         resetAtkList();
 
-        UnityEngine.Vector2 size = new UnityEngine.Vector2(0, 0);
-        atkList.Add(new AttackInfo(gameObject, size, 0, 3, true, false, null, null, 3.75f));
+        UnityEngine.Vector2 offset = new UnityEngine.Vector2(0, 0);
+        atkList.Add(new AttackInfo(gameObject, offset, 0, 3, true, false, null, null, 3.75f));
         for (int i = 0; i < 3; ++i)
         {
-            atkList.Add(new AttackInfo(gameObject, size, 0, 3, true, false, null, null, 0.25f));
+            atkList.Add(new AttackInfo(gameObject, offset, 0, 3, true, false, null, null, 0.25f));
         }
     }
 
     public void setLeftAnimation()
     {
-        animators[0].Play("Left");
+        animators[MAIN].Play("Left");
     }
 
     public void setRightAnimation()
     {
-        animators[0].Play("Right");
+        animators[MAIN].Play("Right");
     }
     public void returnWaitAnimation()
     {
-        animators[0].SetTrigger("GoWait");
+        animators[MAIN].SetTrigger("GoWait");
     }
 
     public void setDead()
@@ -397,13 +395,13 @@ public class Boss_04Child_1 : BossStageEnemyBase
 
         base.setDead();
 
-        animators[0].Play("Dead");
+        animators[MAIN].Play("Dead");
 
         col.enabled = false;
 
         if (deadBarningObj == null)
         {
-            deadBarningObj = Instantiate(deadBarningPrefab) as UnityEngine.GameObject;
+            deadBarningObj = Instantiate(deadBarningPrefab);
         }
 
         deadBarningObj.transform.position = transform.position;
