@@ -835,10 +835,10 @@ public class BossStageEnemyBase : MonoBehaviour {
     {
         const float minVal = 0.5f;
         const float maxVal = 1.5f;
-        float calc = Random.Range(minVal, maxVal);
+        float randomRate = Random.Range(minVal, maxVal);
         float damage = 1f;
         float powerDamageRate = UserData.PlayCharaInfo.getPowerDamageRate();
-        float retVal = (damage * (powerDamageRate / 100f)) * calc;
+        float retVal = (damage * (powerDamageRate / 100f)) * randomRate;
         return retVal;
     }
     //フラッシュマテリアル
@@ -962,11 +962,11 @@ public class BossStageEnemyBase : MonoBehaviour {
     {
         bool isApplyLogic = false;
         bool isMultiHit = false;
-        GameObject retObj = obj;
+        GameObject hitObj = obj;
         Ball ballSCR = GetTriggerMultiHitBallSCR(obj);
         if (ballSCR != null)
         {
-            retObj = ballSCR.gameObject;
+            hitObj = ballSCR.gameObject;
             isApplyLogic = true;
             isMultiHit = true;
         }
@@ -983,7 +983,7 @@ public class BossStageEnemyBase : MonoBehaviour {
             return;
         }
 
-        CollisionTriggerSub(retObj, isApplyLogic);
+        CollisionTriggerSub(hitObj, isApplyLogic);
         if (ballSCR != null)
         {
             ballSCR.isMultiHitProc = false;
@@ -1003,13 +1003,13 @@ public class BossStageEnemyBase : MonoBehaviour {
             return null;
         }
 
-        GameObject retObj = obj.transform.parent.gameObject;
-        if (retObj == null)
+        GameObject parentObj = obj.transform.parent.gameObject;
+        if (parentObj == null)
         {
             return null;
         }
 
-        Ball ballSCR = retObj.GetComponent<Ball>();
+        Ball ballSCR = parentObj.GetComponent<Ball>();
 
         if (!ballSCR.isMultiHitStart())
         {
