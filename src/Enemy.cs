@@ -1131,7 +1131,7 @@ public class Enemy : MonoBehaviour
     //================================================================================
     private void SetCallBackShotParam(ref Sequence seq, EnemyShotType type, bool isAim)
     {
-        int setIndex = (int)type + (isAim ? 7 : 0);
+        int setIndex = (int)type + (isAim ? (int)EnemyShotType._Count : 0);
         switch (setIndex)
         {
             //自機狙い　なし
@@ -1193,7 +1193,7 @@ public class Enemy : MonoBehaviour
                 break;
 
             //自機狙いあり
-            case ((int)EnemyShotType.Es_1Way_Center+7):
+            case ((int)EnemyShotType.Es_1Way_Center+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
@@ -1201,7 +1201,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_2Way+7):
+            case ((int)EnemyShotType.Es_2Way+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING) 
@@ -1209,7 +1209,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_1Way_Right+7):
+            case ((int)EnemyShotType.Es_1Way_Right+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
@@ -1217,7 +1217,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_1Way_Left+7):
+            case ((int)EnemyShotType.Es_1Way_Left+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
@@ -1225,7 +1225,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_2Way_Deg5+7):
+            case ((int)EnemyShotType.Es_2Way_Deg5+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
@@ -1233,7 +1233,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_2Way_Deg10+7):
+            case ((int)EnemyShotType.Es_2Way_Deg10+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
@@ -1241,7 +1241,7 @@ public class Enemy : MonoBehaviour
                     Attack();
                 });
                 break;
-            case ((int)EnemyShotType.Es_2Way_Deg20+7):
+            case ((int)EnemyShotType.Es_2Way_Deg20+(int)EnemyShotType._Count):
                 seq.AppendCallback(() =>
                 {
                     if (GameSystem.instance.GetGameStatus() == GameSystem.GameState.PLAYING)
