@@ -47,19 +47,19 @@ public class Bosses1Tests
     }
 
     [Fact]
-    public void boss_00_pops_four_heads_that_roam_and_shoot_takes_hits_and_burns_to_clear_1_3()
+    public void Boss_00_pops_four_heads_that_roam_and_shoot_takes_hits_and_burns_to_clear_1_3()
         => Job<Boss_00>(2, () => All<Boss_00Child>().Count(h => h.Hp == 3f) == 4);
 
     [Fact]
-    public void boss_01_swings_two_arms_shoots_takes_hits_and_burns_to_clear_2_1()
+    public void Boss_01_swings_two_arms_shoots_takes_hits_and_burns_to_clear_2_1()
         => Job<Boss_01>(3, () => All<Boss_01RootJointRotate>().All(a => a.transform.eulerAngles.z % 180f != 0f) && All<Boss_01Joint>().Length == 8);
 
     [Fact]
-    public void boss_02_orbits_its_parts_shoots_takes_hits_and_burns_to_clear_3_1()
+    public void Boss_02_orbits_its_parts_shoots_takes_hits_and_burns_to_clear_3_1()
         => Job<Boss_02>(4, () => All<Boss_02Child>().Count(p => p.Hp == 3f && p.transform.localPosition.magnitude > 1f) == 6);
 
     [Fact]
-    public void boss_03_bounces_around_shoots_drops_timer_plates_takes_hits_and_burns_to_clear_4_1()
+    public void Boss_03_bounces_around_shoots_drops_timer_plates_takes_hits_and_burns_to_clear_4_1()
         => Job<Boss_03>(5, () => All<BossStageEnemyBase>().Any(b => b.name.StartsWith("gm12TimerPlate")));
 
     [Fact]

@@ -62,7 +62,7 @@ public class Bosses2Tests
     }
 
     [Fact]
-    public void boss_04_and_its_twin_share_hp_shoot_and_at_0_hp_burn_and_clear_the_stage()
+    public void Boss_04_and_its_twin_share_hp_shoot_and_at_0_hp_burn_and_clear_the_stage()
     {
         var boss = Boss<Boss_04>(6);
         var twin = Play.Find<Boss_04Child_0>("Boss_04_Sub_0(Clone)");
@@ -102,7 +102,7 @@ public class Bosses2Tests
     }
 
     [Fact]
-    public void boss_05_spreads_its_satellites_fires_its_beam_and_at_0_hp_burns_and_clears_the_stage()
+    public void Boss_05_spreads_its_satellites_fires_its_beam_and_at_0_hp_burns_and_clears_the_stage()
     {
         var boss = Boss<Boss_05>(7);
         var subs = Enumerable.Range(0, 4).Select(i => Play.Find<Boss_05Child>($"Boss_05_Sub_{i}(Clone)")).ToArray();
@@ -146,7 +146,7 @@ public class Bosses2Tests
     }
 
     [Fact]
-    public void boss_06_pops_fires_its_beam_blows_bubbles_and_at_0_hp_burns_and_clears_the_stage()
+    public void Boss_06_pops_fires_its_beam_blows_bubbles_and_at_0_hp_burns_and_clears_the_stage()
     {
         var boss = Boss<Boss_06>(8);
         var effect = Object.FindObjectOfType<Boss_06Effect>();
@@ -193,7 +193,7 @@ public class Bosses2Tests
     }
 
     [Fact]
-    public void boss_07_drops_on_its_pillar_fires_its_beams_and_at_0_hp_burns_and_clears_the_last_stage()
+    public void Boss_07_drops_on_its_pillar_fires_its_beams_and_at_0_hp_burns_and_clears_the_last_stage()
     {
         var boss = Boss<Boss_07>(9);
         Assert.True(GameSystem.instance.flgNextEnding);

@@ -9,7 +9,7 @@ using Xunit;
 public class DebugToolTests
 {
     [Fact]
-    public void stage_grid_holds_the_table_worlds_and_areas_and_restarts_Main_at_the_chosen_stage()
+    public void Stage_grid_holds_the_table_worlds_and_areas_and_restarts_Main_at_the_chosen_stage()
     {
         Play.Start(debug: true);
         Play.Run("frames 10", "click Arcade", "frames 30", "click Start");
@@ -54,7 +54,7 @@ public class DebugToolTests
     }
 
     [Fact]
-    public void sound_test_picks_BGM_and_its_third_entry_and_Space_plays_it()
+    public void Sound_test_picks_BGM_and_its_third_entry_and_Space_plays_it()
     {
         Play.Start(debug: true);
         Play.Run("frames 5", "key DownArrow", "key RightArrow", "key RightArrow");
@@ -89,7 +89,7 @@ public class DebugToolTests
     static void SetSpeed(int value) => typeof(Operation).GetField("speedtype_type", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 
     [Fact]
-    public void speed_buttons_change_the_speed_shown_and_the_debug_screen_shows_the_FPS()
+    public void Speed_buttons_change_the_speed_shown_and_the_debug_screen_shows_the_FPS()
     {
         SetSpeed(100);
         Play.ToStage(0, debug: true);

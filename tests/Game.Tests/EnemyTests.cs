@@ -32,7 +32,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void enemy_spawns_scales_in_moves_shoots_and_dies_to_the_ball()
+    public void Enemy_spawns_scales_in_moves_shoots_and_dies_to_the_ball()
     {
         Play.ToStage(0);
         Play.StartGame();
@@ -56,7 +56,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void reflected_bullet_kills_an_enemy_stunned_bullet_stuns_the_player()
+    public void Reflected_bullet_kills_an_enemy_stunned_bullet_stuns_the_player()
     {
         Play.ToStage(0);
         Play.StartGame();

@@ -28,7 +28,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void bumper_pops_in_scores_and_shakes_on_a_ball_hit_and_ends_with_its_pop_effect()
+    public void Bumper_pops_in_scores_and_shakes_on_a_ball_hit_and_ends_with_its_pop_effect()
     {
         ToStage();
         var bumper = Go("Bumper(Clone)");
@@ -50,7 +50,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void accel_panel_appears_and_disappears_on_its_cycle_and_pushes_bodies_north_while_they_stay()
+    public void Accel_panel_appears_and_disappears_on_its_cycle_and_pushes_bodies_north_while_they_stay()
     {
         ToStage();
         var panel = Go("GMAccelPanel(Clone)");
@@ -72,7 +72,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void stopwatch_hit_scores_adds_ten_seconds_over_ten_frames_and_burns_away()
+    public void Stopwatch_hit_scores_adds_ten_seconds_over_ten_frames_and_burns_away()
     {
         ToStage();
         Play.Frames(90);
@@ -91,7 +91,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void treasure_box_appears_moves_spawns_an_enemy_when_hit_and_burns_away_after_its_stay()
+    public void Treasure_box_appears_moves_spawns_an_enemy_when_hit_and_burns_away_after_its_stay()
     {
         ToStage();
         Assert.Contains("[sound] Effect40", Play.Log);
@@ -110,7 +110,7 @@ public class GimmickTests
     }
 
     [Fact]
-    public void switch_toggles_its_blocks_moving_wall_travels_and_background_wall_removes_strays()
+    public void Switch_toggles_its_blocks_moving_wall_travels_and_background_wall_removes_strays()
     {
         ToStage();
         var blocks = Object.FindObjectsOfType<BlockSwitch>().Select(b => b.GetComponent<SpriteRenderer>()).ToArray();

@@ -23,7 +23,7 @@ public class PauseTests
     static bool Active(string name) => GameObject.Find(name) != null;
 
     [Fact]
-    public void escape_freezes_the_stage_shows_menu_and_options_and_continue_counts_3_2_1_then_resumes()
+    public void Escape_freezes_the_stage_shows_menu_and_options_and_continue_counts_3_2_1_then_resumes()
     {
         Playing();
         Play.Run("key Escape");
@@ -79,7 +79,7 @@ public class PauseTests
     static BannerView Middle() => Play.Find<MiddleBanner>("Canvas").Get<BannerView>("MiddleBannerView");
 
     [Fact]
-    public void the_bottom_banner_shows_in_play_and_the_pause_menu_swaps_it_for_the_middle_banner_and_back()
+    public void The_bottom_banner_shows_in_play_and_the_pause_menu_swaps_it_for_the_middle_banner_and_back()
     {
         Play.ToStage(0);
         Assert.Equal(("shown", "hidden"), (Banner(Play.Log, "BANNER_ID"), Banner(Play.Log, "MIDDLE_BANNER_ID")));

@@ -72,7 +72,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void a_tap_opens_the_flipper_and_starts_the_ball_and_a_drag_moves_and_turns_the_character()
+    public void A_tap_opens_the_flipper_and_starts_the_ball_and_a_drag_moves_and_turns_the_character()
     {
         Play.ToStage(0);
         var player = GameObject.Find("Player").transform;
@@ -100,7 +100,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void the_ball_is_shot_up_by_the_flipper_bounces_off_walls_and_blocks_shows_its_landing_mark_and_at_the_bottom_is_lost()
+    public void The_ball_is_shot_up_by_the_flipper_bounces_off_walls_and_blocks_shows_its_landing_mark_and_at_the_bottom_is_lost()
     {
         Playing();
         var ball = MainBall;
@@ -124,7 +124,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void blocks_lose_HP_score_with_the_combo_split_and_the_last_one_clears_the_stage()
+    public void Blocks_lose_HP_score_with_the_combo_split_and_the_last_one_clears_the_stage()
     {
         Playing();
         Assert.Equal(7, BlockList.instance.GetLiveBlokeNum());
@@ -152,7 +152,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void a_caught_extend_scores_and_adds_a_life_on_the_HUD()
+    public void A_caught_extend_scores_and_adds_a_life_on_the_HUD()
     {
         Playing();
         Assert.Contains("[sound] ItemGetChr0", Catch(ItemType.Type.EXTENED));
@@ -164,7 +164,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void the_combo_shows_from_3_breaks_with_its_score_and_hides_after_its_time_the_score_follows()
+    public void The_combo_shows_from_3_breaks_with_its_score_and_hides_after_its_time_the_score_follows()
     {
         Playing();
         var shown = Play.Find<Transform>("ComboUI").Find("Combo").gameObject;
@@ -184,7 +184,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void the_time_display_counts_down_from_the_first_tap_holds_while_paused_and_at_0_the_stage_is_lost()
+    public void The_time_display_counts_down_from_the_first_tap_holds_while_paused_and_at_0_the_stage_is_lost()
     {
         Play.ToStage(0);
         Assert.Equal("120", Shown("TimeText").text);

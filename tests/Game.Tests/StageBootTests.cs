@@ -9,7 +9,7 @@ using Xunit;
 public class StageBootTests
 {
     [Fact]
-    public void main_boots_builds_stage_1_1_and_waits_for_the_player()
+    public void Main_boots_builds_stage_1_1_and_waits_for_the_player()
     {
         Play.ToStage(0);
         Assert.Equal(0, GameSystem.instance.GetStageId());
@@ -30,7 +30,7 @@ public class StageBootTests
     }
 
     [Fact]
-    public void story_before_1_1_shows_characters_talk_log_and_mirror_then_the_stage_goes_on()
+    public void Story_before_1_1_shows_characters_talk_log_and_mirror_then_the_stage_goes_on()
     {
         Play.Start();
         Play.Run("frames 10", "click Arcade", "frames 30", "click Start");

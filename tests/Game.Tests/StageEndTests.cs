@@ -40,7 +40,7 @@ public class StageEndTests
     static void NextStageReady(int stageId) => Play.Until(() => GameSystem.instance.GetStageId() == stageId && Active("GameUpdate"), what: "next stage");
 
     [Fact]
-    public void clearing_1_2_tallies_time_and_lives_then_a_tap_shows_the_ad_and_1_3_starts_with_the_reports()
+    public void Clearing_1_2_tallies_time_and_lives_then_a_tap_shows_the_ad_and_1_3_starts_with_the_reports()
     {
         Clear1_2();
         Assert.False(GameSystem.instance.flgNextEnding);
@@ -61,7 +61,7 @@ public class StageEndTests
     }
 
     [Fact]
-    public void clearing_7_2_plays_the_ending_story_then_returns_to_Title_without_an_ad()
+    public void Clearing_7_2_plays_the_ending_story_then_returns_to_Title_without_an_ad()
     {
         Play.ToStage(9);
         Assert.True(GameSystem.instance.flgNextEnding);
@@ -119,7 +119,7 @@ public class StageEndTests
     }
 
     [Fact]
-    public void losing_the_main_ball_shows_the_dead_frames_uses_a_life_and_restarts_the_stage()
+    public void Losing_the_main_ball_shows_the_dead_frames_uses_a_life_and_restarts_the_stage()
     {
         Play.ToStage(1);
         Lose("ball");

@@ -9,7 +9,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void start_fades_in_plays_BGM12_and_animates_the_arcade_button()
+    public void Start_fades_in_plays_BGM12_and_animates_the_arcade_button()
     {
         Play.Start();
         var arcade = Play.Find<Image>("Arcade");
@@ -22,7 +22,7 @@ public class StartTests
     }
 
     [Fact]
-    public void arcade_opens_character_select_back_returns_and_escape_reloads_title()
+    public void Arcade_opens_character_select_back_returns_and_escape_reloads_title()
     {
         Play.Start();
         Play.Frames(30);
@@ -44,7 +44,7 @@ public class StartTests
     }
 
     [Fact]
-    public void sound_switches_change_states_buttons_and_what_plays()
+    public void Sound_switches_change_states_buttons_and_what_plays()
     {
         Play.Start();
         Play.Frames(10);
@@ -61,7 +61,7 @@ public class StartTests
     }
 
     [Fact]
-    public void character_select_lists_selects_and_starts_Main_with_that_character()
+    public void Character_select_lists_selects_and_starts_Main_with_that_character()
     {
         Play.Start();
         Play.Run("frames 10", "click Arcade", "frames 30");
@@ -76,7 +76,7 @@ public class StartTests
     }
 
     [Fact]
-    public void google_buttons_sign_in_and_out_and_show_the_leaderboard()
+    public void Google_buttons_sign_in_and_out_and_show_the_leaderboard()
     {
         Play.Start();
         Play.Frames(5);

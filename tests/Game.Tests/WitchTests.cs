@@ -13,7 +13,7 @@ public class WitchTests
     static Item[] Items => Object.FindObjectsOfType<Item>();
 
     [Fact]
-    public void witch_flies_in_at_100_s_left_drops_an_item_and_leaves()
+    public void Witch_flies_in_at_100_s_left_drops_an_item_and_leaves()
     {
         Play.ToStage(0);
         Play.StartGame();
