@@ -14,7 +14,7 @@ namespace DG.Tweening
     /// <summary>A Tweener or a Sequence. Times: delay first, then loops of duration; nested tweens run on their parent's time.</summary>
     public abstract class Tween
     {
-        internal float duration, delay, elapsedDelay, elapsed, at, fullPosition = -1;
+        internal float duration, delay, elapsedDelay, elapsed, at, position = -1;
         internal int loops = 1, completedLoops, frame;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
@@ -30,7 +30,7 @@ namespace DG.Tweening
         internal virtual void Startup() { }
         internal virtual void Increment() { }
         internal abstract void Render(int loop, float pos);
-        internal virtual void Rewind() { if (!started) return; completedLoops = 0; completed = false; fullPosition = -1; }
+        internal virtual void Rewind() { if (!started) return; completedLoops = 0; completed = false; position = -1; }
 
         /// <summary>The eased 0..1 ratio at a time of the loop (Yoyo plays odd loops backwards).</summary>
         protected float Eased(int loop, float pos)
@@ -58,7 +58,7 @@ namespace DG.Tweening
             if (to < 0) to = 0;
             int loop = duration > 0 ? Math.Min((int)(to / duration), loops < 0 ? int.MaxValue : loops - 1) : 0;
             float pos = duration > 0 ? to - loop * duration : 0;
-            if (to < fullPosition) { completed = false; completedLoops = loop; }
+            if (to < position) { completed = false; completedLoops = loop; }
             while (completedLoops < loop)
             {
                 Render(completedLoops, duration); if (Dead) return;
@@ -66,7 +66,7 @@ namespace DG.Tweening
                 Fire(onStepComplete); if (Dead) return;
                 if (loopType == LoopType.Incremental) Increment();
             }
-            fullPosition = to;
+            position = to;
             Render(loop, pos); if (Dead) return;
             if (to >= full && !completed) { completed = true; Fire(onStepComplete); if (Dead) return; Fire(onComplete); }
         }
@@ -183,8 +183,8 @@ namespace DG.Tweening
             for (int n = 0; n < items.Count; n++)
             {
                 var c = items[back ? items.Count - 1 - n : n];
-                if (t < c.at - 1e-4f) { if (c.fullPosition >= 0) c.Rewind(); }
-                else if (Math.Min(t - c.at, c.Full) != c.fullPosition) c.Goto(t - c.at);
+                if (t < c.at - 1e-4f) { if (c.position >= 0) c.Rewind(); }
+                else if (Math.Min(t - c.at, c.Full) != c.position) c.Goto(t - c.at);
                 if (Dead) return;
             }
         }
