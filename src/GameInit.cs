@@ -109,8 +109,7 @@ public class GameInit : MonoBehaviour {
 
         ItemMgr.instance.blockItemPer = sd.blockItemPer;
         ItemMgr.instance.ResetUseItemCount();
-        string encFName = sd.encFName;
-        yield return StartCoroutine(LoadEnemyData(encFName));
+        yield return StartCoroutine(LoadEnemyData(sd.encFName));
 
         yield return StartCoroutine(SetupMajo(sd.majoFName));
 
@@ -147,8 +146,7 @@ public class GameInit : MonoBehaviour {
 
         MajoMgr.instance.StartStage(sd.flgEndArea, stageTimer);
 
-        string bgmName = sd.bgmName;
-        AudioManager.playBgm(bgmName, true);
+        AudioManager.playBgm(sd.bgmName, true);
 
         bool flgFall = true;
 
@@ -185,11 +183,11 @@ public class GameInit : MonoBehaviour {
         }
 
         string path = "Prefabs/Main/BG/" + bgFName;
-        GameObject o1 = Resources.Load( path, typeof(GameObject) ) as GameObject;
-        Vector3 va = new Vector3( 0,0.1f,0 );
-        GameObject go2 = Instantiate( o1, va, Quaternion.identity ) as GameObject;
-        go2.transform.parent = bgParentObj.transform;
-        go2.name = o1.name;
+        GameObject bgPrefab = Resources.Load( path, typeof(GameObject) ) as GameObject;
+        Vector3 pos = new Vector3( 0,0.1f,0 );
+        GameObject bg = Instantiate( bgPrefab, pos, Quaternion.identity );
+        bg.transform.parent = bgParentObj.transform;
+        bg.name = bgPrefab.name;
     }
 
     IEnumerator SetupMajo ( string fname ) {
@@ -208,7 +206,7 @@ public class GameInit : MonoBehaviour {
     }
 
     IEnumerator SetupBoss ( int stageDataId, int stageClearType ) {
-        if( stageClearType != 1 ) { yield break; }
+        if( stageClearType != (int)StageDataTable.ClearType.DestroyBoss ) { yield break; }
         while( GameEnemyMgr.Instance == null ) { yield return 0; }
         while( !GameEnemyMgr.Instance.IsInit ) { yield return 0; }
 
@@ -223,9 +221,9 @@ public class GameInit : MonoBehaviour {
         }
         yield return StartCoroutine("loadBossTable", bossName);
 
-        GameObject byo = Instantiate(bossPrefab);
-        byo.transform.localScale = Vector3.one;
-        GameEnemyMgr.Instance.SetBoss(byo);
+        GameObject bossObj = Instantiate(bossPrefab);
+        bossObj.transform.localScale = Vector3.one;
+        GameEnemyMgr.Instance.SetBoss(bossObj);
         GameObject boss = GameEnemyMgr.Instance.GetBoss();
         BossStageEnemyBase bossBase = boss.GetComponent<BossStageEnemyBase>();
         Debug.Log("Boss:"+bossName);
@@ -276,31 +274,31 @@ public class GameInit : MonoBehaviour {
             }
             int switchID = ti.value0;
 
-            GameObject prefbg = blockPrefabList[blockTypeID];
+            GameObject prefab = blockPrefabList[blockTypeID];
 
-            SetupBlock(prefbg, i, screenX, screenY, blockTypeID, switchID);
+            SetupBlock(prefab, i, screenX, screenY, blockTypeID, switchID);
         }
     }
 
     void SetupBlock( GameObject prefab, int idx, float screenX, float screenY, int blockTypeID, int switchId ) {
-        Vector2 v2 = SpritePosition.ScreenToWorld( new Vector2(screenX,screenY) );
-        Vector3 va = SpritePosition.GetScale();
-        v2.y = v2.y * va.y;
-        v2.x = v2.x * va.x;
+        Vector2 worldPos = SpritePosition.ScreenToWorld( new Vector2(screenX,screenY) );
+        Vector3 scale = SpritePosition.GetScale();
+        worldPos.y = worldPos.y * scale.y;
+        worldPos.x = worldPos.x * scale.x;
 
-        GameObject o1 = SetupBlockSub( prefab, idx, (Vector3)v2, blockTypeID, switchId, true );
-        StartFallList.instance.Set( o1, (int)screenX, (int)screenY );
+        GameObject blockObj = SetupBlockSub( prefab, idx, (Vector3)worldPos, blockTypeID, switchId, true );
+        StartFallList.instance.Set( blockObj, (int)screenX, (int)screenY );
     }
 
     GameObject SetupBlockSub( GameObject prefab, int idx, Vector3 pos, int blockTypeID, int switchId, bool flgFall ) {
-        GameObject go = Instantiate( prefab, pos, Quaternion.identity ) as GameObject;
+        GameObject go = Instantiate( prefab, pos, Quaternion.identity );
         Block block = go.GetComponent<Block>();
-        Vector3 va = SpritePosition.GetScale();
+        Vector3 scale = SpritePosition.GetScale();
         if( block.isMagnification ) {
-            va.x = 1.0f;
-            va.y = 1.0f;
+            scale.x = 1.0f;
+            scale.y = 1.0f;
         }
-        go.transform.localScale = va;
+        go.transform.localScale = scale;
 
         go.name = "Block" + idx ;
 
@@ -323,14 +321,14 @@ public class GameInit : MonoBehaviour {
         int blockTypeID = block.brokenCreateId;
         GameObject prefab = blockPrefabList[blockTypeID];
 
-        Vector3 v1 = pos;
+        Vector3 blockPos = pos;
         int idx = BlockList.instance.SearchBlank();
-        GameObject go1 = SetupBlockSub( prefab, idx, v1, blockTypeID, 0, false );
+        GameObject go1 = SetupBlockSub( prefab, idx, blockPos, blockTypeID, 0, false );
         float dy = 8.0f * (SpritePosition.pixelPerWorld*SpritePosition.scale);
 
-        v1.y = v1.y + dy;
+        blockPos.y = blockPos.y + dy;
         idx = BlockList.instance.SearchBlank();
-        GameObject go2 = SetupBlockSub( prefab, idx, v1, blockTypeID, 0, false );
+        GameObject go2 = SetupBlockSub( prefab, idx, blockPos, blockTypeID, 0, false );
     }
 
     void DbgCreateBlock () {
@@ -381,11 +379,11 @@ public class GameInit : MonoBehaviour {
         GimmicMgr.instance.InitAmeba( amebaIDMax+1 );
 
         {
-            int amebaID1 = StageObjectLayoutTable.GetSwitchIDMax();
-            int amebaID2 = GimmicDataTable.GetSwitchIDMax();
-            int switchIDMax = amebaID1;
-            if( amebaID1 < amebaID2 ) {
-                switchIDMax = amebaID2;
+            int layoutSwitchIDMax = StageObjectLayoutTable.GetSwitchIDMax();
+            int gimmicSwitchIDMax = GimmicDataTable.GetSwitchIDMax();
+            int switchIDMax = layoutSwitchIDMax;
+            if( layoutSwitchIDMax < gimmicSwitchIDMax ) {
+                switchIDMax = gimmicSwitchIDMax;
             }
             GimmicMgr.instance.InitSwitch(switchIDMax+1);
             for( int i = 0; i < switchIDMax+1; ++i) {
@@ -394,8 +392,7 @@ public class GameInit : MonoBehaviour {
         }
 
         {
-            int num = GimmicDataTable.GetSwitchIDNum();
-            if( num == 0 ) { yield break; }
+            if( GimmicDataTable.GetSwitchIDNum() == 0 ) { yield break; }
         }
 
         int imax = GimmicDataTable.GetNum();
@@ -405,7 +402,6 @@ public class GameInit : MonoBehaviour {
             if( gimmick.id != 4 ) { continue; }
             {
                 int switchId = (int)gimmick.value0;
-                float value1 = gimmick.value1;
                 bool flgSwitch = ((gimmick.value1==0.0f)? false:true);
                 GimmicMgr.instance.SetSwitch( switchId, flgSwitch );
             }
@@ -435,17 +431,17 @@ public class GameInit : MonoBehaviour {
             float screenY = gmdt.y + gmdt.hAdd;
 
             Vector2 vworld = SpritePosition.ScreenToWorld( new Vector2(screenX,screenY) );
-            Vector3 va = SpritePosition.GetScale();
-            vworld.y = vworld.y * va.y;
-            vworld.x = vworld.x * va.x;
+            Vector3 scale = SpritePosition.GetScale();
+            vworld.y = vworld.y * scale.y;
+            vworld.x = vworld.x * scale.x;
 
             GameObject prefab = GimmicMgr.instance.GetPrefab( gmdt.id );
             if( prefab == null ) {
               continue;
             }
 
-            GameObject go1 = Instantiate(prefab, vworld, Quaternion.identity) as GameObject;
-            GMBase gm = go1.GetComponent<GMBase>();
+            GameObject gimmicObj = Instantiate(prefab, vworld, Quaternion.identity);
+            GMBase gm = gimmicObj.GetComponent<GMBase>();
             gm.Setup( gmdt.value0, gmdt.value1, gmdt.value2, gmdt.value3, gmdt.value4, gmdt.value5,
                 gmdt.value6, gmdt.value7
                 );
@@ -458,13 +454,13 @@ public class GameInit : MonoBehaviour {
                 gm.GetType() != GMBase.Type.GEEZER &&
                 gm.GetType() != GMBase.Type.BLOCK &&
                 gm.GetType() != GMBase.Type.BLOCK_FALL ) {
-                go1.transform.localScale = va;
+                gimmicObj.transform.localScale = scale;
             }
 
             GimmicMgr.instance.Set( gm );
 
             if( gm.IsStartFall() ) {
-                StartFallList.instance.Set( go1, (int)screenX, (int)screenY );
+                StartFallList.instance.Set( gimmicObj, (int)screenX, (int)screenY );
             }
         }
     }
