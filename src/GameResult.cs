@@ -55,9 +55,7 @@ public class GameResult : MonoBehaviour {
 
         AudioManager.playBgm("BGM16",true);
 
-        bool flgNextEnding = GameSystem.instance.flgNextEnding;
-
-        if( flgNextEnding ) {
+        if( GameSystem.instance.flgNextEnding ) {
           StartCoroutine(UpdateIEBeforeAds( 10 ));
         } else {
           StartCoroutine(UpdateIEBeforeAds( 1 ));
@@ -90,12 +88,9 @@ public class GameResult : MonoBehaviour {
 
         AudioManager.stopBgm(false,0.5f,null);
 
-        int stageId = GameSystem.instance.GetStageId();
-        GameSystem.instance.SetStageId( stageId + 1 );
+        GameSystem.instance.SetStageId( GameSystem.instance.GetStageId() + 1 );
 
-        bool flgNextEnding = GameSystem.instance.flgNextEnding;
-
-        if( flgNextEnding ){
+        if( GameSystem.instance.flgNextEnding ){
             ScreenManager.changeScene("Title");
         } else {
             gameObject.SetActive( false );
@@ -141,12 +136,9 @@ public class GameResult : MonoBehaviour {
         AudioManager.stopBgm(false, 0.5f, null);
 
         //リザ終わったら次のステージへ
-        int stageId = GameSystem.instance.GetStageId();
-        GameSystem.instance.SetStageId(stageId + 1);
+        GameSystem.instance.SetStageId(GameSystem.instance.GetStageId() + 1);
 
-        bool flgNextEnding = GameSystem.instance.flgNextEnding;
-
-        if (flgNextEnding)
+        if (GameSystem.instance.flgNextEnding)
         {
             ScreenManager.changeScene("Title");
         }
