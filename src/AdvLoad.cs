@@ -67,7 +67,7 @@ public class AdvLoad : MonoBehaviour
 	/// </summary>
 	private IEnumerator loadCommandTable() {
         string loadingText = string.Empty;
-		var textFile = Resources.Load<TextAsset>("Table/ADV/Adv_"+useCharaId+"_"+ stageId + "_" + stageChapterId) as TextAsset;
+		var textFile = Resources.Load<TextAsset>("Table/ADV/Adv_"+useCharaId+"_"+ stageId + "_" + stageChapterId);
 		if (textFile != null) {
 			loadingText = textFile.text;
 
@@ -96,7 +96,7 @@ public class AdvLoad : MonoBehaviour
 	/// </summary>
 	private IEnumerator loadMessageTable() {
 		string loadingText = string.Empty;
-		var textFile = Resources.Load<TextAsset>("Table/ADV/"+langage+"/Adv_"+useCharaId+"_"+ stageId + "_" + stageChapterId + "_msg_" + this.langage) as TextAsset;
+		var textFile = Resources.Load<TextAsset>("Table/ADV/"+langage+"/Adv_"+useCharaId+"_"+ stageId + "_" + stageChapterId + "_msg_" + this.langage);
 		if (textFile != null) {
 			loadingText = textFile.text;
 
@@ -151,7 +151,7 @@ public class AdvLoad : MonoBehaviour
 	/// </summary>
 	private IEnumerator loadCharactorInfoTable() {
 		string loadingText = string.Empty;
-		var textFile = Resources.Load<TextAsset>("Table/ADV/Adv_Character_Info") as TextAsset;
+		var textFile = Resources.Load<TextAsset>("Table/ADV/Adv_Character_Info");
 		if (textFile != null) {
 			loadingText = textFile.text;
 

@@ -247,7 +247,7 @@ public class AdvMirror : MonoBehaviour
 
     public void playMirrorInAnim(AdvClass.AdvMirrorInAniamation mirrorAnim ,AdvClass.AdvCommand cmd)
     {
-        mirrorInAnimObj = Instantiate(mirrorAnim.prefab) as GameObject;
+        mirrorInAnimObj = Instantiate(mirrorAnim.prefab);
         mirrorInAnimObj.transform.SetParent(this.mirrorInObjParent.transform);
         mirrorInAnimObj.transform.localPosition = Vector3.zero;
         mirrorInAnimObj.transform.localScale = Vector3.one;

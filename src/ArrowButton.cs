@@ -43,13 +43,13 @@ public class ArrowButton : MonoBehaviour {
 
 
         // ボタンゲッター
-        rectbuttonLeft = buttonLeft.GetComponent<RectTransform>() as RectTransform;
-        rectbuttonRight = buttonRight.GetComponent<RectTransform>() as RectTransform;
-        rectbuttonLever = buttonLever.GetComponent<RectTransform>() as RectTransform;
+        rectbuttonLeft = buttonLeft.GetComponent<RectTransform>();
+        rectbuttonRight = buttonRight.GetComponent<RectTransform>();
+        rectbuttonLever = buttonLever.GetComponent<RectTransform>();
 
         // 矢印ゲッター
-        ArrowLeft = buttonLeft.transform.Find("left").GetComponent<RectTransform>() as RectTransform;
-        ArrowRight = buttonRight.transform.Find("right").GetComponent<RectTransform>() as RectTransform;
+        ArrowLeft = buttonLeft.transform.Find("left").GetComponent<RectTransform>();
+        ArrowRight = buttonRight.transform.Find("right").GetComponent<RectTransform>();
 
         // レバーゲッター
         Lever_L = buttonLever.transform.Find("Lever_L").gameObject;

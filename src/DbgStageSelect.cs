@@ -239,7 +239,7 @@ public class DbgStageSelect : MonoBehaviour
         if (this.switchObj == null)
         {
             // 開始
-            this.switchObj = (GameObject)Instantiate(this.switchPrefab, Vector3.zero, Quaternion.identity);
+            this.switchObj = Instantiate(this.switchPrefab, Vector3.zero, Quaternion.identity);
 
             // オブジェクトの参照取得
             GMSwitch script = this.switchObj.GetComponent<GMSwitch>();

@@ -53,7 +53,7 @@ public class GameSystemInit : MonoBehaviour {
 			for(int i = 0; i < extList.Count; i++) {
 				var data = extList[i];
 
-				extData[intIdx + 0] = (int)(data.type);
+				extData[intIdx + 0] = data.type;
 				extData[intIdx + 1] = data.val0;
 				extData[intIdx + 2] = data.val1;
 

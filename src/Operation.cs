@@ -31,11 +31,11 @@ public class Operation : MonoBehaviour {
 			operation.SetActive (true);
 
 			_operation_str = 
-				operation.transform.Find ("text").GetComponent<Text> () as Text;
+				operation.transform.Find ("text").GetComponent<Text> ();
 			_speedtype_str = 
-				speedtype.transform.Find ("text").GetComponent<Text> () as Text;
+				speedtype.transform.Find ("text").GetComponent<Text> ();
 			_arrowtype_str = 
-				arrowtype.transform.Find ("text").GetComponent<Text> () as Text;
+				arrowtype.transform.Find ("text").GetComponent<Text> ();
 
 			// 操作変更
 			if (operation_type == 0) {
