@@ -106,9 +106,9 @@ public class DbgSoundTest : MonoBehaviour
         }
 
         // 選択中情報の取得
-        int num = typeItemMaxList[typeIdx];
+        int itemMax = typeItemMaxList[typeIdx];
         int idx = typeItemIdxList[typeIdx];
-        if (num > 0)
+        if (itemMax > 0)
         {
             // 選択参照
             if (this.isInputLR(KeyCode.LeftArrow))
@@ -123,9 +123,9 @@ public class DbgSoundTest : MonoBehaviour
             // ループ制御
             if (idx <= -1)
             {
-                idx = num - 1;
+                idx = itemMax - 1;
             }
-            if (idx >= num)
+            if (idx >= itemMax)
             {
                 idx = 0;
             }

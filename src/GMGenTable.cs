@@ -94,7 +94,7 @@ public class GMGenTable : MonoBehaviour {
 						JsonParseClass.JsonGimScrParams checkData = JsonUtility.FromJson<JsonParseClass.JsonGimScrParams>(text);
 
 						//仮の管理用リスト
-						List<GenData> actList = new List<GenData>();
+						List<GenData> genList = new List<GenData>();
 
 						//ギミックデータ数分ぬるぬるループ
 						int num = int.Parse(checkData.mainParam[0].key_0);
@@ -115,14 +115,14 @@ public class GMGenTable : MonoBehaviour {
                             temp.val3 = float.Parse(checkData.mainParam[idx].key_7, CultureInfo.InvariantCulture);
 
 							//リストに加える
-							actList.Add(temp);
+							genList.Add(temp);
 							idx++;
 
 						}
 
 
 						//辞書に加える
-						dataList.Add(fname, actList);
+						dataList.Add(fname, genList);
 					}
 				}
 				//テーブルロードを終了する

@@ -9,24 +9,24 @@ public class GameContinueEffect : MonoBehaviour{
 
 	private bool push_y;
 	private bool push_n;
-	private int gameflag;
+	private int effectStep;
 	private float timeElapsed;
 
 	void Awake(){
 		NoVideoAdPopup.gameObject.SetActive (false);
-		gameflag = 0;
+		effectStep = 0;
 		timeElapsed = 0.0f;
-		color1 = continueObj.GetComponent< Image >();
-		color2 = majoriaObj.GetComponent< Image >();
-		color3 = continueObj.transform.Find( "Continue" ).gameObject.GetComponent< Image >();
-		color4 = continueObj.transform.Find( "Yes" ).gameObject.GetComponent< Image >();
-		color5 = continueObj.transform.Find( "No" ).gameObject.GetComponent< Image >();
+		continueImage = continueObj.GetComponent< Image >();
+		majoriaImage = majoriaObj.GetComponent< Image >();
+		continueTextImage = continueObj.transform.Find( "Continue" ).gameObject.GetComponent< Image >();
+		yesImage = continueObj.transform.Find( "Yes" ).gameObject.GetComponent< Image >();
+		noImage = continueObj.transform.Find( "No" ).gameObject.GetComponent< Image >();
 		button_y = continueObj.transform.Find( "Yes" ).gameObject.GetComponent< ScaleAnimationButton >();
 		button_n = continueObj.transform.Find( "No" ).gameObject.GetComponent< ScaleAnimationButton >();
 	}
 
 	public void Update (){
-		if (gameflag == 1) {
+		if (effectStep == 1) {
 			timeElapsed += Time.deltaTime;
 			float alpha = timeElapsed * 5;
 			if (alpha < 1.0f) {
@@ -36,11 +36,11 @@ public class GameContinueEffect : MonoBehaviour{
 				button_y.enabled = true;
 				button_n.enabled = true;
 				timeElapsed = 0.0f;
-				gameflag = 2;
+				effectStep = 2;
 			}
-		} else if (gameflag == 2) {
+		} else if (effectStep == 2) {
 			//中間フラグ
-		} else if (gameflag == 3) {
+		} else if (effectStep == 3) {
 			timeElapsed += Time.deltaTime;
 			float alpha = 1 - (timeElapsed * 5);
 			if (alpha > 0.0f) {
@@ -50,23 +50,23 @@ public class GameContinueEffect : MonoBehaviour{
 				continueObj.SetActive (false);
 				majoriaObj.SetActive (false);
 				timeElapsed = 0.0f;
-				gameflag = 0;
+				effectStep = 0;
 			}
 		}
 	}
 
-	Image color1;
-	Image color2;
-	Image color3;
-	Image color4;
-	Image color5;
+	Image continueImage;
+	Image majoriaImage;
+	Image continueTextImage;
+	Image yesImage;
+	Image noImage;
 
 	void SetColorAlpha(float set_alpha){
-		color1.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
-		color2.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
-		color3.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
-		color4.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
-		color5.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
+		continueImage.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
+		majoriaImage.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
+		continueTextImage.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
+		yesImage.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
+		noImage.color = new Color( 1.0f, 1.0f, 1.0f, set_alpha );
 	}
 
 	ScaleAnimationButton button_y;
@@ -79,7 +79,7 @@ public class GameContinueEffect : MonoBehaviour{
 		continueObj.SetActive (true);
 		majoriaObj.SetActive (true);
 		timeElapsed = 0.0f;
-		gameflag = 1;
+		effectStep = 1;
 		push_y = false;
 		push_n = false;
 	}
@@ -87,7 +87,7 @@ public class GameContinueEffect : MonoBehaviour{
 	public void EndEffect(){
 		button_y.enabled = false;
 		button_n.enabled = false;
-		gameflag = 3;
+		effectStep = 3;
 	}
 
 	public void InitButtonState(){

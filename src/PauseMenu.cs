@@ -54,10 +54,10 @@ public class PauseMenu : MonoBehaviour {
 
 	private void setTimeCntImage(int index) {
 		timeCnt.sprite = timeCntSprites[index];
-		Vector2 scale = timerCntRect.sizeDelta;
-		scale.x = timeCnt.sprite.rect.width;
-		scale.y = timeCnt.sprite.rect.height;
-		timerCntRect.sizeDelta = scale;
+		Vector2 size = timerCntRect.sizeDelta;
+		size.x = timeCnt.sprite.rect.width;
+		size.y = timeCnt.sprite.rect.height;
+		timerCntRect.sizeDelta = size;
 	}
 	
 	void Update () {
