@@ -9,7 +9,7 @@ public class Operation : MonoBehaviour {
 	public GameObject speedtype;
 	public GameObject arrowtype;
 
-	private static int operation_type = 5;
+	private static int operation_type = (int)OPERATION.OPERATION_TYPE.SCREEN_BUTTON;
 	private static int speedtype_type = 100;
 	private static int speed2nd_type = 50;
 	private static int arrowtype_type = 3;
