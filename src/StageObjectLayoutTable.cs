@@ -106,16 +106,14 @@ public class StageObjectLayoutTable : MonoBehaviour
 
             for (int i = firstBlockLine; i < (firstBlockLine + blockNum); ++i)
             {
-                int _x = int.Parse(json.mainParam[i].key_0), _y = int.Parse(json.mainParam[i].key_1), _w = int.Parse(json.mainParam[i].key_2), _h = int.Parse(json.mainParam[i].key_3);
-                int _texID = int.Parse(json.mainParam[i].key_4), _hp = int.Parse(json.mainParam[i].key_5), _value0 = int.Parse(json.mainParam[i].key_6);
                 StageLayout data;
-                data.x = _x;
-                data.y = _y;
-                data.w = _w;
-                data.h = _h;
-                data.texid = _texID;
-                data.hp = _hp;
-                data.value0 = _value0;
+                data.x = int.Parse(json.mainParam[i].key_0);
+                data.y = int.Parse(json.mainParam[i].key_1);
+                data.w = int.Parse(json.mainParam[i].key_2);
+                data.h = int.Parse(json.mainParam[i].key_3);
+                data.texid = int.Parse(json.mainParam[i].key_4);
+                data.hp = int.Parse(json.mainParam[i].key_5);
+                data.value0 = int.Parse(json.mainParam[i].key_6);
 
 
                 stageLayout.Add(data);
