@@ -142,8 +142,7 @@ public class ConfigTable : MonoBehaviour {
 
 					//パラメータ走査
 					for(int j = 0; j < lvupEntryNum; j++) {
-						int checkValue = int.Parse(checkData.mainParam[idx].key_0);
-						lvupNum[j] = checkValue;
+						lvupNum[j] = int.Parse(checkData.mainParam[idx].key_0);
 						idx++;
 					}
 
