@@ -9,7 +9,7 @@ public class Operation : MonoBehaviour {
 	public GameObject speedtype;
 	public GameObject arrowtype;
 
-	private static int operation_type = 5;
+	private static int operation_type = (int)OPERATION.OPERATION_TYPE.SCREEN_BUTTON;
 	private static int speedtype_type = 100;
 	private static int speed2nd_type = 50;
 	private static int arrowtype_type = 3;
@@ -31,11 +31,11 @@ public class Operation : MonoBehaviour {
 			operation.SetActive (true);
 
 			_operation_str = 
-				operation.transform.Find ("text").GetComponent<Text> () as Text;
+				operation.transform.Find ("text").GetComponent<Text> ();
 			_speedtype_str = 
-				speedtype.transform.Find ("text").GetComponent<Text> () as Text;
+				speedtype.transform.Find ("text").GetComponent<Text> ();
 			_arrowtype_str = 
-				arrowtype.transform.Find ("text").GetComponent<Text> () as Text;
+				arrowtype.transform.Find ("text").GetComponent<Text> ();
 
 			// 操作変更
 			if (operation_type == 0) {
